@@ -157,6 +157,12 @@ namespace com.briveria.MusicDisplayPanel
                     player.controls.stop();
                 }
             }
+            else if (NewState == 10)
+            {
+                // Ready without Playing: the file did not open. Stopping it brings the handler
+                // back with state 1, so the queue goes on and the file gets UNKNOWN details.
+                player.controls.stop();
+            }
         }
 
         private static void launchCallbackTimer_Tick(Object sender, EventArgs e)

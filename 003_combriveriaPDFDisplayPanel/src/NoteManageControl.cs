@@ -41,10 +41,10 @@ namespace com.briveria.PDFDisplayPanel
                     foreach (string str in nid)
                     {
                         string[] tokens = str.ToString().Split(",".ToCharArray());
-                        // The date and page are split at the last space in field 6. Field 7 holds
+                        // The time and page are split at the last dot in field 6. Field 7 holds
                         // only the first part of the note text, because later comma-separated
                         // parts are not joined.
-                        int index = tokens[6].ToString().LastIndexOf(" ");
+                        int index = tokens[6].ToString().LastIndexOf(".");
                         NoteManager nm = new NoteManager(tokens[1], tokens[6].ToString().Substring(0, index), tokens[6].ToString().Substring(index + 1), tokens[7].ToString(), false);
                          Notes.Add(nm);
                     }
@@ -106,15 +106,15 @@ namespace com.briveria.PDFDisplayPanel
                 if (nm.IsSelected)
                 {
                   // calculate which pages need to be removed  
-                  if (RemoveTable.ContainsKey(nm.Pagenumber.Substring(2)))
+                  if (RemoveTable.ContainsKey(nm.Pagenumber))
                     {
-                        string stringindex = RemoveTable[nm.Pagenumber.Substring(2)].ToString() + ',' + nm.Subindex;
-                        RemoveTable.Remove(nm.Pagenumber.Substring(2));
-                        RemoveTable.Add(nm.Pagenumber.Substring(2), stringindex);
+                        string stringindex = RemoveTable[nm.Pagenumber].ToString() + ',' + nm.Subindex;
+                        RemoveTable.Remove(nm.Pagenumber);
+                        RemoveTable.Add(nm.Pagenumber, stringindex);
                     }
                     else
                     {
-                        RemoveTable.Add(nm.Pagenumber.Substring(2), nm.Subindex);
+                        RemoveTable.Add(nm.Pagenumber, nm.Subindex);
                     }
                     N.Add(nm);
                 }

@@ -204,8 +204,9 @@ namespace com.briveria.PDFDisplayPanel
                                 MouseEndLineNumber = count;
                             }
                         }
-                        MouseStartLineNumber = Math.Min(MouseStartLineNumber, MouseEndLineNumber);
-                        MouseEndLineNumber = Math.Max(MouseStartLineNumber, MouseEndLineNumber);
+                        int startLine = MouseStartLineNumber;
+                        MouseStartLineNumber = Math.Min(startLine, MouseEndLineNumber);
+                        MouseEndLineNumber = Math.Max(startLine, MouseEndLineNumber);
 												PaintEbookHighlight(MouseStartLineNumber, MouseEndLineNumber, startPoint, endPoint,idx,Table,isVertical,panel);
                     }
                 }
@@ -275,8 +276,9 @@ namespace com.briveria.PDFDisplayPanel
                       MouseEndLineNumber = count;
                   }
                   if (MouseEndLineNumber * MouseStartLineNumber > 0) {
-                      MouseStartLineNumber = Math.Min(MouseStartLineNumber, MouseEndLineNumber);
-                      MouseEndLineNumber = Math.Max(MouseStartLineNumber, MouseEndLineNumber);
+                      int startLine = MouseStartLineNumber;
+                      MouseStartLineNumber = Math.Min(startLine, MouseEndLineNumber);
+                      MouseEndLineNumber = Math.Max(startLine, MouseEndLineNumber);
                       break;
                   }
                 }

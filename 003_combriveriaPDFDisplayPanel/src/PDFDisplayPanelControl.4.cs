@@ -2,7 +2,6 @@ using System;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
-using com.pdfreader.EBook;
 using com.briveria.Utility;
 
 namespace com.briveria.PDFDisplayPanel

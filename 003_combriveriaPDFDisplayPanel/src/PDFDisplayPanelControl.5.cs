@@ -4,9 +4,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Windows.Forms;
-using GDash;
 using System.Media;
-using DataLink;
 using System.Runtime.InteropServices;
 using System.Text;
 namespace com.briveria.PDFDisplayPanel {
@@ -293,7 +291,7 @@ namespace com.briveria.PDFDisplayPanel {
 		/// </summary>
 		private void SetPDFDefult() {
 			FrontDone = false;
-			GDash.ImageViewer.StopCheckThumb();
+			ImageViewer.StopCheckThumb();
 			if (FBW != null) {
 				if (FBW.IsBusy) {
 					FBW.CancelAsync();
@@ -310,7 +308,7 @@ namespace com.briveria.PDFDisplayPanel {
 			}
 			twopageRRate = "";
 			twopageLRate = "";
-			GDash.ImageViewer.StopCheckThumb();
+			ImageViewer.StopCheckThumb();
 			this.displayPanel.Thumbpanel.ResumeLayout();
 			//不能使用using try catch取代 資源未被正常釋放會造成錯誤
 			try {

@@ -4,10 +4,7 @@ using System.Drawing;
 using System.Reflection;
 using System.Resources;
 using System.Windows.Forms;
-using com.briveria.PERLTranslator;
 using com.briveria.Utility;
-using PDFDisplayControlLauncher;
-using PDFDisplayPanel;
 using com.briveria.PDFDisplayPanel.Properties;
 
 
@@ -181,7 +178,7 @@ namespace com.briveria.PDFDisplayPanel
             {
 
                 (sender as PictureBox).Parent.Visible = false;
-                ((((sender as PictureBox).Parent as Note)).TempVisable = false);
+                ((sender as PictureBox).Parent as Note).TempVisable = false;
             }
 
         }

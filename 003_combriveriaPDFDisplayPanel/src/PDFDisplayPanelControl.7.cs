@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Windows.Forms;
-using PDFLibNet;
-using PDFLibNet.Annotations.Test;
 using Microsoft.Win32;
 using com.briveria.Utility;
 
@@ -18,12 +16,12 @@ namespace com.briveria.PDFDisplayPanel
 
     private enum HighlightColumn
     {
-      PAGE,SUBINDEX,XPercentage,YPercentage,	WidthPercentage, HeighPercentage,COLOR_R,COLOR_G,COLOR_B,IndexinPage,NUMBER
+      pagenumber, no, tag, left, top, width, height, R, G, B, indexinpage
     }
     private delegate void MyMethod();
     private enum NoteColumn
     {
-      PAGE, SUBINDEX, XPercentage, YPercentage, WIDTH, HEIGHT, TIME, TEXT
+      PageNumber, X_Tag, X_r, Y_r, Notesizewidth_r, Notesizehigh_r, Title, Content
     }
     private enum NoteMenu
     {
@@ -37,7 +35,7 @@ namespace com.briveria.PDFDisplayPanel
     public delegate void myGetNewPage(int pagenumber, float _percentage);
     private enum percentage
     {
-      TWF, FT, ONH, ONHFT, TWH, SEP, ORGPG, FPG, FWPG
+      TWF, FT, ONH, ONHFT, TWH, SEP, ORGPG, FSPG, FWPG
     }
 
         #region 註解專用

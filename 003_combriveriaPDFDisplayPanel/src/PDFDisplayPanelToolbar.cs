@@ -4,29 +4,37 @@ using System.Windows.Forms;
 namespace com.briveria.PDFDisplayPanel
 {
     /// <summary>
-    /// The toolbar only forwards clicks and keys to the IPDFControl given to the constructor. It
-    /// holds no reader state of its own.
+    /// The toolbar window laid over the bottom of the panel: barbgpanel is the bar, barswitchpanel
+    /// the tab that reopens it. It forwards clicks and keys to the IPDFControl given to the
+    /// constructor and keeps only the button states that control reads back.
     /// </summary>
-    public class PDFDisplayPanelToolbar : UserControl
+    public class PDFDisplayToolBar : Form
     {
         private System.ComponentModel.IContainer components;
         private System.Windows.Forms.Button BtnPreviousPage;
-        private System.Windows.Forms.Button BtnNote;
+        public System.Windows.Forms.Button BtnNote;
         private System.Windows.Forms.Button BtnNextPage;
-        private System.Windows.Forms.Button BtnPageView;
+        public System.Windows.Forms.Button BtnPageView;
         private System.Windows.Forms.Button BtnThumbnail;
         private System.Windows.Forms.TextBox SearchTextBox;
         private System.Windows.Forms.Button BtnZoomIn;
         private System.Windows.Forms.Button BtnZoomOut;
         private System.Windows.Forms.Button BtnFirstPage;
         private System.Windows.Forms.Button BtnLastPage;
-        private System.Windows.Forms.Button BtnHighLight;
+        public System.Windows.Forms.Button BtnHighLight;
         private System.Windows.Forms.Button BtnFullScreen;
         private System.Windows.Forms.Button BtnSelect;
         private System.Windows.Forms.Button BtnSearch;
         public System.Windows.Forms.TextBox TBPageNumber;
         public System.Windows.Forms.TextBox tbRate;
         private System.Windows.Forms.Button Exit;
+        public System.Windows.Forms.Button Btnmusic;
+        private System.Windows.Forms.Button BtnSwitch;
+        public barpanel barbgpanel;
+        public barpanel barswitchpanel;
+        public bool Ishighlight = false;
+        public bool Isaddnote = false;
+        public bool toolbarclose = false;
         private IPDFControl control;
 
         protected override void Dispose(bool disposing)
@@ -59,6 +67,11 @@ namespace com.briveria.PDFDisplayPanel
             this.BtnSelect = new System.Windows.Forms.Button();
             this.BtnSearch = new System.Windows.Forms.Button();
             this.Exit = new System.Windows.Forms.Button();
+            this.Btnmusic = new System.Windows.Forms.Button();
+            this.BtnSwitch = new System.Windows.Forms.Button();
+            this.barbgpanel = new barpanel();
+            this.barswitchpanel = new barpanel();
+            this.barbgpanel.SuspendLayout();
             this.SuspendLayout();
             // 
             // BtnPreviousPage
@@ -234,48 +247,94 @@ namespace com.briveria.PDFDisplayPanel
             this.Exit.UseVisualStyleBackColor = true;
             this.Exit.Click += new System.EventHandler(this.Exit_Click);
             // 
-            // PDFDisplayPanelToolbar
+            // Btnmusic
+            // 
+            this.Btnmusic.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
+            this.Btnmusic.Image = Properties.Resources.music_normal;
+            this.Btnmusic.Location = new System.Drawing.Point(710, -2);
+            this.Btnmusic.Name = "Btnmusic";
+            this.Btnmusic.Size = new System.Drawing.Size(32, 31);
+            this.Btnmusic.TabIndex = 18;
+            this.Btnmusic.UseVisualStyleBackColor = true;
+            this.Btnmusic.Click += new System.EventHandler(this.Btnmusic_Click);
+            // 
+            // BtnSwitch
+            // 
+            this.BtnSwitch.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
+            this.BtnSwitch.Image = Properties.Resources.ToolbarbtnNormal;
+            this.BtnSwitch.Location = new System.Drawing.Point(744, -2);
+            this.BtnSwitch.Name = "BtnSwitch";
+            this.BtnSwitch.Size = new System.Drawing.Size(32, 31);
+            this.BtnSwitch.TabIndex = 19;
+            this.BtnSwitch.UseVisualStyleBackColor = true;
+            this.BtnSwitch.Click += new System.EventHandler(this.Switch_Click);
+            // 
+            // barbgpanel
+            // 
+            this.barbgpanel.BackgroundImage = Properties.Resources.EDCBg;
+            this.barbgpanel.Dock = System.Windows.Forms.DockStyle.Fill;
+            this.barbgpanel.Name = "barbgpanel";
+            this.barbgpanel.Controls.Add(this.BtnSwitch);
+            this.barbgpanel.Controls.Add(this.Btnmusic);
+            this.barbgpanel.Controls.Add(this.Exit);
+            this.barbgpanel.Controls.Add(this.BtnSelect);
+            this.barbgpanel.Controls.Add(this.tbRate);
+            this.barbgpanel.Controls.Add(this.BtnFullScreen);
+            this.barbgpanel.Controls.Add(this.TBPageNumber);
+            this.barbgpanel.Controls.Add(this.BtnHighLight);
+            this.barbgpanel.Controls.Add(this.BtnLastPage);
+            this.barbgpanel.Controls.Add(this.BtnFirstPage);
+            this.barbgpanel.Controls.Add(this.BtnZoomOut);
+            this.barbgpanel.Controls.Add(this.BtnZoomIn);
+            this.barbgpanel.Controls.Add(this.BtnSearch);
+            this.barbgpanel.Controls.Add(this.SearchTextBox);
+            this.barbgpanel.Controls.Add(this.BtnThumbnail);
+            this.barbgpanel.Controls.Add(this.BtnPageView);
+            this.barbgpanel.Controls.Add(this.BtnNextPage);
+            this.barbgpanel.Controls.Add(this.BtnNote);
+            this.barbgpanel.Controls.Add(this.BtnPreviousPage);
+            // 
+            // barswitchpanel
+            // 
+            this.barswitchpanel.BackgroundImage = Properties.Resources.ToolbarbtnNormal;
+            this.barswitchpanel.BackgroundImageLayout = System.Windows.Forms.ImageLayout.Center;
+            this.barswitchpanel.Cursor = System.Windows.Forms.Cursors.Hand;
+            this.barswitchpanel.Dock = System.Windows.Forms.DockStyle.Right;
+            this.barswitchpanel.Name = "barswitchpanel";
+            this.barswitchpanel.Size = new System.Drawing.Size(45, 34);
+            this.barswitchpanel.Visible = false;
+            this.barswitchpanel.Click += new System.EventHandler(this.Switch_Click);
+            // 
+            // PDFDisplayToolBar
             // 
             this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
-            this.BackColor = System.Drawing.Color.Transparent;
-            this.BackgroundImage = Properties.Resources.EDCBg;
-            this.Controls.Add(this.Exit);
-            this.Controls.Add(this.BtnSelect);
-            this.Controls.Add(this.tbRate);
-            this.Controls.Add(this.BtnFullScreen);
-            this.Controls.Add(this.TBPageNumber);
-            this.Controls.Add(this.BtnHighLight);
-            this.Controls.Add(this.BtnLastPage);
-            this.Controls.Add(this.BtnFirstPage);
-            this.Controls.Add(this.BtnZoomOut);
-            this.Controls.Add(this.BtnZoomIn);
-            this.Controls.Add(this.BtnSearch);
-            this.Controls.Add(this.SearchTextBox);
-            this.Controls.Add(this.BtnThumbnail);
-            this.Controls.Add(this.BtnPageView);
-            this.Controls.Add(this.BtnNextPage);
-            this.Controls.Add(this.BtnNote);
-            this.Controls.Add(this.BtnPreviousPage);
-            this.MinimumSize = new System.Drawing.Size(727, 34);
-            this.Name = "PDFDisplayPanelToolbar";
-            this.Size = new System.Drawing.Size(727, 34);
+            this.BackColor = System.Drawing.Color.Gray;
+            this.ClientSize = new System.Drawing.Size(780, 34);
+            this.Controls.Add(this.barbgpanel);
+            this.Controls.Add(this.barswitchpanel);
+            this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.None;
+            this.Name = "PDFDisplayToolBar";
+            this.ShowInTaskbar = false;
+            this.StartPosition = System.Windows.Forms.FormStartPosition.Manual;
+            this.FormClosed += new System.Windows.Forms.FormClosedEventHandler(this.PDFDisplayToolBar_FormClosed);
             this.SizeChanged += new System.EventHandler(this.PDFDisplayPanelToolbar_SizeChanged);
+            this.barbgpanel.ResumeLayout(false);
+            this.barbgpanel.PerformLayout();
             this.ResumeLayout(false);
-            this.PerformLayout();
 
         }
 
         #endregion
 
-        public PDFDisplayPanelToolbar(IPDFControl _control)
+        public PDFDisplayToolBar(IPDFControl _control)
         {
             InitializeComponent();
             control = _control;
 
-            // Runs after InitializeComponent, because the buttons are added to Controls there.
+            // Runs after InitializeComponent, because the buttons are added to the bar there.
             // This gives every button the same flat, transparent look.
-            foreach (Control ctl in Controls)
+            foreach (Control ctl in barbgpanel.Controls)
             {
                 if (ctl is Button)
                 {
@@ -284,13 +343,15 @@ namespace com.briveria.PDFDisplayPanel
             }
         }
 
+        /// <summary>
+        /// Toggles add-note mode; the control reads Isaddnote and puts it back when the note is
+        /// placed.
+        /// </summary>
         private void BtnNote_Click(object sender, EventArgs e)
         {
-           
-               ContextMenu menuNote = control.GetNoteMenu();
-               // The menu opens just below the Note button.
-               menuNote.Show(this, new System.Drawing.Point(BtnNote.Left,BtnNote.Bottom));
-            
+            Isaddnote = !Isaddnote;
+            BtnNote.Image = Isaddnote ? Properties.Resources.EDCNoteBtnPress : Properties.Resources.EDCNoteBtnNormal;
+            control.addnote();
         }
 
         private void BtnPreviousPage_Click(object sender, EventArgs e)
@@ -368,33 +429,49 @@ namespace com.briveria.PDFDisplayPanel
         }
 
         /// <summary>
-        /// Must match the button image. Both change together in BtnPageView_Click.
+        /// Must match the button image, which shows the view a click switches to. Both change
+        /// together in BtnPageView_Click.
         /// </summary>
-        private bool OnepageView = true;//true means  view one page,false means  view two pages
+        private bool twopageView = false;//true means  view two pages,false means  view one page
+
+        public bool TwopageView
+        {
+            set { twopageView = value; }
+        }
 
         private void BtnPageView_Click(object sender, EventArgs e)
         {
-            if (OnepageView == true)
-            {
-                BtnPageView.Image = Properties.Resources.EDCTwoPageNormal;
+            twopageView = !twopageView;
+            BtnPageView.Image = twopageView ? Properties.Resources.EDCOnePageNormal : Properties.Resources.EDCTwoPageNormal;
 
-                OnepageView = false;
-            }
-            else
-            {
-                BtnPageView.Image = Properties.Resources.EDCOnePageNormal;
-                OnepageView = true;
-            }
-
-            // Sends the new state after toggling. True means one-page view.
-            control.BtnPageView_Click(OnepageView);
+            // Sends the new state after toggling. True means two-page view.
+            control.BtnPageView_Click(twopageView);
         }
 
-
-
+        /// <summary>
+        /// Toggles highlight mode; the control reads Ishighlight and puts it back after a stroke.
+        /// </summary>
         private void BtnHighLight_Click_1(object sender, EventArgs e)
         {
+            Ishighlight = !Ishighlight;
+            BtnHighLight.Image = Ishighlight ? Properties.Resources.EDCHighLightBtnPress : Properties.Resources.EDCHighLightBtnNormal;
             control.Highlight_Click();
+        }
+
+        private void Btnmusic_Click(object sender, EventArgs e)
+        {
+            control.Setbgmusic();
+            Btnmusic.Image = control.Getmusicplaying() ? Properties.Resources.musicplay_normal : Properties.Resources.music_normal;
+        }
+
+        private void Switch_Click(object sender, EventArgs e)
+        {
+            control.SwithToolbar();
+        }
+
+        private void PDFDisplayToolBar_FormClosed(object sender, FormClosedEventArgs e)
+        {
+            toolbarclose = true;
         }
 
        private void PDFDisplayPanelToolbar_SizeChanged(object sender, EventArgs e)

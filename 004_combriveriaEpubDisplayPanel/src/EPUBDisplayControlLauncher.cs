@@ -52,5 +52,14 @@ namespace com.briveria.EpubDisplayPanel
         /// <param name="ID"></param>
         /// <returns></returns>
         public delegate string GetUIdstring(string ID);    
+
+        /// <summary>
+        /// Reader state: Mainform writes 1 when it opens a book, the panel writes 2 when the reader
+        /// window takes the focus.
+        /// </summary>
+        public enum EpubState
+        {
+            None = 0
+        }
     }
 }

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
-using EPUBPLAYER;
+using static com.briveria.EpubDisplayPanel.EPUBPLAYER;
 using System.Collections;
 
 namespace com.briveria.EpubDisplayPanel

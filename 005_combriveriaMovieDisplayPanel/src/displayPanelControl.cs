@@ -13,7 +13,7 @@ namespace com.briveria.MovieDisplayPanel
     /// Drives the native player through FFQlay and keeps three windows in step with it: the
     /// floating control bar, the volume popup and the borderless fullscreen form.
     /// </summary>
-    class displayPanelControl :MovieDisplayPanelLauncher.IDisplayControl,
+    class displayPanelControl :IDisplayControl,
           MovieDisplayPanelLauncher.ISDLControl, MovieDisplayPanelLauncher.IMovieControl
     {
         const int Defultvol = 50;
@@ -41,7 +41,7 @@ namespace com.briveria.MovieDisplayPanel
         {
             get { return movieDisplayPanel; }
         }
-        int MovieDisplayPanelLauncher.IDisplayControl.MovieVolume
+        int IDisplayControl.MovieVolume
         {
             get { return volume; }
             // Setting the volume also sends it to the player and updates the mute icon, since
@@ -425,11 +425,10 @@ namespace com.briveria.MovieDisplayPanel
                     controlform.Owner = movieDisplayPanel.Parent as Form;
                     controlform.Width = width;
                     controlform.Location = new Point(panelLocate.X, panelLocate.Y + height - controlform.Height);
-                    // The title is the text after the last backslash. For example, "C:\v\a.mp4"
-                    // gives "a.mp4". With no backslash, LastIndexOf returns -1 and the whole path
-                    // is used.
-                    const string Format = "\\";
-                    int length = filepath.LastIndexOf(Format);
+                    // The title is the text after the last backslash or slash. For example,
+                    // "C:\v\a.mp4" or "/v/a.mp4" gives "a.mp4". With neither, LastIndexOfAny
+                    // returns -1 and the whole path is used.
+                    int length = filepath.LastIndexOfAny(new char[] { '\\', '/' });
                     string name = filepath.Substring(length + 1);
                     controlform.lbFSCurrentPlaying.Text = name;
                 }

@@ -11,7 +11,9 @@ namespace com.briveria.Utility
         public enum PlayerType
         {
             PDF,
-            EPUB
+            EPUB,
+            PlayerType_Democratization = PDF,
+            CLIENT = EPUB
         };
 
         INoteControl control;

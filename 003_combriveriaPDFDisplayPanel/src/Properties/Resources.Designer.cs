@@ -418,23 +418,23 @@ namespace com.briveria.PDFDisplayPanel.Properties {
             }
         }
         
-        internal static System.Drawing.Bitmap ixtador_button_more {
+        internal static System.Drawing.Bitmap gsi_button_more {
             get {
-                object obj = ResourceManager.GetObject("ixtador_button_more", resourceCulture);
+                object obj = ResourceManager.GetObject("gsi_button_more", resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
         
-        internal static System.Drawing.Bitmap ixtador_button_more_movie {
+        internal static System.Drawing.Bitmap gsi_button_more_movie {
             get {
-                object obj = ResourceManager.GetObject("ixtador_button_more_movie", resourceCulture);
+                object obj = ResourceManager.GetObject("gsi_button_more_movie", resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }
         
-        internal static System.Drawing.Bitmap ixtador_button_more_moviepress {
+        internal static System.Drawing.Bitmap gsi_button_more_moviepress {
             get {
-                object obj = ResourceManager.GetObject("ixtador_button_more_moviepress", resourceCulture);
+                object obj = ResourceManager.GetObject("gsi_button_more_moviepress", resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }

@@ -983,8 +983,8 @@ namespace Presenter
 
             foreach (DriveInfo item in allDrives)
             {
-                // Only ready removable drives accepted by SA.IsIXTADORCard are treated as cards.
-                if (item.IsReady && item.DriveType == DriveType.Removable && SA.IsIXTADORCard(item.Name.ToString()))
+                // Only ready removable drives accepted by SA.IsGSICard are treated as cards.
+                if (item.IsReady && item.DriveType == DriveType.Removable && SA.IsGSICard(item.Name.ToString()))
                 {
                     SDdrivers.Add(item.Name);
                 }

@@ -1,4 +1,4 @@
-using Utility;
+using com.briveria.Utility;
 
 namespace com.briveria.player
 {

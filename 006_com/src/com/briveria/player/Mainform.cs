@@ -20,8 +20,8 @@ using com.briveria.EpubDisplayPanel;
 using com.briveria.MovieDisplayPanel;
 using com.briveria.MusicDisplayPanel;
 using com.briveria.Utility;
-using com.briveria.player.Data;
-using com.briveria.player.Presenter;
+using Data;
+using Presenter;
 using com.briveria.player;
 
 
@@ -1077,7 +1077,7 @@ namespace com.briveria.player
             IPDFDisplayControl pdfcontrol = (IPDFDisplayControl)pdfControl;
             if (pdfcontrol != null)
             {
-                if (pdfcontrol.PDFError != PDFDisplayControlLauncher.eBookErrorCode.NO_ERROR)
+                if (pdfcontrol.PDFError != PDFDisplayControlLauncher.eBookErrorCode.errNone)
                 {
                     string error = CheckIsContenterror(pdfcontrol.GetSAErrorCode());
                     if (!string.IsNullOrEmpty(error))
@@ -1105,7 +1105,7 @@ namespace com.briveria.player
             IEPUBDisplayControl epubcontrol = (IEPUBDisplayControl)epubControl;
             if (epubcontrol != null)
             {
-                if (epubcontrol.EPUBError != EPUBDisplayControlLauncher.eBookErrorCode.NO_ERROR || epubcontrol.GetSAErrorCode()!=0)
+                if (epubcontrol.EPUBError != EPUBDisplayControlLauncher.eBookErrorCode.errNone || epubcontrol.GetSAErrorCode()!=0)
                 {
                     string error = CheckIsContenterror(epubcontrol.GetSAErrorCode());
                     if (!string.IsNullOrEmpty(error))
@@ -1141,7 +1141,7 @@ namespace com.briveria.player
             {
                 if (moviecontrol != null)
                 {
-                    if (moviecontrol.MovieError != MovieDisplayPanelLauncher.MovieErrorCode.NO_ERROR)
+                    if (moviecontrol.MovieError != MovieDisplayPanelLauncher.MovieErrorCode.errNone)
                     {
                         CheckError.ShowError(getString("POPUP_FILE_FORMAT_ERROR"), this);
                         result = false;
@@ -1230,7 +1230,7 @@ namespace com.briveria.player
             IMusicControl musiccontrol = (IMusicControl)musicControl;
             if (musiccontrol != null)
             {
-                if (musiccontrol.musicError != MusicDisplayPanelLauncher.MusicErrorCode.NO_ERROR)
+                if (musiccontrol.musicError != MusicDisplayPanelLauncher.MusicErrorCode.errNone)
                 {
                     result = true;
                 }
@@ -2061,6 +2061,24 @@ namespace com.briveria.player
         /// </summary>
         protected override void WndProc(ref System.Windows.Forms.Message m)
         {
+            if (m.Msg == WindowHandler.WM_MYDATA)
+            {
+                // A second copy has written "path##BriveRia&&" over the start of the shared
+                // mapping. The handle is written back for the next copy, and the item of the
+                // current list with that path is opened as a click on its cover does.
+                string data = Marshal.PtrToStringUni(ShareMemory.mapAddress, 1024);
+                string path = data.Substring(0, data.IndexOf("##BriveRia&&"));
+                WriteHandleToShareMemory();
+                foreach (Control cover in fileFlowlayout.Controls)
+                {
+                    if (string.Compare((cover.Tag as Data.Mylistfile).filepath, path, true) == 0)
+                    {
+                        albumpic_Click(cover, null);
+                        break;
+                    }
+                }
+                return;
+            }
             if (m.Msg == WM_NCLBUTTONDBLCLK)
             {
                 if (this.WindowState == FormWindowState.Maximized)
@@ -2133,6 +2151,15 @@ namespace com.briveria.player
                 }
             }
             base.WndProc(ref m);
+        }
+        /// <summary>
+        /// Writes this window's handle and the "##BriveRiaHandle&&" marker at the start of the
+        /// shared mapping, where a second copy reads it before posting WM_MYDATA.
+        /// </summary>
+        public void WriteHandleToShareMemory()
+        {
+            string handle = this.Handle.ToString() + "##BriveRiaHandle&&";
+            Marshal.Copy(handle.ToCharArray(), 0, ShareMemory.mapAddress, handle.Length);
         }
         /// <summary>
         /// Windows Forms has no window-state-changed event, so a state change is detected here by

@@ -34,8 +34,8 @@ namespace com.briveria.player
             Application.SetCompatibleTextRenderingDefault(false);
             AppDomain currentDomain = AppDomain.CurrentDomain;
             currentDomain.AppendPrivatePath("library");//增加目錄到dll搜尋路徑
-            String execDir = new Uri(Path.GetDirectoryName(
-            Assembly.GetExecutingAssembly().GetName().CodeBase)).LocalPath;
+            String execDir = Path.GetDirectoryName(new Uri(
+            Assembly.GetExecutingAssembly().GetName().CodeBase).LocalPath);
             if (new FileInfo(execDir + LIBRARY_FORDER + @"\MovieDisplayPanel.dll").Exists)
                 MOVIE = true;
             if (new FileInfo(execDir + LIBRARY_FORDER + @"\PDFDisplayPanel.dll").Exists)
@@ -65,7 +65,9 @@ namespace com.briveria.player
                 ShareMemory.mapHandle = ShareMemory.CreateFileMapping(ShareMemory.InvalidHandleValue, IntPtr.Zero, 0x04, 0, 1024, Application.ProductName.ToString());
                 ShareMemory.mapAddress = ShareMemory.MapViewOfFile(ShareMemory.mapHandle, ShareMemory.FILE_MAP_ALL_ACCESS, 0, 0, IntPtr.Zero);
 
-                Application.Run(new Mainform());
+                Mainform mainform = new Mainform();
+                mainform.WriteHandleToShareMemory();
+                Application.Run(mainform);
              
             }
 
@@ -81,7 +83,7 @@ namespace com.briveria.player
                     }
                     ShareMemory.mapHandle = ShareMemory.CreateFileMapping(ShareMemory.InvalidHandleValue, IntPtr.Zero, 0x04, 0, 1024, Application.ProductName.ToString());
                     ShareMemory.mapAddress = ShareMemory.MapViewOfFile(ShareMemory.mapHandle, ShareMemory.FILE_MAP_ALL_ACCESS, 0, 0, IntPtr.Zero);
-                    string GetData = Marshal.PtrToStringAuto(ShareMemory.mapAddress, 1024);
+                    string GetData = Marshal.PtrToStringUni(ShareMemory.mapAddress, 1024);
                     // The running copy is expected to have written its window handle before the
                     // "##BriveRiaHandle&&" marker. If the marker is missing, IndexOf returns -1
                     // and Substring throws, which ends the forwarding quietly.

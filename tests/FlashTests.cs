@@ -1,0 +1,398 @@
+using System;
+using System.Collections.Concurrent;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using com.briveria.FlashDisplayPanel;
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>
+    /// The Flash panel driven as Mainform drives it: the launcher's shared control, its panel in a host form's
+    /// MediaDisplayPanel, Play(path), then the Flashbar's buttons and the full-screen form's keys.
+    /// </summary>
+    public class FlashTests : IDisposable
+    {
+        #region UI thread, host and helpers
+
+        // Every form of the shared control lives on one thread for the whole run, as in the program.
+        static readonly BlockingCollection<Action> uiWork = new BlockingCollection<Action>();
+
+        static FlashTests()
+        {
+            Thread t = new Thread(() => { foreach (Action a in uiWork.GetConsumingEnumerable()) a(); });
+            t.IsBackground = true;
+            t.SetApartmentState(ApartmentState.STA);
+            t.Start();
+        }
+
+        static void Ui(Action action)
+        {
+            Exception error = null;
+            using (ManualResetEventSlim done = new ManualResetEventSlim())
+            {
+                uiWork.Add(() =>
+                {
+                    try { action(); }
+                    catch (Exception ex) { error = ex; }
+                    finally { done.Set(); }
+                });
+                done.Wait();
+            }
+            if (error != null)
+                throw new Exception("UI thread: " + error.Message, error);
+        }
+
+        class Host : Form
+        {
+            public Panel MediaDisplayPanel = new Panel();
+
+            public Host()
+            {
+                StartPosition = FormStartPosition.Manual;
+                Location = new System.Drawing.Point(20, 20);
+                Size = new System.Drawing.Size(800, 600);
+                MediaDisplayPanel.Dock = DockStyle.Fill;
+                Controls.Add(MediaDisplayPanel);
+            }
+        }
+
+        static Host host;
+        static int finished;
+        static readonly List<object> logged = new List<object>();
+
+        // Mainform.BackToMain: clears the media panel.
+        static void BackToMain()
+        {
+            finished++;
+            host.MediaDisplayPanel.Controls.Clear();
+        }
+
+        static void Log(object o)
+        {
+            logged.Add(o);
+        }
+
+        readonly string dir;
+
+        public FlashTests()
+        {
+            dir = Path.Combine(Path.GetTempPath(), "flashtests_" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            Ui(() =>
+            {
+                finished = 0;
+                logged.Clear();
+                host = new Host();
+                host.Show();
+                Pump(100);
+            });
+        }
+
+        public void Dispose()
+        {
+            Ui(() =>
+            {
+                IDisplayControl c = FlashDisplayPanelLauncher.FlashDisplayControl;
+                if (Field(c, "player") != null && c.FlashDisplayPanel.Controls.Contains((Control)Field(c, "player")))
+                    c.Stop();
+                Pump(300);
+                host.MediaDisplayPanel.Controls.Clear();
+                foreach (Form f in host.OwnedForms)
+                    f.Owner = null;
+                host.Dispose();
+                // The callbacks are static in the panel: leave them unset for the next host.
+                Type t = typeof(FlashDisplayPanelLauncher).Assembly.GetType("com.briveria.FlashDisplayPanel.displayPanelControl");
+                t.GetField("playfinish").SetValue(null, null);
+                t.GetField("log").SetValue(null, null);
+            });
+            try { Directory.Delete(dir, true); } catch (IOException) { }
+        }
+
+        // Mainform.setupFlashComponent.
+        static IDisplayControl Setup()
+        {
+            IDisplayControl c = FlashDisplayPanelLauncher.FlashDisplayControl;
+            host.MediaDisplayPanel.Controls.Add(c.FlashDisplayPanel);
+            c.FlashDisplayPanel.Dock = DockStyle.Fill;
+            if (c.PlayFinish == null)
+                c.PlayFinish += new FlashDisplayPanelLauncher.PlayFinish(BackToMain);
+            if (c.Log == null)
+                c.Log = new FlashDisplayPanelLauncher.SimpleDelegate(Log);
+            c.mainform = host;
+            return c;
+        }
+
+        // A one-frame uncompressed SWF.
+        string Swf(string name)
+        {
+            byte[] body = { 0x00, 0x00, 0x18, 0x01, 0x00, 0x40, 0x00, 0x00, 0x00 };
+            byte[] file = new byte[8 + body.Length];
+            file[0] = (byte)'F'; file[1] = (byte)'W'; file[2] = (byte)'S'; file[3] = 10;
+            BitConverter.GetBytes(file.Length).CopyTo(file, 4);
+            body.CopyTo(file, 8);
+            string path = Path.Combine(dir, name);
+            File.WriteAllBytes(path, file);
+            return path;
+        }
+
+        static object Field(object o, string name)
+        {
+            return o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(o);
+        }
+
+        static Form Bar(IDisplayControl c) { return (Form)Field(c, "flashtoolbar"); }
+        static Form FullForm(IDisplayControl c) { return (Form)Field(c, "videoFrom"); }
+        static Control Player(IDisplayControl c) { return (Control)Field(c, "player"); }
+
+        static void Pump(int ms)
+        {
+            DateTime end = DateTime.Now.AddMilliseconds(ms);
+            while (DateTime.Now < end) { Application.DoEvents(); Thread.Sleep(10); }
+        }
+
+        static bool WaitFor(Func<bool> cond, int ms)
+        {
+            DateTime end = DateTime.Now.AddMilliseconds(ms);
+            while (!cond())
+            {
+                if (DateTime.Now > end) return false;
+                Application.DoEvents();
+                Thread.Sleep(10);
+            }
+            return true;
+        }
+
+        static void Raise(Control c, string method, EventArgs e)
+        {
+            typeof(Control).GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(c, new object[] { e });
+        }
+
+        static void ClickStop(IDisplayControl c)
+        {
+            Control stop = Bar(c).Controls.Find("Backbtn", true)[0];
+            Raise(stop, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, 5, 5, 0));
+            Raise(stop, "OnMouseUp", new MouseEventArgs(MouseButtons.Left, 1, 5, 5, 0));
+        }
+
+        static void ClickFullScreen(IDisplayControl c)
+        {
+            Raise(Bar(c).Controls.Find("fullScreen", true)[0], "OnClick", EventArgs.Empty);
+        }
+
+        static bool PressKey(Form f, Keys key)
+        {
+            Message m = new Message();
+            MethodInfo pck = f.GetType().GetMethod("ProcessCmdKey", BindingFlags.Instance | BindingFlags.NonPublic);
+            return (bool)pck.Invoke(f, new object[] { m, key });
+        }
+
+        static int ExpectedBarY(IDisplayControl c)
+        {
+            System.Drawing.Point start = host.PointToScreen(c.FlashDisplayPanel.Location);
+            return start.Y + host.Height - ((Form)Field(c, "controlform")).Height - 3;
+        }
+
+        #endregion
+
+        #region Jobs
+
+        [Fact]
+        public void Play_swf_puts_player_in_panel_and_shows_bar_after_delay()
+        {
+            string swf = Swf("a.swf");
+            Ui(() =>
+            {
+                IDisplayControl c = Setup();
+                Bar(c).Visible = false;
+                c.Play(swf);
+                Control player = Player(c);
+                Assert.Contains(player, c.FlashDisplayPanel.Controls.List());
+                Assert.True(player.Visible);
+                Assert.Equal(DockStyle.Fill, player.Dock);
+                Pump(1000);
+                Assert.False(Bar(c).Visible);
+                Assert.True(WaitFor(() => Bar(c).Visible, 3000), "the Flashbar shows after its delay");
+                Assert.Same(host, Bar(c).Owner);
+                Assert.Equal(host.Width - 18, Bar(c).Width);
+                Assert.Equal(ExpectedBarY(c), Bar(c).Top);
+                Assert.Equal(0, finished);
+            });
+        }
+
+        [Fact]
+        public void Stop_button_stops_leaves_full_screen_and_returns_to_main()
+        {
+            string swf = Swf("b.swf");
+            Ui(() =>
+            {
+                IDisplayControl c = Setup();
+                c.Play(swf);
+                Control player = Player(c);
+                Assert.True(WaitFor(() => Bar(c).Visible, 3000));
+                ClickFullScreen(c);
+                Assert.True(FullForm(c).Visible);
+
+                ClickStop(c);
+                Assert.Equal(1, finished);
+                Assert.False(FullForm(c).Visible);
+                Assert.True(host.Visible);
+                Assert.False(Bar(c).Visible);
+                Assert.False(player.Visible);
+                Assert.DoesNotContain(player, c.FlashDisplayPanel.Controls.List());
+                Assert.Empty(host.MediaDisplayPanel.Controls);
+                // The stopped player is disposed shortly after, and the next Play makes a new one.
+                Assert.True(WaitFor(() => player.IsDisposed, 2000));
+                Assert.Null(Player(c));
+                Assert.Empty(logged);
+            });
+        }
+
+        [Fact]
+        public void Full_screen_button_moves_player_to_FlashForm_and_Escape_brings_it_back()
+        {
+            string swf = Swf("c.swf");
+            Ui(() =>
+            {
+                IDisplayControl c = Setup();
+                c.Play(swf);
+                Assert.True(WaitFor(() => Bar(c).Visible, 3000));
+
+                ClickFullScreen(c);
+                Form full = FullForm(c);
+                Assert.True(full.Visible);
+                Assert.Same(full, Player(c).Parent);
+                Assert.False(host.Visible);
+                Assert.False(c.FlashDisplayPanel.Visible);
+                // After its delay the bar sits along the full-screen form's bottom edge.
+                Assert.True(WaitFor(() => Bar(c).Owner == full && Bar(c).Visible, 3000));
+                Assert.Equal(full.Height - Bar(c).Height, Bar(c).Top);
+                Assert.Equal(full.Width, Bar(c).Width);
+
+                Assert.True(PressKey(full, Keys.Escape));
+                Assert.False(full.Visible);
+                Assert.True(host.Visible);
+                Assert.True(c.FlashDisplayPanel.Visible);
+                Assert.Same(c.FlashDisplayPanel, Player(c).Parent);
+                Assert.Equal(0, finished);
+
+                // A second entry builds a new full-screen form.
+                ClickFullScreen(c);
+                Assert.NotSame(full, FullForm(c));
+                Assert.True(full.IsDisposed);
+                Assert.Same(FullForm(c), Player(c).Parent);
+                ClickFullScreen(c);
+                Assert.Same(c.FlashDisplayPanel, Player(c).Parent);
+                Assert.Equal(0, finished);
+            });
+        }
+
+        [Fact]
+        public void Location_change_and_resize_move_the_bar_with_the_panel()
+        {
+            string swf = Swf("d.swf");
+            Ui(() =>
+            {
+                IDisplayControl c = Setup();
+                c.Play(swf);
+                Assert.True(WaitFor(() => Bar(c).Visible, 3000));
+
+                host.Location = new System.Drawing.Point(60, 45);
+                Pump(200);
+                c.Flash_LocationChange();
+                Assert.Equal(host.PointToScreen(c.FlashDisplayPanel.Location).X, Bar(c).Left);
+                Assert.Equal(ExpectedBarY(c), Bar(c).Top);
+
+                host.Size = new System.Drawing.Size(700, 500);
+                Pump(200);
+                Assert.Equal(700 - 18, Bar(c).Width);
+                Assert.Equal(ExpectedBarY(c), Bar(c).Top);
+                Assert.Equal(0, finished);
+            });
+        }
+
+        [Fact]
+        public void Refused_gfl_and_missing_file_end_without_a_crash()
+        {
+            string gfl = Swf("e.gfl");
+            string missing = Path.Combine(dir, "missing.swf");
+            Ui(() =>
+            {
+                IDisplayControl c = Setup();
+                Bar(c).Visible = false;
+                c.Play(gfl);
+                Pump(2500);
+                Assert.False(Bar(c).Visible);
+
+                c.Play(missing);
+                Pump(2500);
+                Assert.False(Bar(c).Visible);
+                Assert.Equal(0, finished);
+
+                // The user still gets back to the main screen.
+                c.Stop();
+                Assert.Equal(1, finished);
+            });
+        }
+
+        #endregion
+
+        #region Rules the jobs rest on
+
+        [Fact]
+        public void Gfl_suffix_in_any_case_goes_through_the_card_library()
+        {
+            string upper = Swf("f.GFL");
+            string swf = Swf("g.swf");
+            Ui(() =>
+            {
+                IDisplayControl c = Setup();
+                Bar(c).Visible = false;
+                c.Play(upper);
+                Pump(2500);
+                Assert.False(Bar(c).Visible);
+
+                // The same bytes under a plain name play.
+                c.Play(swf);
+                Assert.True(WaitFor(() => Bar(c).Visible, 3000));
+            });
+        }
+
+        [Fact]
+        public void Ready_state_4_at_the_movie_end_stops_and_returns_to_main()
+        {
+            string swf = Swf("h.swf");
+            Ui(() =>
+            {
+                IDisplayControl c = Setup();
+                c.Play(swf);
+                Control player = Player(c);
+                FieldInfo ev = player.GetType().GetField("OnReadyStateChange", BindingFlags.Instance | BindingFlags.NonPublic);
+                Delegate handler = (Delegate)ev.GetValue(player);
+
+                handler.DynamicInvoke(player, new AxShockwaveFlashObjects._IShockwaveFlashEvents_OnReadyStateChangeEvent(3));
+                Assert.Equal(0, finished);
+                Assert.Contains(player, c.FlashDisplayPanel.Controls.List());
+
+                // The plain player knows no frames, so state 4 finds the end reached.
+                handler.DynamicInvoke(player, new AxShockwaveFlashObjects._IShockwaveFlashEvents_OnReadyStateChangeEvent(4));
+                Assert.Equal(1, finished);
+                Assert.DoesNotContain(player, c.FlashDisplayPanel.Controls.List());
+            });
+        }
+
+        #endregion
+    }
+
+    static class FlashTestsControlExtensions
+    {
+        public static IEnumerable<Control> List(this Control.ControlCollection controls)
+        {
+            foreach (Control c in controls)
+                yield return c;
+        }
+    }
+}

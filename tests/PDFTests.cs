@@ -1,0 +1,323 @@
+using System;
+using System.Collections.Concurrent;
+using System.Collections.Generic;
+using System.Drawing;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Text;
+using System.Threading;
+using System.Windows.Forms;
+using com.briveria.PDFDisplayPanel;
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>
+    /// The PDF panel driven as Mainform drives it: the launcher's shared control, its panel in a host form's
+    /// MediaDisplayPanel, Play(path, dbpath, bgplaying), then the toolbar window, the page boxes and the side pane.
+    /// Books are small PDFs written here, read by the PDFium-backed engine stand-in.
+    /// </summary>
+    public class PDFTests : IDisposable
+    {
+        #region UI thread, host and helpers
+
+        // The shared control and its forms live on one thread for the whole run, as in the program.
+        static readonly BlockingCollection<Action> uiWork = new BlockingCollection<Action>();
+
+        static PDFTests()
+        {
+            Thread t = new Thread(() => { foreach (Action a in uiWork.GetConsumingEnumerable()) a(); });
+            t.IsBackground = true;
+            t.SetApartmentState(ApartmentState.STA);
+            t.Start();
+        }
+
+        static void Ui(Action action)
+        {
+            Exception error = null;
+            using (ManualResetEventSlim done = new ManualResetEventSlim())
+            {
+                uiWork.Add(() =>
+                {
+                    try { action(); }
+                    catch (Exception ex) { error = ex; }
+                    finally { done.Set(); }
+                });
+                done.Wait();
+            }
+            if (error != null)
+                throw new Exception("UI thread: " + error.Message, error);
+        }
+
+        class Host : Form
+        {
+            public Panel MediaDisplayPanel = new Panel();
+
+            public Host()
+            {
+                StartPosition = FormStartPosition.Manual;
+                Location = new Point(10, 10);
+                Size = new Size(900, 700);
+                MediaDisplayPanel.Dock = DockStyle.Fill;
+                Controls.Add(MediaDisplayPanel);
+            }
+        }
+
+        static Host host;
+        static readonly List<PDFDisplayControlLauncher.eBookErrorCode> backToMain = new List<PDFDisplayControlLauncher.eBookErrorCode>();
+        static readonly List<object> logged = new List<object>();
+
+        readonly string dir;
+
+        public PDFTests()
+        {
+            dir = Path.Combine(Path.GetTempPath(), "pdftests_" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            Ui(() =>
+            {
+                if (host == null || host.IsDisposed)
+                {
+                    host = new Host();
+                }
+                host.Show();
+                backToMain.Clear();
+                logged.Clear();
+            });
+        }
+
+        public void Dispose()
+        {
+            Ui(() =>
+            {
+                foreach (Form f in Application.OpenForms.Cast<Form>().ToList())
+                {
+                    if (MessageFormLike(f))
+                        f.Close();
+                }
+                if (Pdf.PDFDisplayPanel.Parent != null)
+                    Control.Stop();
+                if (!host.Visible)
+                    host.Show();
+                Pump(50);
+            });
+            try { Directory.Delete(dir, true); } catch (IOException) { }
+        }
+
+        static bool MessageFormLike(Form f)
+        {
+            return f is com.briveria.Utility.MessageForm || f is com.briveria.Utility.ColorPickerControl || f is com.briveria.Utility.NoteControl;
+        }
+
+        static IPDFDisplayControl Pdf
+        {
+            get { return PDFDisplayControlLauncher.getPDFDisplayControl(); }
+        }
+
+        static IPDFControl Control
+        {
+            get { return (IPDFControl)Pdf; }
+        }
+
+        static void Pump(int ms)
+        {
+            DateTime end = DateTime.Now.AddMilliseconds(ms);
+            while (DateTime.Now < end)
+            {
+                Application.DoEvents();
+                Thread.Sleep(5);
+            }
+        }
+
+        static bool WaitFor(Func<bool> condition, int ms = 5000)
+        {
+            DateTime end = DateTime.Now.AddMilliseconds(ms);
+            while (DateTime.Now < end)
+            {
+                Application.DoEvents();
+                if (condition())
+                    return true;
+                Thread.Sleep(10);
+            }
+            return condition();
+        }
+
+        // Mainform.setupPDFComponent and the PDF branch of its play path.
+        static void Open(string path)
+        {
+            IPDFDisplayControl pdfcontrol = Pdf;
+            host.MediaDisplayPanel.Controls.Add(pdfcontrol.PDFDisplayPanel);
+            pdfcontrol.PDFDisplayPanel.Dock = DockStyle.Fill;
+            if (pdfcontrol.GetUIstring == null)
+                pdfcontrol.GetUIstring = new PDFDisplayControlLauncher.GetUIdstring(id => id);
+            pdfcontrol.mainform = host;
+            pdfcontrol.SwitchToMain = new PDFDisplayControlLauncher.BackToMain(BackToMain);
+            pdfcontrol.Log = new PDFDisplayControlLauncher.SimpleDelegate(o => logged.Add(o));
+            host.MediaDisplayPanel.Visible = true;
+            pdfcontrol.Play(path, Path.GetDirectoryName(path) + "/", false);
+            Pump(300);
+        }
+
+        // Mainform.PdfBackToMain / BackToMain: reads the panel's error and clears the media panel.
+        static void BackToMain(bool hasmedia, string type, string rate, MenuItem item, bool bgplaying)
+        {
+            backToMain.Add(Pdf.PDFError);
+            host.MediaDisplayPanel.Controls.Clear();
+        }
+
+        static PDFDisplayToolBar Toolbar
+        {
+            get { return host.OwnedForms.OfType<PDFDisplayToolBar>().LastOrDefault(f => !f.IsDisposed); }
+        }
+
+        static T Find<T>(System.Windows.Forms.Control root, string name) where T : System.Windows.Forms.Control
+        {
+            foreach (System.Windows.Forms.Control c in root.Controls)
+            {
+                if (c.Name == name && c is T)
+                    return (T)c;
+                T found = Find<T>(c, name);
+                if (found != null)
+                    return found;
+            }
+            return null;
+        }
+
+        static PictureBox Page1
+        {
+            get { return (PictureBox)Pdf.PDFDisplayPanel.GetType().GetProperty("Displaypage1").GetValue(Pdf.PDFDisplayPanel); }
+        }
+
+        static PictureBox Page2
+        {
+            get { return (PictureBox)Pdf.PDFDisplayPanel.GetType().GetProperty("Displaypage2").GetValue(Pdf.PDFDisplayPanel); }
+        }
+
+        static Panel PDFpanel
+        {
+            get { return Find<Panel>(Pdf.PDFDisplayPanel, "PDFpanel"); }
+        }
+
+        // Raises a control's protected On<Event> as the window system would.
+        static void Raise(System.Windows.Forms.Control c, string method, EventArgs e)
+        {
+            c.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public, null, new[] { e.GetType() }, null).Invoke(c, new object[] { e });
+        }
+
+        static void Key(System.Windows.Forms.TextBox box, string text)
+        {
+            box.Text = text;
+            Raise(box, "OnKeyDown", new KeyEventArgs(Keys.Return));
+        }
+
+        // Counts the pixels that are clearly not white: the text the engine drew.
+        static int InkPixels(Image image)
+        {
+            Bitmap b = new Bitmap(image);
+            int ink = 0;
+            for (int y = 0; y < b.Height; y += 2)
+                for (int x = 0; x < b.Width; x += 2)
+                    if (b.GetPixel(x, y).GetBrightness() < 0.5f)
+                        ink++;
+            b.Dispose();
+            return ink;
+        }
+
+        // Runs action when a form of type T is open during a modal loop (a timer on the UI thread).
+        static void WhenShown<T>(Action<T> action) where T : Form
+        {
+            System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer();
+            timer.Interval = 50;
+            timer.Tick += (s, e) =>
+            {
+                T form = Application.OpenForms.OfType<T>().FirstOrDefault(f => f.Visible);
+                if (form != null)
+                {
+                    timer.Stop();
+                    timer.Dispose();
+                    action(form);
+                }
+            };
+            timer.Start();
+        }
+
+        /// <summary>
+        /// A small PDF: pages of Helvetica text lines (24 pt, 40 pt apart, from 72,720 down) on US-letter pages,
+        /// with one outline entry per page when outline is set ("Chapter n", its first child on the same page).
+        /// </summary>
+        static void MakePdf(string path, int pages, int lines, bool outline)
+        {
+            List<string> objs = new List<string>();
+            int firstPage = 4;
+            int outRoot = firstPage + 2 * pages;
+            objs.Add("<< /Type /Catalog /Pages 2 0 R" + (outline ? " /Outlines " + outRoot + " 0 R" : "") + " >>");
+            objs.Add("<< /Type /Pages /Kids [" + string.Join(" ", Enumerable.Range(0, pages).Select(i => (firstPage + 2 * i) + " 0 R")) + "] /Count " + pages + " >>");
+            objs.Add("<< /Type /Font /Subtype /Type1 /BaseFont /Helvetica >>");
+            for (int p = 0; p < pages; p++)
+            {
+                StringBuilder c = new StringBuilder("BT /F1 24 Tf 72 720 Td");
+                for (int l = 0; l < lines; l++)
+                    c.Append(" (Page " + (p + 1) + " line " + (l + 1) + " of the book) Tj 0 -40 Td");
+                c.Append(" ET");
+                objs.Add("<< /Type /Page /Parent 2 0 R /MediaBox [0 0 612 792] /Resources << /Font << /F1 3 0 R >> >> /Contents " + (firstPage + 2 * p + 1) + " 0 R >>");
+                objs.Add("<< /Length " + c.Length + " >>\nstream\n" + c + "\nendstream");
+            }
+            if (outline)
+            {
+                // Top-level items outRoot+1 .. outRoot+pages, then one child per item.
+                int top = outRoot + 1, child = outRoot + 1 + pages;
+                objs.Add("<< /Type /Outlines /First " + top + " 0 R /Last " + (top + pages - 1) + " 0 R /Count " + pages + " >>");
+                for (int i = 0; i < pages; i++)
+                {
+                    string s = "<< /Title (Chapter " + (i + 1) + ") /Parent " + outRoot + " 0 R /Dest [" + (firstPage + 2 * i) + " 0 R /Fit] /First " + (child + i) + " 0 R /Last " + (child + i) + " 0 R /Count 1";
+                    if (i > 0) s += " /Prev " + (top + i - 1) + " 0 R";
+                    if (i < pages - 1) s += " /Next " + (top + i + 1) + " 0 R";
+                    objs.Add(s + " >>");
+                }
+                for (int i = 0; i < pages; i++)
+                    objs.Add("<< /Title (Section " + (i + 1) + ".1) /Parent " + (top + i) + " 0 R /Dest [" + (firstPage + 2 * i) + " 0 R /Fit] >>");
+            }
+            StringBuilder b = new StringBuilder("%PDF-1.4\n");
+            List<int> offsets = new List<int>();
+            for (int i = 0; i < objs.Count; i++)
+            {
+                offsets.Add(b.Length);
+                b.Append((i + 1) + " 0 obj\n" + objs[i] + "\nendobj\n");
+            }
+            int xref = b.Length;
+            b.Append("xref\n0 " + (objs.Count + 1) + "\n0000000000 65535 f \n");
+            foreach (int o in offsets)
+                b.Append(o.ToString("D10") + " 00000 n \n");
+            b.Append("trailer\n<< /Size " + (objs.Count + 1) + " /Root 1 0 R >>\nstartxref\n" + xref + "\n%%EOF\n");
+            File.WriteAllText(path, b.ToString(), Encoding.ASCII);
+        }
+
+        string Book(string name = "book.pdf", int pages = 4, int lines = 5, bool outline = true)
+        {
+            string path = Path.Combine(dir, name);
+            MakePdf(path, pages, lines, outline);
+            return path;
+        }
+
+        #endregion
+
+        #region jobs
+
+        [Fact]
+        public void OpenRendersFirstPageAndShowsPageBox()
+        {
+            string path = Book();
+            Ui(() =>
+            {
+                Open(path);
+                Assert.NotNull(Page1.Image);
+                Assert.True(InkPixels(Page1.Image) > 50, "page 1 has text drawn");
+                Assert.Equal("1 / 4", Toolbar.TBPageNumber.Text);
+                Assert.True(Toolbar.Visible);
+                Assert.Empty(backToMain);
+            });
+        }
+
+        #endregion
+    }
+}
