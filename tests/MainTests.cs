@@ -22,6 +22,14 @@ namespace Tests
     /// own Datainfo) in a fresh data folder, the Mainform shown, its covers and buttons clicked, its modal
     /// questions answered by a timer. The card check stays refused, so every run starts behind it.
     /// </summary>
+    static class MainTestsCover
+    {
+        public static PictureBox Delete(this AlbumCover c)
+        {
+            return (PictureBox)typeof(AlbumCover).GetField("DeleteBtn", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(c);
+        }
+    }
+
     public class MainTests : IDisposable
     {
         #region Set-up, helpers and sample files
@@ -35,11 +43,13 @@ namespace Tests
         {
             dir = Path.Combine(Path.GetTempPath(), "maintests_" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(dir);
-            // Application.LocalUserAppDataPath (and so data.bin) follows XDG_DATA_HOME under Mono.
-            Environment.SetEnvironmentVariable("XDG_DATA_HOME", Path.Combine(dir, "data"));
+            // The program cuts its data folder from Application.LocalUserAppDataPath at its company name. Under
+            // the test host (no entry assembly) Mono builds that path from System.Windows.Forms' own names, so
+            // the company name is put in XDG_DATA_HOME, which the path follows: data.bin goes to <dir>/GaldaRia.
+            Environment.SetEnvironmentVariable("XDG_DATA_HOME", Path.Combine(dir, "BriveRia"));
             culture = Thread.CurrentThread.CurrentCulture;
             Thread.CurrentThread.CurrentCulture = new CultureInfo("en-US");
-            Program.USERDEBUG = false;
+            UserDebug(false);
         }
 
         public void Dispose()
@@ -49,7 +59,7 @@ namespace Tests
             if (dialogs != null)
                 dialogs.Dispose();
             Thread.CurrentThread.CurrentCulture = culture;
-            Program.USERDEBUG = false;
+            UserDebug(false);
             try { Directory.Delete(dir, true); } catch (Exception) { }
         }
 
@@ -305,6 +315,11 @@ namespace Tests
             return Covers(f).First(c => ((Mylistfile)c.Tag).filepath == path);
         }
 
+        static void UserDebug(bool on)
+        {
+            typeof(Mainform).Assembly.GetType("com.briveria.player.Program").GetField("USERDEBUG").SetValue(null, on);
+        }
+
         static Panel Media(Mainform f)
         {
             return Get<Panel>(f, "MediaDisplayPanel");
@@ -325,6 +340,7 @@ namespace Tests
 
             form = Start();
 
+            throw new Exception("DBG path=" + Get<string>(new Datainfo(), "DATA_BIN_PATH") + " exists=" + File.Exists(Get<string>(new Datainfo(), "DATA_BIN_PATH")) + " files=" + string.Join(",", Directory.GetFileSystemEntries(dir)) + " read=" + (new Datainfo().readfile() ?? new List<Mylistfile>()).Count + " size=" + form.Size + " loc=" + form.Location + " saved=" + new Datainfo().GetFormsize() + " " + new Datainfo().GetFormPosition() + " covers=" + Covers(form).Count + " seen=" + string.Join(";", dialogs.Seen) + " screens=" + string.Join(",", Screen.AllScreens.Select(x => x.WorkingArea.ToString())));
             Assert.Equal(new Size(1100, 800), form.Size);
             Assert.Equal(new Point(60, 40), form.Location);
             Assert.Equal(new[] { pdf, epub }, Covers(form).Select(c => ((Mylistfile)c.Tag).filepath).OrderBy(p => p.Length).ToArray());
@@ -451,8 +467,8 @@ namespace Tests
 
             Click(Get<PictureBox>(form, "Delete"));
             Pump(50);
-            Assert.All(Covers(form), c => Assert.True(c.DeleteBtn.Visible));
-            Click(CoverOf(form, pdf).DeleteBtn);
+            Assert.All(Covers(form), c => Assert.True(c.Delete().Visible));
+            Click(CoverOf(form, pdf).Delete());
             Pump(100);
 
             Assert.Single(dialogs.Seen);
@@ -514,7 +530,7 @@ namespace Tests
                 Environment.CurrentDirectory = dir;
                 Console.SetOut(output);
                 movie.Log("not logged");
-                Program.USERDEBUG = true;      // what "userdebug" on the command line sets
+                UserDebug(true);      // what "userdebug" on the command line sets
                 movie.Log("first line");
                 movie.Log(new InvalidOperationException("x"));
                 movie.Log("second line");
@@ -576,7 +592,7 @@ namespace Tests
             dialogs.Answer = true;
 
             Click(Get<PictureBox>(form, "Delete"));
-            Click(CoverOf(form, s1).DeleteBtn);
+            Click(CoverOf(form, s1).Delete());
             Pump(100);
 
             Assert.Contains(form.getString("POPUP_DELETE_FILE") + "Songs", dialogs.Seen.Single());
@@ -594,7 +610,7 @@ namespace Tests
             dialogs.Answer = false;
 
             Click(Get<PictureBox>(form, "Delete"));
-            Click(CoverOf(form, pdf).DeleteBtn);
+            Click(CoverOf(form, pdf).Delete());
             Pump(100);
 
             Assert.True(File.Exists(pdf));

@@ -72,7 +72,7 @@ namespace Tests
         {
             finished++;
             finishVolume = volume;
-            finishError = ((IDisplayControl)new MovieDisplayPanelLauncher().MovieDisplayControl).MovieError;
+            finishError = new MovieDisplayPanelLauncher().MovieDisplayControl.MovieError;
             host.MediaDisplayPanel.Controls.Clear();
         }
 

@@ -243,9 +243,10 @@ namespace Tests
 
         /// <summary>
         /// A small PDF: pages of Helvetica text lines (24 pt, 40 pt apart, from 72,720 down) on US-letter pages,
-        /// with one outline entry per page when outline is set ("Chapter n", its first child on the same page).
+        /// with one outline entry per page when outline is set ("Chapter n"; from chapter 2 on with a child
+        /// "Section n.1" on the same page). bottomUp draws the lines in reverse order, the last line first.
         /// </summary>
-        static void MakePdf(string path, int pages, int lines, bool outline)
+        static void MakePdf(string path, int pages, int lines, bool outline, bool bottomUp = false)
         {
             List<string> objs = new List<string>();
             int firstPage = 4;
@@ -255,26 +256,30 @@ namespace Tests
             objs.Add("<< /Type /Font /Subtype /Type1 /BaseFont /Helvetica >>");
             for (int p = 0; p < pages; p++)
             {
-                StringBuilder c = new StringBuilder("BT /F1 24 Tf 72 720 Td");
-                for (int l = 0; l < lines; l++)
-                    c.Append(" (Page " + (p + 1) + " line " + (l + 1) + " of the book) Tj 0 -40 Td");
+                StringBuilder c = new StringBuilder("BT /F1 24 Tf");
+                for (int n = 0; n < lines; n++)
+                {
+                    int l = bottomUp ? lines - 1 - n : n;
+                    c.Append(" 1 0 0 1 72 " + (720 - 40 * l) + " Tm (Page " + (p + 1) + " line " + (l + 1) + " of the book) Tj");
+                }
                 c.Append(" ET");
                 objs.Add("<< /Type /Page /Parent 2 0 R /MediaBox [0 0 612 792] /Resources << /Font << /F1 3 0 R >> >> /Contents " + (firstPage + 2 * p + 1) + " 0 R >>");
                 objs.Add("<< /Length " + c.Length + " >>\nstream\n" + c + "\nendstream");
             }
             if (outline)
             {
-                // Top-level items outRoot+1 .. outRoot+pages, then one child per item.
+                // Top-level items outRoot+1 .. outRoot+pages, then the children of items 2.. .
                 int top = outRoot + 1, child = outRoot + 1 + pages;
                 objs.Add("<< /Type /Outlines /First " + top + " 0 R /Last " + (top + pages - 1) + " 0 R /Count " + pages + " >>");
                 for (int i = 0; i < pages; i++)
                 {
-                    string s = "<< /Title (Chapter " + (i + 1) + ") /Parent " + outRoot + " 0 R /Dest [" + (firstPage + 2 * i) + " 0 R /Fit] /First " + (child + i) + " 0 R /Last " + (child + i) + " 0 R /Count 1";
+                    string s = "<< /Title (Chapter " + (i + 1) + ") /Parent " + outRoot + " 0 R /Dest [" + (firstPage + 2 * i) + " 0 R /Fit]";
+                    if (i > 0) s += " /First " + (child + i - 1) + " 0 R /Last " + (child + i - 1) + " 0 R /Count 1";
                     if (i > 0) s += " /Prev " + (top + i - 1) + " 0 R";
                     if (i < pages - 1) s += " /Next " + (top + i + 1) + " 0 R";
                     objs.Add(s + " >>");
                 }
-                for (int i = 0; i < pages; i++)
+                for (int i = 1; i < pages; i++)
                     objs.Add("<< /Title (Section " + (i + 1) + ".1) /Parent " + (top + i) + " 0 R /Dest [" + (firstPage + 2 * i) + " 0 R /Fit] >>");
             }
             StringBuilder b = new StringBuilder("%PDF-1.4\n");
@@ -315,6 +320,157 @@ namespace Tests
                 Assert.Equal("1 / 4", Toolbar.TBPageNumber.Text);
                 Assert.True(Toolbar.Visible);
                 Assert.Empty(backToMain);
+            });
+        }
+
+        [Fact]
+        public void PagesTurnByButtonsTypedNumberKeysAndEdgeClicks()
+        {
+            string path = Book();
+            Ui(() =>
+            {
+                Open(path);
+                PDFDisplayToolBar bar = Toolbar;
+                Func<string> page = () => bar.TBPageNumber.Text;
+                Control.NextPage();
+                Assert.Equal("2 / 4", page());
+                Control.PreviousPage();
+                Assert.Equal("1 / 4", page());
+                Control.Lastpage();
+                Assert.Equal("4 / 4", page());
+                Control.FirstPage();
+                Assert.Equal("1 / 4", page());
+                Key(bar.TBPageNumber, "3");
+                Assert.Equal("3 / 4", page());
+                Raise(PDFpanel, "OnPreviewKeyDown", new PreviewKeyDownEventArgs(Keys.PageDown));
+                Assert.Equal("4 / 4", page());
+                Raise(PDFpanel, "OnPreviewKeyDown", new PreviewKeyDownEventArgs(Keys.PageUp));
+                Assert.Equal("3 / 4", page());
+                Raise(PDFpanel, "OnMouseClick", new MouseEventArgs(MouseButtons.Left, 1, 2, 100, 0));
+                Assert.Equal("2 / 4", page());
+                Raise(PDFpanel, "OnMouseClick", new MouseEventArgs(MouseButtons.Left, 1, PDFpanel.Width - 2, 100, 0));
+                Assert.Equal("3 / 4", page());
+                Assert.True(InkPixels(Page1.Image) > 50);
+            });
+        }
+
+        [Fact]
+        public void ZoomStepsRateMenuAndTwoPageView()
+        {
+            string path = Book();
+            Ui(() =>
+            {
+                Open(path);
+                PDFDisplayToolBar bar = Toolbar;
+                ContextMenu menu = Control.GetRateMenu();
+                // A page already shown is drawn again by the panel's timer at the new rate.
+                Func<int, bool> width = w => WaitFor(() => Page1.Image != null && Page1.Image.Width == w, 2000);
+                menu.MenuItems.Cast<MenuItem>().First(m => m.Text == "100%").PerformClick();
+                Assert.Equal("100.0%", bar.tbRate.Text);
+                Assert.True(width(612));
+                Control.ZoomIn();
+                Assert.Equal("150.0%", bar.tbRate.Text);
+                Assert.True(width(918));
+                Control.ZoomOut();
+                Control.ZoomOut();
+                Assert.Equal("50.0%", bar.tbRate.Text);
+                Assert.True(width(306));
+                menu.MenuItems.Cast<MenuItem>().First(m => m.Text == "ORIGINAL_SIZE").PerformClick();
+                Assert.Equal("100.0%", bar.tbRate.Text);
+                Assert.True(width(612));
+                menu.MenuItems.Cast<MenuItem>().First(m => m.Text == "FIT_SINGLE_PAGE").PerformClick();
+                Assert.True(WaitFor(() => Page1.Image.Height <= PDFpanel.Height && Page1.Image.Height > PDFpanel.Height - 60, 2000), "the whole page fits the panel");
+                menu.MenuItems.Cast<MenuItem>().First(m => m.Text == "FIT_WIDTH").PerformClick();
+                Assert.True(WaitFor(() => Page1.Image.Width <= PDFpanel.Width && Page1.Image.Width > PDFpanel.Width - 60, 2000), "the page fits the width");
+                Key(bar.tbRate, "75");
+                Assert.True(width(459));
+
+                bar.BtnPageView.PerformClick();
+                Assert.True(Control.GetIsTwopage());
+                Assert.True(Page2.Visible);
+                // Spreads are 1-2, 3-4: the next page after the first spread is 3.
+                Control.NextPage();
+                Assert.Equal("3 / 4", bar.TBPageNumber.Text);
+                Assert.True(WaitFor(() => Page2.Image != null && InkPixels(Page2.Image) > 20, 2000), "the right page is drawn");
+                bar.BtnPageView.PerformClick();
+                Assert.False(Control.GetIsTwopage());
+                Assert.False(Page2.Visible);
+            });
+        }
+
+        [Fact]
+        public void ThumbnailsAndContentsTreeShowTheChosenPage()
+        {
+            string path = Book();
+            Ui(() =>
+            {
+                Open(path);
+                Control.Openthumb();
+                FlowLayoutPanel thumbs = Find<FlowLayoutPanel>(Pdf.PDFDisplayPanel, "thumbPanel");
+                Assert.True(WaitFor(() => thumbs.Controls.Count == 4), "one thumbnail per page");
+                ImageViewer third = thumbs.Controls.Cast<ImageViewer>().First(v => (int)v.Tag == 3);
+                Assert.True(WaitFor(() => third.Image != null && InkPixels(third.Image) > 5, 10000), "the thumbnail is rendered");
+                Raise(third, "OnClick", EventArgs.Empty);
+                Assert.Equal("3 / 4", Toolbar.TBPageNumber.Text);
+
+                TabControl tabs = Find<TabControl>(Pdf.PDFDisplayPanel, "tabControl1");
+                tabs.SelectedIndex = 1;
+                Pump(100);
+                TreeView tree = Find<TreeView>(Pdf.PDFDisplayPanel, "contentsView");
+                Assert.Equal(new[] { "Chapter 1", "Chapter 2", "Chapter 3", "Chapter 4" }, tree.Nodes.Cast<TreeNode>().Select(n => n.Text));
+                Assert.Equal(0, tree.Nodes[0].Nodes.Count);
+                Assert.Equal("Section 2.1", tree.Nodes[1].Nodes[0].Text);
+                Assert.Same(tree.Nodes[2], tree.SelectedNode);
+                tree.SelectedNode = tree.Nodes[1];
+                Assert.Equal("2 / 4", Toolbar.TBPageNumber.Text);
+                tree.SelectedNode = tree.Nodes[3];
+                Assert.Equal("4 / 4", Toolbar.TBPageNumber.Text);
+                Assert.True(InkPixels(Page1.Image) > 50);
+                tabs.SelectedIndex = 0;
+                Control.Openthumb();
+            });
+        }
+
+        [Fact]
+        public void ContentsTreeWithoutOutlineHasOneNodePerPage()
+        {
+            string path = Book("plain.pdf", 3, 2, false);
+            Ui(() =>
+            {
+                Open(path);
+                TabControl tabs = Find<TabControl>(Pdf.PDFDisplayPanel, "tabControl1");
+                tabs.SelectedIndex = 1;
+                Control.Openthumb();
+                TreeView tree = Find<TreeView>(Pdf.PDFDisplayPanel, "contentsView");
+                Assert.Equal(new[] { "Page 1", "Page 2", "Page 3" }, tree.Nodes.Cast<TreeNode>().Select(n => n.Text));
+                tree.SelectedNode = tree.Nodes[2];
+                Assert.Equal("3 / 3", Toolbar.TBPageNumber.Text);
+                tabs.SelectedIndex = 0;
+                Control.Openthumb();
+            });
+        }
+
+        [Fact]
+        public void FullScreenAndBack()
+        {
+            string path = Book();
+            Ui(() =>
+            {
+                Open(path);
+                Control.Fillscreen();
+                Pump(100);
+                PDFForm form = Application.OpenForms.OfType<PDFForm>().Single(f => f.Visible);
+                Assert.True(Control.GetIsFullscreen());
+                Assert.False(host.Visible);
+                Assert.Same(form, Page1.Parent);
+                Assert.True(InkPixels(Page1.Image) > 50);
+                Raise(Page1, "OnMouseClick", new MouseEventArgs(MouseButtons.Left, 1, 5, 5, 0));
+                Control.Fillscreen();
+                Pump(100);
+                Assert.False(Control.GetIsFullscreen());
+                Assert.True(host.Visible);
+                Assert.False(form.Visible);
+                Assert.Same(PDFpanel, Page1.Parent);
             });
         }
 

@@ -459,6 +459,10 @@ namespace com.briveria.MusicDisplayPanel
         {
             isDrag = true;
             seekValue = value;
+            if (clipDuration <= 0)
+            {
+                clipDuration = FFQlay.FFQLAY_get_duration();
+            }
             if (clipDuration > 0)
             {
                 musiccontrol.timelb.Text = ConvertDurationString(value * clipDuration / musiccontrol.tbprogressBar.Maximum) + "/" + ConvertDurationString(clipDuration);

@@ -31,6 +31,7 @@ namespace com.briveria.PDFDisplayPanel
         public System.Windows.Forms.Button Btnmusic;
         private System.Windows.Forms.Button BtnSwitch;
         public barpanel barbgpanel;
+        private System.Windows.Forms.Panel barrightpanel;
         public barpanel barswitchpanel;
         public bool Ishighlight = false;
         public bool Isaddnote = false;
@@ -70,6 +71,7 @@ namespace com.briveria.PDFDisplayPanel
             this.Btnmusic = new System.Windows.Forms.Button();
             this.BtnSwitch = new System.Windows.Forms.Button();
             this.barbgpanel = new barpanel();
+            this.barrightpanel = new System.Windows.Forms.Panel();
             this.barswitchpanel = new barpanel();
             this.barbgpanel.SuspendLayout();
             this.SuspendLayout();
@@ -86,9 +88,8 @@ namespace com.briveria.PDFDisplayPanel
             // 
             // BtnNote
             // 
-            this.BtnNote.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
             this.BtnNote.Image = Properties.Resources.EDCNoteBtnNormal;
-            this.BtnNote.Location = new System.Drawing.Point(636, -2);
+            this.BtnNote.Location = new System.Drawing.Point(74, -2);
             this.BtnNote.Name = "BtnNote";
             this.BtnNote.Size = new System.Drawing.Size(34, 31);
             this.BtnNote.TabIndex = 1;
@@ -177,9 +178,8 @@ namespace com.briveria.PDFDisplayPanel
             // 
             // BtnHighLight
             // 
-            this.BtnHighLight.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
             this.BtnHighLight.Image = Properties.Resources.EDCHighLightBtnNormal;
-            this.BtnHighLight.Location = new System.Drawing.Point(598, -2);
+            this.BtnHighLight.Location = new System.Drawing.Point(36, -2);
             this.BtnHighLight.Name = "BtnHighLight";
             this.BtnHighLight.Size = new System.Drawing.Size(34, 31);
             this.BtnHighLight.TabIndex = 12;
@@ -197,9 +197,8 @@ namespace com.briveria.PDFDisplayPanel
             // 
             // BtnFullScreen
             // 
-            this.BtnFullScreen.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
             this.BtnFullScreen.Image = Properties.Resources.EDCFullScreenBtnNormal;
-            this.BtnFullScreen.Location = new System.Drawing.Point(674, -2);
+            this.BtnFullScreen.Location = new System.Drawing.Point(112, -2);
             this.BtnFullScreen.Margin = new System.Windows.Forms.Padding(3, 3, 10, 3);
             this.BtnFullScreen.Name = "BtnFullScreen";
             this.BtnFullScreen.Size = new System.Drawing.Size(32, 31);
@@ -238,9 +237,8 @@ namespace com.briveria.PDFDisplayPanel
             // 
             // Exit
             // 
-            this.Exit.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
             this.Exit.Image = Properties.Resources.EDCAutoFlipBtnNormal;
-            this.Exit.Location = new System.Drawing.Point(562, -2);
+            this.Exit.Location = new System.Drawing.Point(0, -2);
             this.Exit.Name = "Exit";
             this.Exit.Size = new System.Drawing.Size(34, 31);
             this.Exit.TabIndex = 17;
@@ -249,9 +247,8 @@ namespace com.briveria.PDFDisplayPanel
             // 
             // Btnmusic
             // 
-            this.Btnmusic.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
             this.Btnmusic.Image = Properties.Resources.music_normal;
-            this.Btnmusic.Location = new System.Drawing.Point(710, -2);
+            this.Btnmusic.Location = new System.Drawing.Point(148, -2);
             this.Btnmusic.Name = "Btnmusic";
             this.Btnmusic.Size = new System.Drawing.Size(32, 31);
             this.Btnmusic.TabIndex = 18;
@@ -260,9 +257,8 @@ namespace com.briveria.PDFDisplayPanel
             // 
             // BtnSwitch
             // 
-            this.BtnSwitch.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
             this.BtnSwitch.Image = Properties.Resources.ToolbarbtnNormal;
-            this.BtnSwitch.Location = new System.Drawing.Point(744, -2);
+            this.BtnSwitch.Location = new System.Drawing.Point(182, -2);
             this.BtnSwitch.Name = "BtnSwitch";
             this.BtnSwitch.Size = new System.Drawing.Size(32, 31);
             this.BtnSwitch.TabIndex = 19;
@@ -274,14 +270,10 @@ namespace com.briveria.PDFDisplayPanel
             this.barbgpanel.BackgroundImage = Properties.Resources.EDCBg;
             this.barbgpanel.Dock = System.Windows.Forms.DockStyle.Fill;
             this.barbgpanel.Name = "barbgpanel";
-            this.barbgpanel.Controls.Add(this.BtnSwitch);
-            this.barbgpanel.Controls.Add(this.Btnmusic);
-            this.barbgpanel.Controls.Add(this.Exit);
+            this.barbgpanel.Controls.Add(this.barrightpanel);
             this.barbgpanel.Controls.Add(this.BtnSelect);
             this.barbgpanel.Controls.Add(this.tbRate);
-            this.barbgpanel.Controls.Add(this.BtnFullScreen);
             this.barbgpanel.Controls.Add(this.TBPageNumber);
-            this.barbgpanel.Controls.Add(this.BtnHighLight);
             this.barbgpanel.Controls.Add(this.BtnLastPage);
             this.barbgpanel.Controls.Add(this.BtnFirstPage);
             this.barbgpanel.Controls.Add(this.BtnZoomOut);
@@ -291,8 +283,20 @@ namespace com.briveria.PDFDisplayPanel
             this.barbgpanel.Controls.Add(this.BtnThumbnail);
             this.barbgpanel.Controls.Add(this.BtnPageView);
             this.barbgpanel.Controls.Add(this.BtnNextPage);
-            this.barbgpanel.Controls.Add(this.BtnNote);
             this.barbgpanel.Controls.Add(this.BtnPreviousPage);
+            // 
+            // barrightpanel: the buttons kept at the right end of the bar
+            // 
+            this.barrightpanel.BackColor = System.Drawing.Color.Transparent;
+            this.barrightpanel.Controls.Add(this.Exit);
+            this.barrightpanel.Controls.Add(this.BtnHighLight);
+            this.barrightpanel.Controls.Add(this.BtnNote);
+            this.barrightpanel.Controls.Add(this.BtnFullScreen);
+            this.barrightpanel.Controls.Add(this.Btnmusic);
+            this.barrightpanel.Controls.Add(this.BtnSwitch);
+            this.barrightpanel.Dock = System.Windows.Forms.DockStyle.Right;
+            this.barrightpanel.Name = "barrightpanel";
+            this.barrightpanel.Size = new System.Drawing.Size(218, 34);
             // 
             // barswitchpanel
             // 
@@ -308,7 +312,7 @@ namespace com.briveria.PDFDisplayPanel
             // PDFDisplayToolBar
             // 
             this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
-            this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
+            this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.None;
             this.BackColor = System.Drawing.Color.Gray;
             this.ClientSize = new System.Drawing.Size(780, 34);
             this.Controls.Add(this.barbgpanel);
@@ -340,6 +344,10 @@ namespace com.briveria.PDFDisplayPanel
                 {
                     this.setbtnstyle((ctl as Button));
                 }
+            }
+            foreach (Control ctl in barrightpanel.Controls)
+            {
+                this.setbtnstyle((ctl as Button));
             }
         }
 

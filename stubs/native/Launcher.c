@@ -255,7 +255,8 @@ static void put32(unsigned char *p, uint32_t v)
     p[0] = (unsigned char)v; p[1] = (unsigned char)(v >> 8); p[2] = (unsigned char)(v >> 16); p[3] = (unsigned char)(v >> 24);
 }
 
-/* Renders the current page at the set DPI into a 24-bit BMP file image, kept for GetBMPSize/GetBitMap. */
+/* Renders the current page at the set DPI into a 32-bit BMP file image (opaque; Mono's PictureBox does not
+   draw 24-bit BMP streams), kept for GetBMPSize/GetBitMap. */
 int64_t RenderPage(int64_t handle, int isForce)
 {
     int64_t result = -1;
@@ -278,7 +279,7 @@ int64_t RenderPage(int64_t handle, int isForce)
             pdf.RenderPageBitmap(bitmap, page, 0, 0, width, height, 0, 0x01 /* annotations */);
             const unsigned char *src = pdf.BitmapGetBuffer(bitmap);
             int stride = pdf.BitmapGetStride(bitmap);
-            int row = (width * 3 + 3) & ~3;
+            int row = width * 4;
             long size = 54 + (long)row * height;
             bmp = calloc(1, size);
             if (bmp)
@@ -290,7 +291,7 @@ int64_t RenderPage(int64_t handle, int isForce)
                 put32(bmp + 18, (uint32_t)width);
                 put32(bmp + 22, (uint32_t)height);
                 bmp[26] = 1;
-                bmp[28] = 24;
+                bmp[28] = 32;
                 put32(bmp + 34, (uint32_t)(row * height));
                 put32(bmp + 38, 2835);
                 put32(bmp + 42, 2835);
@@ -298,12 +299,9 @@ int64_t RenderPage(int64_t handle, int isForce)
                 {
                     const unsigned char *s = src + (long)(height - 1 - y) * stride; /* BMP rows go bottom-up */
                     unsigned char *d = bmp + 54 + (long)y * row;
+                    memcpy(d, s, row);
                     for (int x = 0; x < width; x++)
-                    {
-                        d[x * 3] = s[x * 4];
-                        d[x * 3 + 1] = s[x * 4 + 1];
-                        d[x * 3 + 2] = s[x * 4 + 2];
-                    }
+                        d[x * 4 + 3] = 0xFF;
                 }
                 bmpSize = size;
                 result = 0;
