@@ -203,13 +203,13 @@ namespace Tests
         static readonly MouseEventArgs left = new MouseEventArgs(MouseButtons.Left, 1, 1, 1, 0);
 
         /// <summary>Runs act on the first open form of type T once it shows (modal dialogs block the caller).</summary>
-        static void WhenShown<T>(Action<T> act) where T : Form
+        static void WhenShown<T>(Action<T> act, string type = null) where T : Form
         {
             System.Windows.Forms.Timer t = new System.Windows.Forms.Timer();
             t.Interval = 50;
             t.Tick += (s, e) =>
             {
-                T f = Application.OpenForms.OfType<T>().FirstOrDefault(x => x.Visible);
+                T f = Application.OpenForms.OfType<T>().FirstOrDefault(x => x.Visible && (type == null || x.GetType().Name == type));
                 if (f != null)
                 {
                     t.Stop();
@@ -251,7 +251,6 @@ namespace Tests
         [Fact]
         public void Open_StartsReaderWithToolbarPositionAndSavedNotes()
         {
-            Console.WriteLine("PROBE [" + Application.LocalUserAppDataPath + "] [" + Application.CompanyName + "] [" + Application.ProductName + "]");
             string book = MakeBook("open.epub", 100);
             SaveNotes(book);
             Ui(() =>
@@ -350,7 +349,7 @@ namespace Tests
                     marks = grids[0].Rows.Cast<DataGridViewRow>().Select(r => r.Cells[1].Value.ToString()).ToArray();
                     notes = grids[1].Rows.Cast<DataGridViewRow>().Select(r => r.Cells[1].Value.ToString()).ToArray();
                     f.Close();
-                });
+                }, "HighlightNoteView");
                 Click("BtnPageView");
                 Assert.Equal(new[] { "marked words" }, marks);
                 Assert.Equal(new[] { "my note", "saved note" }, notes.OrderBy(s => s).ToArray());
@@ -371,7 +370,7 @@ namespace Tests
             {
                 Play(book);
                 string[] notes = null;
-                WhenShown<Form>(f => { notes = Grids(f)[1].Rows.Cast<DataGridViewRow>().Select(r => r.Cells[1].Value.ToString()).ToArray(); f.Close(); });
+                WhenShown<Form>(f => { notes = Grids(f)[1].Rows.Cast<DataGridViewRow>().Select(r => r.Cells[1].Value.ToString()).ToArray(); f.Close(); }, "HighlightNoteView");
                 Click("BtnPageView");
                 Assert.Equal(new[] { "my note", "saved note" }, notes.OrderBy(s => s).ToArray());
             });
@@ -406,12 +405,13 @@ namespace Tests
                 Reader.Fillscreen();
                 Assert.True(host.Visible);
                 Assert.Same(host, Page().FindForm());
+                Pump(() => Toolbar().Visible, 2000);
 
                 Click("Btnmusic");
                 Assert.False(Reader.Getmusicplaying());
                 Click("Btnmusic");
+                Assert.True(Reader.Getmusicplaying());
                 Click("Btnmusic");
-                Pump(() => Toolbar().Visible, 1000);
                 Click("Exit");
                 Assert.False(host.Music);
             });
@@ -421,6 +421,7 @@ namespace Tests
         public void Close_StopReportsSettingsAndSaveFromMainWritesNotes()
         {
             string book = MakeBook("close.epub", 100);
+            SaveNotes(book);
             Ui(() =>
             {
                 Play(book);
@@ -440,6 +441,8 @@ namespace Tests
                 Assert.True(host.Music);
                 Assert.Null(Toolbar());
             });
+            // The saved highlight went through the reader and back into the file.
+            Assert.Contains("marked words", File.ReadAllText(Gba(book)));
         }
 
         [Fact]
@@ -462,6 +465,107 @@ namespace Tests
                 Assert.Equal(2, host.Back);
                 Assert.Equal(EPUBDisplayControlLauncher.eBookErrorCode.errOpenFile, host.ErrorAtBack);
                 Assert.Equal(EPUBDisplayControlLauncher.eBookErrorCode.errNone, display.EPUBError);
+            });
+        }
+
+        #endregion
+
+        #region Rules the jobs rest on
+
+        [Fact]
+        public void FontSize_StaysWithinLimitsAndBadInputRestoresIt()
+        {
+            string book = MakeBook("size.epub", 100);
+            Ui(() =>
+            {
+                Play(book);
+                Toolbar().tbfont.Text = "100";
+                Reader.RateKeyDown(new KeyEventArgs(Keys.Return));
+                Assert.Equal("72", Toolbar().tbfont.Text);
+                Click("BtnZoomIn");
+                Assert.Equal("72", Toolbar().tbfont.Text);
+                Toolbar().tbfont.Text = "1";
+                Reader.RateKeyDown(new KeyEventArgs(Keys.Return));
+                Assert.Equal("5", Toolbar().tbfont.Text);
+                Click("BtnZoomOut");
+                Assert.Equal("5", Toolbar().tbfont.Text);
+                Toolbar().tbfont.Text = "big";
+                Reader.RateKeyDown(new KeyEventArgs(Keys.Return));
+                Assert.Equal("5", Toolbar().tbfont.Text);
+                Click("Exit");
+                Assert.Equal(5, host.FontSize);
+            });
+        }
+
+        [Fact]
+        public void PageBox_EdgesAndBadInput()
+        {
+            string book = MakeBook("edges.epub", 100);
+            Ui(() =>
+            {
+                Play(book);
+                Toolbar().TBPageNumber.Text = "0%";
+                Reader.PageKeyDown(new KeyEventArgs(Keys.Return));
+                Assert.Equal("0%", PageText());
+                Turn(() => Click("BtnLastPage"), "100 %");
+                Click("BtnNextPage");
+                Pump(() => false, 400);
+                Assert.Equal("100 %", PageText());
+                Toolbar().TBPageNumber.Text = "100";
+                Reader.PageKeyDown(new KeyEventArgs(Keys.Return));
+                Assert.Equal("100\uFF05", PageText());
+                Turn(() => Click("BtnFirstPage"), "1 %");
+                Turn(() => Click("BtnNextPage"), "11 %");
+                Toolbar().TBPageNumber.Text = "page?";
+                Turn(() => Reader.PageKeyDown(new KeyEventArgs(Keys.Return)), "11 %");
+            });
+        }
+
+        [Fact]
+        public void Notes_SameParagraphReplacesTextAndNoKeepsHighlight()
+        {
+            string book = MakeBook("answers.epub", 100);
+            SaveNotes(book);
+            Ui(() =>
+            {
+                Play(book);
+                // Paragraph 2 is under the cursor: the saved note there is opened and replaced.
+                Cursor.Position = Page().PointToScreen(new Point(40, 60));
+                Click("BtnNote");
+                ReaderMessage(displaypanelMessages.MouseUp);
+                NoteControl note = Page().Parent.Controls.OfType<NoteControl>().Single();
+                Assert.Equal("saved note", note.Notetb.Text);
+                note.Notetb.Text = "changed note";
+                Raise(note.ConfirmBt, "OnMouseUp", left);
+
+                Cursor.Position = Page().PointToScreen(new Point(40, 5));
+                bool asked = false;
+                WhenShown<MessageForm>(m => { asked = true; Raise(m.Controls.Find("CancelBtn", true)[0], "OnMouseUp", left); });
+                ReaderMessage(displaypanelMessages.RightMouseUp);
+                Pump(() => asked, 2000);
+                Assert.True(asked);
+                Click("Exit");
+            });
+            string saved = File.ReadAllText(Gba(book));
+            Assert.Contains("changed note", saved);
+            Assert.DoesNotContain("saved note", saved);
+            Assert.Contains("marked words", saved);
+        }
+
+        [Fact]
+        public void Stop_InFullScreen_ReturnsToHost()
+        {
+            string book = MakeBook("fullstop.epub", 100);
+            Ui(() =>
+            {
+                Play(book);
+                Click("BtnFullScreen");
+                Pump(() => Application.OpenForms.OfType<EPUBForm>().Any(f => f.Visible), 2000);
+                Assert.False(host.Visible);
+                Reader.Stop();
+                Assert.True(host.Visible);
+                Assert.Equal(1, host.Back);
+                Assert.DoesNotContain(Application.OpenForms.OfType<EPUBForm>(), f => f.Visible);
             });
         }
 

@@ -44,12 +44,14 @@ namespace Tests
             dir = Path.Combine(Path.GetTempPath(), "maintests_" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(dir);
             // The program cuts its data folder from Application.LocalUserAppDataPath at its company name. Under
-            // the test host (no entry assembly) Mono builds that path from System.Windows.Forms' own names, so
-            // the company name is put in XDG_DATA_HOME, which the path follows: data.bin goes to <dir>/GaldaRia.
-            Environment.SetEnvironmentVariable("XDG_DATA_HOME", Path.Combine(dir, "BriveRia"));
+            // the test host (no entry assembly) Mono builds that path from System.Windows.Forms' own names and
+            // takes the company name from the calling assembly (the exe's, or a panel's), so those names are put
+            // in XDG_DATA_HOME, which the path follows: data.bin goes to <dir>/GaldaRia.
+            Environment.SetEnvironmentVariable("XDG_DATA_HOME", Path.Combine(dir, "BriveRia", "PDFDisplayPanel", "EpubDisplayPanel"));
             culture = Thread.CurrentThread.CurrentCulture;
             Thread.CurrentThread.CurrentCulture = new CultureInfo("en-US");
             UserDebug(false);
+            PanelsFound();
         }
 
         public void Dispose()
@@ -285,10 +287,34 @@ namespace Tests
             data.writetofile(list);
         }
 
+        /// <summary>
+        /// The launchers hold one shared control per panel, and Mainform hands it its handlers (way back, log,
+        /// strings) only while they are unset, as there is one window per run. Each test starts a window of its
+        /// own, so the handlers an earlier window (or another test's host) gave are taken back first.
+        /// </summary>
+        static void ForgetHandlers()
+        {
+            object[] shared =
+            {
+                com.briveria.FlashDisplayPanel.FlashDisplayPanelLauncher.FlashDisplayControl,
+                com.briveria.MusicDisplayPanel.MusicDisplayPanelLauncher.MovieDisplayControl,
+                com.briveria.PDFDisplayPanel.PDFDisplayControlLauncher.getPDFDisplayControl(),
+                com.briveria.EpubDisplayPanel.EPUBDisplayControlLauncher.getEPUBDisplayControl(),
+                new com.briveria.MovieDisplayPanel.MovieDisplayPanelLauncher().MovieDisplayControl,
+            };
+            string[] handlers = { "PlayFinish", "SimpleDelegate", "GetUIString", "GetUIdstring", "BackToMain" };
+            foreach (object control in shared)
+                for (Type t = control.GetType(); t != null; t = t.BaseType)
+                    foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.DeclaredOnly))
+                        if (f.FieldType.DeclaringType != null && f.FieldType.DeclaringType.Name.EndsWith("Launcher") && handlers.Contains(f.FieldType.Name))
+                            f.SetValue(f.IsStatic ? null : control, null);
+        }
+
         Mainform Start()
         {
             if (dialogs == null)
                 dialogs = new Dialogs();
+            ForgetHandlers();
             Mainform f = new Mainform();
             f.Show();
             Assert.True(PumpUntil(() => Get<PictureBox>(f, "bg") != null), "Shown never ran");
@@ -320,6 +346,14 @@ namespace Tests
             typeof(Mainform).Assembly.GetType("com.briveria.player.Program").GetField("USERDEBUG").SetValue(null, on);
         }
 
+        /// <summary>What Program.Main finds beside the exe: every panel's dll in library/.</summary>
+        static void PanelsFound()
+        {
+            Type program = typeof(Mainform).Assembly.GetType("com.briveria.player.Program");
+            foreach (string kind in new[] { "MOVIE", "PDF", "MUSIC", "EPUB", "FLASH" })
+                program.GetField(kind).SetValue(null, true);
+        }
+
         static Panel Media(Mainform f)
         {
             return Get<Panel>(f, "MediaDisplayPanel");
@@ -340,14 +374,13 @@ namespace Tests
 
             form = Start();
 
-            throw new Exception("DBG path=" + Get<string>(new Datainfo(), "DATA_BIN_PATH") + " exists=" + File.Exists(Get<string>(new Datainfo(), "DATA_BIN_PATH")) + " files=" + string.Join(",", Directory.GetFileSystemEntries(dir)) + " read=" + (new Datainfo().readfile() ?? new List<Mylistfile>()).Count + " size=" + form.Size + " loc=" + form.Location + " saved=" + new Datainfo().GetFormsize() + " " + new Datainfo().GetFormPosition() + " covers=" + Covers(form).Count + " seen=" + string.Join(";", dialogs.Seen) + " screens=" + string.Join(",", Screen.AllScreens.Select(x => x.WorkingArea.ToString())));
             Assert.Equal(new Size(1100, 800), form.Size);
             Assert.Equal(new Point(60, 40), form.Location);
             Assert.Equal(new[] { pdf, epub }, Covers(form).Select(c => ((Mylistfile)c.Tag).filepath).OrderBy(p => p.Length).ToArray());
             Assert.Equal("<h1> Note content changed </h1>", Get<Label>(form, "Updatelb").Text);
             // The card check refuses every drive, so the saved list differs from "the card" and the rescan
             // question comes up once; it is answered no.
-            Assert.Single(dialogs.Seen.Where(s => s.StartsWith("updateform")));
+            Assert.Single(dialogs.Seen, s => s.StartsWith("updateform"));
         }
 
         [Fact]
@@ -380,25 +413,25 @@ namespace Tests
             dialogs.Seen.Clear();
             Panel media = Media(form);
 
-            // Each kind: the cover's click shows the panel's control; the panel's own way back (the callback
-            // Mainform gave it) returns to the covers.
+            // Each kind: the cover's click shows the panel's control; the panel's own way out (Stop, which
+            // calls back the handler Mainform gave it) returns to the covers.
             var kinds = new List<Tuple<string, Func<Control>, Action>>
             {
                 Tuple.Create<string, Func<Control>, Action>(pdf,
                     () => ((com.briveria.PDFDisplayPanel.IPDFDisplayControl)form.pdfControl).PDFDisplayPanel,
-                    () => ((com.briveria.PDFDisplayPanel.IPDFDisplayControl)form.pdfControl).SwitchToMain(false, "", "", null, true)),
+                    () => ((com.briveria.PDFDisplayPanel.IPDFDisplayControl)form.pdfControl).Stop()),
                 Tuple.Create<string, Func<Control>, Action>(epub,
                     () => ((com.briveria.EpubDisplayPanel.IEPUBDisplayControl)form.epubControl).EPUBDisplayPanel,
-                    () => ((com.briveria.EpubDisplayPanel.IEPUBDisplayControl)form.epubControl).SwitchToMain(0, null, Color.Transparent, Color.Transparent, true)),
+                    () => ((com.briveria.EpubDisplayPanel.IEPUBControl)form.epubControl).Stop()),
                 Tuple.Create<string, Func<Control>, Action>(avi,
                     () => Get<com.briveria.MovieDisplayPanel.IDisplayControl>(form, "movieControl").MovieDisplayPanel,
-                    () => Get<com.briveria.MovieDisplayPanel.IDisplayControl>(form, "movieControl").PlayFinish(60)),
+                    () => Get<com.briveria.MovieDisplayPanel.IDisplayControl>(form, "movieControl").Stop()),
                 Tuple.Create<string, Func<Control>, Action>(swf,
                     () => Get<com.briveria.FlashDisplayPanel.IDisplayControl>(form, "flashControl").FlashDisplayPanel,
-                    () => Get<com.briveria.FlashDisplayPanel.IDisplayControl>(form, "flashControl").PlayFinish()),
+                    () => Get<com.briveria.FlashDisplayPanel.IDisplayControl>(form, "flashControl").Stop()),
                 Tuple.Create<string, Func<Control>, Action>(s1,
                     () => Get<com.briveria.MusicDisplayPanel.IMusicControl>(form, "musicControl").MusicDisplayPanel,
-                    () => Get<com.briveria.MusicDisplayPanel.IMusicControl>(form, "musicControl").PlayFinish(false, 1, new List<string>(), new List<string>(), new List<string>(), 50)),
+                    () => Get<com.briveria.MusicDisplayPanel.IMusicControl>(form, "musicControl").Stop()),
             };
             foreach (var kind in kinds)
             {
@@ -446,7 +479,8 @@ namespace Tests
             Assert.True(PumpUntil(() => Covers(form).Count == 2 && Covers(form).All(c => ((Mylistfile)c.Tag).filepath != single)));
             Assert.Equal(new[] { p1, p2 }, Covers(form).Select(c => ((Mylistfile)c.Tag).filepath));
             Assert.True(back.Visible);
-            Assert.StartsWith("Trip", Get<Label>(form, "TitleLable").Text);
+            string title = Get<Label>(form, "TitleLable").Text;
+            Assert.Contains("Trip    ", title + title);      // the title scrolls
 
             Click(back);
             Pump(100);
@@ -486,13 +520,21 @@ namespace Tests
             form = Start();
             form.Location = new Point(30, 20);
             form.Size = new Size(1050, 760);
-            // The music panel reports volume, loop and random on its way back; the reader reports the font.
+            // The music panel hands volume, loop and random back when it is left; the reader hands the font.
             Click(CoverOf(form, s1));
             Pump(100);
-            Get<com.briveria.MusicDisplayPanel.IMusicControl>(form, "musicControl").PlayFinish(true, 2, new List<string>(), new List<string>(), new List<string>(), 33);
+            var music = Get<com.briveria.MusicDisplayPanel.IMusicControl>(form, "musicControl");
+            music.Volume = 33;
+            music.Loopmode = 2;
+            music.isRandom = true;
+            music.Stop();
             Click(CoverOf(form, epub));
             Pump(100);
-            ((com.briveria.EpubDisplayPanel.IEPUBDisplayControl)form.epubControl).SwitchToMain(24, "Arial", Color.Red, Color.Yellow, true);
+            var reader = (com.briveria.EpubDisplayPanel.IEPUBDisplayControl)form.epubControl;
+            reader.EpubFontSize = 24;
+            reader.EpubFontStyle = "Arial";
+            reader.EpubFontColor = Color.Red;
+            ((com.briveria.EpubDisplayPanel.IEPUBControl)reader).Stop();
             Pump(100);
 
             CloseForm(form);
@@ -540,7 +582,7 @@ namespace Tests
                 Console.SetOut(console);
                 Environment.CurrentDirectory = cwd;
             }
-            movie.PlayFinish(60);
+            movie.Stop();
 
             Assert.Equal("first line\nsecond line\n", output.ToString().Replace("\r", ""));
             string[] log = File.ReadAllLines(Path.Combine(dir, "LOG"));
@@ -585,20 +627,26 @@ namespace Tests
         [Fact]
         public void Delete_AnAlbumDeletesItsSongsAndRedraws()
         {
-            string s1 = Mp3("s1.mp3"), s2 = Mp3("s2.mp3"), pdf = Pdf("book.pdf");
-            SaveLibrary(new List<Mylistfile> { Album("Songs", s1, s2), Item(pdf, "pdf") });
+            string s1 = Mp3("s1.mp3"), s2 = Mp3("s2.mp3"), s3 = Mp3("s3.mp3"), pdf = Pdf("book.pdf");
+            // ALL Media as a scan builds it: every song, its path that of the first.
+            Mylistfile all = new Mylistfile("ALL Media", Cover(), "mp3", null);
+            all.songlist.AddRange(new[] { s1, s2, s3 });
+            all.filepath = all.name = s1;
+            SaveLibrary(new List<Mylistfile> { all, Album("Songs", s1, s2), Album("More", s3), Item(pdf, "pdf") });
             form = Start();
             dialogs.Seen.Clear();
             dialogs.Answer = true;
 
             Click(Get<PictureBox>(form, "Delete"));
-            Click(CoverOf(form, s1).Delete());
+            Assert.False(Covers(form)[0].Delete().Visible);
+            Click(Covers(form).First(c => ((Mylistfile)c.Tag).albumname == "Songs").Delete());
             Pump(100);
 
             Assert.Contains(form.getString("POPUP_DELETE_FILE") + "Songs", dialogs.Seen.Single());
             Assert.False(File.Exists(s1));
             Assert.False(File.Exists(s2));
-            Assert.Equal(new[] { pdf }, Covers(form).Select(c => ((Mylistfile)c.Tag).filepath));
+            Assert.True(File.Exists(s3));
+            Assert.Equal(new[] { "ALL Media", "More", null }, Covers(form).Select(c => ((Mylistfile)c.Tag).albumname));
         }
 
         [Fact]
@@ -636,7 +684,7 @@ namespace Tests
             // A second copy writes "path##BriveRia&&" and posts WM_MYDATA (Program.Main).
             string path = pdf + "##BriveRia&&";
             Marshal.Copy(path.ToCharArray(), 0, address, path.Length);
-            Message m = Message.Create(form.Handle, 0x0400 + 1, IntPtr.Zero, IntPtr.Zero);
+            Message m = Message.Create(form.Handle, 0x8000 + 1, IntPtr.Zero, IntPtr.Zero);
             typeof(Mainform).GetMethod("WndProc", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(form, new object[] { m });
             Pump(200);
 
@@ -644,7 +692,7 @@ namespace Tests
             Assert.Same(((com.briveria.PDFDisplayPanel.IPDFDisplayControl)form.pdfControl).PDFDisplayPanel, Media(form).Controls[0]);
             written = Marshal.PtrToStringUni(address, 1024);
             Assert.StartsWith(form.Handle + "##BriveRiaHandle&&", written);
-            ((com.briveria.PDFDisplayPanel.IPDFDisplayControl)form.pdfControl).SwitchToMain(false, "", "", null, true);
+            ((com.briveria.PDFDisplayPanel.IPDFDisplayControl)form.pdfControl).Stop();
             Pump(100);
             share.GetField("mapAddress").SetValue(null, IntPtr.Zero);
         }

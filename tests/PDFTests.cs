@@ -241,6 +241,68 @@ namespace Tests
             timer.Start();
         }
 
+        // Picks the colour of the given swatch (1..9) when the pen's colour picker opens.
+        static void Pick(int tag)
+        {
+            WhenShown<com.briveria.Utility.ColorPickerControl>(picker =>
+            {
+                FlowLayoutPanel swatches = picker.Controls.OfType<FlowLayoutPanel>().First();
+                System.Windows.Forms.Control swatch = swatches.Controls.Cast<System.Windows.Forms.Control>().First(c => (int)c.Tag == tag);
+                Raise(swatch, "OnMouseUp", new MouseEventArgs(MouseButtons.Left, 1, 5, 5, 0));
+            });
+        }
+
+        static void Drag(System.Windows.Forms.Control page, Point from, Point to)
+        {
+            Raise(page, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, from.X, from.Y, 0));
+            Raise(page, "OnMouseMove", new MouseEventArgs(MouseButtons.Left, 0, to.X, to.Y, 0));
+            Raise(page, "OnMouseUp", new MouseEventArgs(MouseButtons.Left, 1, to.X, to.Y, 0));
+            Pump(400);
+        }
+
+        // The bands of rows that hold ink: the text lines as drawn, top to bottom ({top, bottom}).
+        static List<int[]> LineBands(Image image)
+        {
+            Bitmap b = new Bitmap(image);
+            List<int[]> bands = new List<int[]>();
+            int top = -1;
+            for (int y = 0; y < b.Height; y++)
+            {
+                bool ink = false;
+                for (int x = 0; x < b.Width / 2 && !ink; x++)
+                    ink = b.GetPixel(x, y).GetBrightness() < 0.5f;
+                if (ink && top < 0)
+                    top = y;
+                if (!ink && top >= 0)
+                {
+                    bands.Add(new[] { top, y });
+                    top = -1;
+                }
+            }
+            b.Dispose();
+            return bands;
+        }
+
+        static int Mid(int[] band)
+        {
+            return (band[0] + band[1]) / 2;
+        }
+
+        static List<UserRectangle> Highlights()
+        {
+            return Page1.Controls.OfType<UserRectangle>().Where(r => r.Visible).ToList();
+        }
+
+        static List<PictureBox> NoteIcons()
+        {
+            return Page1.Controls.OfType<PictureBox>().Where(p => p.Tag is com.briveria.Utility.Note && p.Visible && !p.IsDisposed).ToList();
+        }
+
+        static com.briveria.Utility.NoteControl Editor()
+        {
+            return PDFpanel.Controls.OfType<com.briveria.Utility.NoteControl>().SingleOrDefault(n => n.Visible);
+        }
+
         /// <summary>
         /// A small PDF: pages of Helvetica text lines (24 pt, 40 pt apart, from 72,720 down) on US-letter pages,
         /// with one outline entry per page when outline is set ("Chapter n"; from chapter 2 on with a child
@@ -445,7 +507,9 @@ namespace Tests
                 Assert.Equal(new[] { "Page 1", "Page 2", "Page 3" }, tree.Nodes.Cast<TreeNode>().Select(n => n.Text));
                 tree.SelectedNode = tree.Nodes[2];
                 Assert.Equal("3 / 3", Toolbar.TBPageNumber.Text);
+                // Back on the thumbnail tab, whose strip is then built, as the next book expects.
                 tabs.SelectedIndex = 0;
+                Assert.True(WaitFor(() => Find<FlowLayoutPanel>(Pdf.PDFDisplayPanel, "thumbPanel").Controls.Count == 3));
                 Control.Openthumb();
             });
         }
@@ -471,6 +535,190 @@ namespace Tests
                 Assert.True(host.Visible);
                 Assert.False(form.Visible);
                 Assert.Same(PDFpanel, Page1.Parent);
+            });
+        }
+
+        [Fact]
+        public void HighlightIsDrawnSavedShownAgainAndDeleted()
+        {
+            string path = Book();
+            string gba = Path.ChangeExtension(path, ".gba");
+            Ui(() =>
+            {
+                Open(path);
+                Pick(5);
+                Toolbar.BtnHighLight.PerformClick();
+                List<int[]> lines = LineBands(Page1.Image);
+                Assert.Equal(5, lines.Count);
+                Drag(Page1, new Point(120, Mid(lines[1])), new Point(300, Mid(lines[3])));
+                Assert.Equal(3, Highlights().Count);
+                Assert.All(Highlights(), r => Assert.Equal(Color.FromArgb(100, Color.Yellow), r.BackColor));
+                Assert.InRange(Mid(new[] { Highlights()[0].Top, Highlights()[0].Bottom }), Mid(lines[1]) - 4, Mid(lines[1]) + 4);
+                Control.Stop();
+            });
+            Assert.Contains("<HL>", File.ReadAllText(gba));
+            Ui(() =>
+            {
+                Open(path);
+                List<UserRectangle> shown = Highlights();
+                Assert.Equal(3, shown.Count);
+                Raise(shown[1], "OnMouseEnter", EventArgs.Empty);
+                WhenShown<com.briveria.Utility.MessageForm>(f => { f.result = true; f.Close(); });
+                Raise(shown[1], "OnMouseUp", new MouseEventArgs(MouseButtons.Right, 1, 3, 3, 0));
+                Assert.Empty(Highlights());
+                Control.Stop();
+            });
+            Assert.DoesNotContain("<HL>", File.ReadAllText(gba));
+        }
+
+        [Fact]
+        public void NoteIsAddedEditedMovedListedSavedAndDeleted()
+        {
+            string path = Book();
+            string gba = Path.ChangeExtension(path, ".gba");
+            Ui(() =>
+            {
+                Open(path);
+                Toolbar.BtnNote.PerformClick();
+                Raise(Page1, "OnMouseUp", new MouseEventArgs(MouseButtons.Left, 1, 150, 150, 0));
+                Editor().Notetb.Text = "first words";
+                Raise(Editor().ConfirmBt, "OnMouseUp", new MouseEventArgs(MouseButtons.Left, 1, 2, 2, 0));
+                Assert.Null(Editor());
+                PictureBox icon = NoteIcons().Single();
+                com.briveria.Utility.Note note = (com.briveria.Utility.Note)icon.Tag;
+                Assert.Equal("first words", note.NoteContent.Text);
+
+                // Edit: a double click on the note's picture opens the editor with its text.
+                Raise(note.Notebmp, "OnMouseEnter", EventArgs.Empty);
+                Raise(note.Notebmp, "OnMouseDoubleClick", new MouseEventArgs(MouseButtons.Left, 2, 5, 40, 0));
+                Assert.Equal("first words", Editor().Notetb.Text);
+                Editor().Notetb.Text = "edited words";
+                Raise(Editor().ConfirmBt, "OnMouseUp", new MouseEventArgs(MouseButtons.Left, 1, 2, 2, 0));
+                Assert.Equal("edited words", note.NoteContent.Text);
+
+                Point before = icon.Location;
+                Raise(icon, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, 5, 5, 0));
+                Raise(icon, "OnMouseMove", new MouseEventArgs(MouseButtons.Left, 0, 65, 45, 0));
+                Raise(icon, "OnMouseUp", new MouseEventArgs(MouseButtons.Left, 1, 65, 45, 0));
+                Assert.Equal(new Point(before.X + 60, before.Y + 40), icon.Location);
+
+                // The manager, from the editor's button, lists the note with its time and page.
+                Raise(note.Notebmp, "OnMouseEnter", EventArgs.Empty);
+                Raise(note.Notebmp, "OnMouseDoubleClick", new MouseEventArgs(MouseButtons.Left, 2, 5, 40, 0));
+                Raise(Editor().ManageBt, "OnMouseUp", new MouseEventArgs(MouseButtons.Left, 1, 2, 2, 0));
+                NoteManageControl manager = Application.OpenForms.OfType<NoteManageControl>().Single();
+                DataGridView grid = Find<DataGridView>(manager, "notetable");
+                Assert.Equal(1, grid.Rows.Count);
+                Assert.Matches(@"^\d\d:\d\d$", grid.Rows[0].Cells[1].Value.ToString());
+                Assert.Equal("1", grid.Rows[0].Cells[2].Value);
+                Assert.Equal("edited words", grid.Rows[0].Cells[3].Value);
+                manager.Close();
+                Raise(Editor().ConfirmBt, "OnMouseUp", new MouseEventArgs(MouseButtons.Left, 1, 2, 2, 0));
+                Control.Stop();
+                Assert.Contains("edited words", File.ReadAllText(gba));
+
+                Open(path);
+                icon = NoteIcons().Single();
+                Assert.Equal("edited words", ((com.briveria.Utility.Note)icon.Tag).NoteContent.Text);
+                Assert.InRange(icon.Left, before.X + 55, before.X + 65);
+                WhenShown<com.briveria.Utility.MessageForm>(f => { f.result = true; f.Close(); });
+                Raise(icon, "OnMouseUp", new MouseEventArgs(MouseButtons.Right, 1, 3, 3, 0));
+                Assert.Empty(NoteIcons());
+                Control.Stop();
+            });
+            Assert.DoesNotContain("edited words", File.ReadAllText(gba));
+        }
+
+        [Fact]
+        public void StopSavesThePageReachedAndReopeningResumesThere()
+        {
+            string path = Book();
+            Ui(() =>
+            {
+                Open(path);
+                Control.NextPage();
+                Control.NextPage();
+                Control.Stop();
+                Assert.Equal("errNone", string.Join(",", backToMain));
+                Assert.Empty(host.MediaDisplayPanel.Controls);
+                Assert.Null(Toolbar);
+            });
+            Assert.Contains("<RP>3</RP>", File.ReadAllText(Path.ChangeExtension(path, ".gba")));
+            Ui(() =>
+            {
+                Open(path);
+                Assert.Equal("3 / 4", Toolbar.TBPageNumber.Text);
+                Assert.True(InkPixels(Page1.Image) > 50);
+            });
+        }
+
+        [Fact]
+        public void DamagedOrMissingFileSetsPDFErrorAndReturnsToHost()
+        {
+            string damaged = Path.Combine(dir, "damaged.pdf");
+            File.WriteAllText(damaged, "%PDF-1.4\nthis is not a PDF body\n");
+            Ui(() =>
+            {
+                Open(damaged);
+                Open(Path.Combine(dir, "missing.pdf"));
+                Assert.Equal("errOpenFile,errOpenFile", string.Join(",", backToMain));
+                Assert.Empty(host.MediaDisplayPanel.Controls);
+                Assert.Equal(PDFDisplayControlLauncher.eBookErrorCode.errNone, Pdf.PDFError);
+            });
+        }
+
+        #endregion
+
+        #region rules the jobs rest on
+
+        [Fact]
+        public void HighlightCoversEveryLineWhenTheTextIsStoredBottomUp()
+        {
+            string path = Path.Combine(dir, "reversed.pdf");
+            MakePdf(path, 2, 5, false, true);
+            Ui(() =>
+            {
+                Open(path);
+                Pick(2);
+                Toolbar.BtnHighLight.PerformClick();
+                List<int[]> lines = LineBands(Page1.Image);
+                Drag(Page1, new Point(120, Mid(lines[0])), new Point(300, Mid(lines[2])));
+                Assert.Equal(3, Highlights().Count);
+                Assert.Equal(Color.FromArgb(100, Color.Red), Highlights()[0].BackColor);
+            });
+        }
+
+        [Fact]
+        public void ProtectedBookIsRefusedWithTheCardError()
+        {
+            string geb = Path.Combine(dir, "book.geb");
+            MakePdf(geb, 1, 1, false);
+            Ui(() =>
+            {
+                int saError = -1;
+                Pdf.SwitchToMain = null;
+                Open(geb);
+                Assert.Equal("errOpenFile", string.Join(",", backToMain));
+                saError = Pdf.GetSAErrorCode();
+                Assert.Equal(0x04, saError);
+                Pdf.ResetSAErrorcode();
+                Assert.Equal(0, Pdf.GetSAErrorCode());
+            });
+        }
+
+        [Fact]
+        public void PickerClosedWithoutColourLeavesHighlightOff()
+        {
+            string path = Book();
+            Ui(() =>
+            {
+                Open(path);
+                WhenShown<com.briveria.Utility.ColorPickerControl>(f => f.Close());
+                Toolbar.BtnHighLight.PerformClick();
+                Assert.False(Toolbar.Ishighlight);
+                List<int[]> lines = LineBands(Page1.Image);
+                Drag(Page1, new Point(120, Mid(lines[0])), new Point(300, Mid(lines[2])));
+                Assert.Empty(Highlights());
             });
         }
 

@@ -776,7 +776,7 @@ namespace com.briveria.PDFDisplayPanel {
 						foreach (string s in strsplit) {
 							// An entry starting with "0" or a zero byte, or one with a field that
 							// fails to parse, ends the list.
-							if ((s.StartsWith("\0")) || (s.StartsWith("0"))) {
+							if ((s.StartsWith("\0", StringComparison.Ordinal)) || (s.StartsWith("0"))) {
 								break;
 							}
 							string[] subsplit = s.Split(" ".ToCharArray());

@@ -2841,6 +2841,13 @@ namespace com.briveria.EpubDisplayPanel
                 resultVertices = null;
             }
 
+            // Full screen is left before the bookmark and the toolbar go, because Fillscreen uses
+            // epubtoolbar and bk; the toolbar is not shown again after it.
+            if (Isfullscreen)
+            {
+                (this as IEPUBControl).Fillscreen();
+                normaltimer.Enabled = false;
+            }
             if (bk != null)
             {
                 bk.Visible = false;
@@ -2853,12 +2860,6 @@ namespace com.briveria.EpubDisplayPanel
             if (epubtoolbar != null)
             {
                 epubtoolbar.TBPageNumber.Text = "";
-            }
-            // Full screen is left before the toolbar closes, because Fillscreen uses epubtoolbar
-            // and bk.
-            if (Isfullscreen)
-            {
-                (this as IEPUBControl).Fillscreen();
             }
             EpubtoolbarcanUsed = false;
             if (epubtoolbar != null)

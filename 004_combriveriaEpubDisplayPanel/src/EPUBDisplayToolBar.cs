@@ -330,8 +330,7 @@ namespace com.briveria.EpubDisplayPanel
             // 
             // EPUBDisplayToolBar
             // 
-            this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 12F);
-            this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
+            this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.None;
             this.BackColor = System.Drawing.Color.Black;
             this.ClientSize = new System.Drawing.Size(764, 34);
             this.Controls.Add(this.barbgpanel);

@@ -4,13 +4,16 @@
    highlights, and the getters answer from them in the formats the C# side parses. A page holds a
    number of paragraphs that shrinks as the font grows. It draws no text, opens no window of its own
    and posts no input messages.
-   Start blocks the reader thread for the session and keeps that thread's window messages flowing, as
-   the real reader's event loop does: under Mono the messages and timers of a thread are pumped by
-   managed code, so the loop calls System.Windows.Forms.Application.DoEvents through Mono's embedding
-   API. It first activates the window it was given from this thread, which hands this thread the
-   WinForms timers it enabled before it had a message queue (Mono keeps such timers aside until an
-   activation). Start returns when that window is destroyed, i.e. when the panel is disposed on Stop.
-   A file that is not an EPUB leaves the reader running without a book: its getters answer nothing. */
+   Start blocks the reader thread for the session and returns when the reader is closed, i.e. when the
+   window it was given is destroyed (the panel disposed on Stop). Under Mono, window messages and
+   WinForms timers are pumped by managed code, and a timer enabled on a thread that has no message
+   queue (the panel's DelayTimer, enabled on the reader thread) waits until a window is activated and
+   then runs on the activating thread. So, as the real reader's window takes the focus when it starts,
+   Start activates the host's form on the form's own thread (Control.BeginInvoke through Mono's
+   embedding API), where the host's message loop runs the timer; the reader thread itself owns no
+   window and waits.
+   A file that is not an EPUB leaves the reader running without a book: it has no page, so the page
+   and paragraph strings are empty (outside a session they are not answered at all). */
 #include <dlfcn.h>
 #include <pthread.h>
 #include <stdint.h>
@@ -27,6 +30,7 @@ typedef struct { Pair range; int32_t index; } RangeWithIndex;
 #define MAX_HIGHLIGHTS 1024
 
 static pthread_mutex_t lock = PTHREAD_MUTEX_INITIALIZER;
+static int session = 0;         /* Start is running */
 static int opened = 0;          /* a book is open */
 static int paragraphs = 0;      /* paragraphs of the book, numbered from 1 */
 static int position = 1;        /* first paragraph on the page */
@@ -209,22 +213,23 @@ static intptr_t reply(const char *s, int *length)
     return (intptr_t)s;
 }
 
+int Resize(int w, int h);
+
 /* ---- the reader's thread: Mono's embedding API ---- */
 
 typedef void *(*image_loaded_t)(const char *);
 typedef void *(*class_from_name_t)(void *, const char *, const char *);
 typedef void *(*method_from_name_t)(void *, const char *, int);
 typedef void *(*runtime_invoke_t)(void *, void *, void **, void **);
-typedef void (*print_exception_t)(void *);
+typedef void *(*desc_new_t)(const char *, int);
+typedef void *(*desc_search_t)(void *, void *);
+typedef void *(*get_t)(void);
+typedef void *(*type_object_t)(void *, void *);
+typedef void *(*string_new_t)(void *, const char *);
+typedef void *(*class_type_t)(void *);
+typedef void *(*unbox_t)(void *);
 
-static void *call(runtime_invoke_t invoke, print_exception_t print, void *method, void **args)
-{
-    void *exc = NULL;
-    void *result = invoke(method, NULL, args, &exc);
-    if (exc != NULL && print != NULL)
-        print(exc);
-    return exc != NULL ? NULL : result;
-}
+#define MONO(name) dlsym(RTLD_DEFAULT, "mono_" name)
 
 static char *from_bstr(const uint16_t *s)
 {
@@ -264,19 +269,31 @@ static char *from_bstr(const uint16_t *s)
 
 int Start(int argc, void **argv, const uint16_t *filepath, intptr_t hwnd)
 {
-    image_loaded_t image_loaded = (image_loaded_t)dlsym(RTLD_DEFAULT, "mono_image_loaded");
-    class_from_name_t class_from_name = (class_from_name_t)dlsym(RTLD_DEFAULT, "mono_class_from_name");
-    method_from_name_t method_from_name = (method_from_name_t)dlsym(RTLD_DEFAULT, "mono_class_get_method_from_name");
-    runtime_invoke_t invoke = (runtime_invoke_t)dlsym(RTLD_DEFAULT, "mono_runtime_invoke");
-    print_exception_t print = (print_exception_t)dlsym(RTLD_DEFAULT, "mono_print_unhandled_exception");
+    image_loaded_t image_loaded = (image_loaded_t)MONO("image_loaded");
+    class_from_name_t class_from_name = (class_from_name_t)MONO("class_from_name");
+    method_from_name_t method_from_name = (method_from_name_t)MONO("class_get_method_from_name");
+    runtime_invoke_t invoke = (runtime_invoke_t)MONO("runtime_invoke");
+    desc_new_t desc_new = (desc_new_t)MONO("method_desc_new");
+    desc_search_t desc_search = (desc_search_t)MONO("method_desc_search_in_class");
+    get_t domain_get = (get_t)MONO("domain_get"), corlib = (get_t)MONO("get_corlib");
+    type_object_t type_object = (type_object_t)MONO("type_get_object");
+    string_new_t string_new = (string_new_t)MONO("string_new");
+    class_type_t class_type = (class_type_t)MONO("class_get_type");
+    unbox_t unbox = (unbox_t)MONO("object_unbox");
     void *swf = image_loaded != NULL ? image_loaded("System.Windows.Forms") : NULL;
-    if (swf == NULL || class_from_name == NULL || method_from_name == NULL || invoke == NULL)
+    if (swf == NULL || class_from_name == NULL || method_from_name == NULL || invoke == NULL || desc_new == NULL
+        || desc_search == NULL || domain_get == NULL || corlib == NULL || type_object == NULL || string_new == NULL
+        || class_type == NULL || unbox == NULL)
         return -1;
-    void *doevents = method_from_name(class_from_name(swf, "System.Windows.Forms", "Application"), "DoEvents", 0);
-    void *fromhandle = method_from_name(class_from_name(swf, "System.Windows.Forms", "Control"), "FromHandle", 1);
-    void *xplatui = class_from_name(swf, "System.Windows.Forms", "XplatUI");
-    void *activate = xplatui != NULL ? method_from_name(xplatui, "Activate", 1) : NULL;
-    if (doevents == NULL || fromhandle == NULL)
+    void *control = class_from_name(swf, "System.Windows.Forms", "Control");
+    void *fromhandle = method_from_name(control, "FromHandle", 1);
+    void *findform = method_from_name(control, "FindForm", 0);
+    void *getwidth = method_from_name(control, "get_Width", 0), *getheight = method_from_name(control, "get_Height", 0);
+    void *begininvoke = method_from_name(control, "BeginInvoke", 1);
+    void *invoker = class_from_name(swf, "System.Windows.Forms", "MethodInvoker");
+    void *create = desc_search(desc_new("System.Delegate:CreateDelegate(System.Type,object,string)", 1),
+                               class_from_name(corlib(), "System", "Delegate"));
+    if (fromhandle == NULL || findform == NULL || getwidth == NULL || getheight == NULL || begininvoke == NULL || invoker == NULL || create == NULL)
         return -1;
 
     /* Open the book; Mono maps the host's backslash paths for managed code only. */
@@ -295,6 +312,7 @@ int Start(int argc, void **argv, const uint16_t *filepath, intptr_t hwnd)
         free(path);
     }
     pthread_mutex_lock(&lock);
+    session = 1;
     opened = count > 0;
     paragraphs = count > 0 ? count : 0;
     position = 1;
@@ -303,17 +321,44 @@ int Start(int argc, void **argv, const uint16_t *filepath, intptr_t hwnd)
     highlightcount = 0;
     pthread_mutex_unlock(&lock);
 
-    void *args[1] = { &hwnd };
-    call(invoke, print, doevents, NULL);
-    if (activate != NULL)
-        call(invoke, print, activate, args);
-    while (call(invoke, print, fromhandle, args) != NULL)
+    /* The reader's page fills the window it was given; later sizes come through Resize. */
+    void *exc = NULL;
+    void *args[3] = { &hwnd };
+    void *window = invoke(fromhandle, NULL, args, &exc);
+    if (window != NULL)
     {
-        call(invoke, print, doevents, NULL);
-        usleep(10000);
+        void *w = invoke(getwidth, window, NULL, &exc), *h = invoke(getheight, window, NULL, &exc);
+        if (w != NULL && h != NULL)
+            Resize(*(int *)unbox(w), *(int *)unbox(h));
+    }
+    /* The reader window takes the focus, which activates the host's form, on the form's own thread. */
+    void *form = window != NULL ? invoke(findform, window, NULL, &exc) : NULL;
+    if (form != NULL)
+    {
+        void *domain = domain_get();
+        args[0] = type_object(domain, class_type(invoker));
+        args[1] = form;
+        args[2] = string_new(domain, "Activate");
+        void *activate = invoke(create, NULL, args, &exc);
+        if (activate != NULL && exc == NULL)
+        {
+            args[0] = activate;
+            invoke(begininvoke, form, args, &exc);
+        }
+    }
+
+    /* The session lasts as long as the window. */
+    for (;;)
+    {
+        exc = NULL;
+        args[0] = &hwnd;
+        if (invoke(fromhandle, NULL, args, &exc) == NULL)
+            break;
+        usleep(20000);
     }
 
     pthread_mutex_lock(&lock);
+    session = 0;
     opened = 0;
     pthread_mutex_unlock(&lock);
     return 0;
@@ -472,11 +517,13 @@ void GotoPosition(int paragraph)
     pthread_mutex_unlock(&lock);
 }
 
-/* "current/total/isFirst/isLast" */
+/* "current/total/isFirst/isLast"; empty without a book. */
 intptr_t GetPageString(int *length)
 {
-    if (!opened)
+    if (!session)
         return 0;
+    if (!opened)
+        return reply("", length);
     pthread_mutex_lock(&lock);
     snprintf(answer, sizeof answer, "%d/%d/%s/%s", position, paragraphs,
              position <= 1 ? "true" : "false", position >= last_start() ? "true" : "false");
@@ -484,12 +531,14 @@ intptr_t GetPageString(int *length)
     return reply(answer, length);
 }
 
-/* "first|last" paragraph on the page */
+/* "first|last" paragraph on the page; empty without a book. */
 intptr_t GetParagraphRange(int *length)
 {
     static char s[32];
-    if (!opened)
+    if (!session)
         return 0;
+    if (!opened)
+        return reply("", length);
     pthread_mutex_lock(&lock);
     int last = position + per_page() - 1;
     snprintf(s, sizeof s, "%d|%d", position, last < paragraphs ? last : paragraphs);

@@ -54,6 +54,7 @@ static int loaded = 0;
 static HDOC doc = NULL;
 static int currentPage = 1;
 static float dpi = 72.0f;
+static float renderDpi = 72.0f; /* the DPI of the last render, which the line rectangles follow */
 static unsigned char *bmp = NULL;
 static long bmpSize = 0;
 static int saError = 0;
@@ -268,6 +269,7 @@ int64_t RenderPage(int64_t handle, int isForce)
     HPAGE page = NULL;
     if (pageSize(currentPage, &w, &h) && (page = pdf.LoadPage(doc, currentPage - 1)))
     {
+        renderDpi = dpi;
         int width = (int)((int)w * dpi / 72.0f);
         int height = (int)((int)h * dpi / 72.0f);
         if (width < 1) width = 1;
@@ -404,7 +406,8 @@ char *GetOutLine(int64_t index)
     return result;
 }
 
-/* The text lines of a page (from 1) as "line N left X top Y right X bottom Y;" in pixels at the set DPI. */
+/* The text lines of a page (from 1) as "line N left , top , right , bottom;" in pixels at the DPI of the last
+   render (the panel also sets a tenth of that DPI after drawing a page, and lists the lines after that). */
 char *LoadLinePosition(int64_t pageNumber)
 {
     char *result = NULL;
@@ -417,7 +420,7 @@ char *LoadLinePosition(int64_t pageNumber)
         HTEXT text = pdf.TextLoadPage(page);
         if (text)
         {
-            double scale = dpi / 72.0, l, t, r, b;
+            double scale = renderDpi / 72.0, l, t, r, b;
             double L = 0, T = 0, R = 0, B = 0;
             int count = pdf.TextCountRects(text, 0, -1), number = 0, used = 0, open = 0;
             for (int i = 0; i <= count; i++)
@@ -440,7 +443,7 @@ char *LoadLinePosition(int64_t pageNumber)
                 if (open)
                 {
                     char entry[128];
-                    int len = snprintf(entry, sizeof(entry), "line %d left %d top %d right %d bottom %d;", number + 1,
+                    int len = snprintf(entry, sizeof(entry), "line %d %d , %d , %d , %d;", number + 1,
                                        (int)(L * scale), (int)((h - T) * scale), (int)(R * scale + 0.5), (int)((h - B) * scale + 0.5));
                     if (used + len >= TEXT_SIZE)
                         break;

@@ -1480,8 +1480,8 @@ namespace Presenter
             for (int i = 0; i < matchFiles.Count; i++)
             {
                 // For a series only the matching part slot is cleared, and the series is kept in
-                // folderfile for Getfolerfile. A single file whose path matches is removed from
-                // the list.
+                // folderfile for Getfolerfile. A single file or album whose path matches is removed
+                // from the list; ALL Media, whose path is its first song's, is not that entry.
                 if ((matchFiles[i] as Data.Mylistfile).filepath != null && (matchFiles[i] as Data.Mylistfile).filepath.Equals("") && (matchFiles[i] as Data.Mylistfile).fileslist.Length > 0)
                 {
                     for (int j = 0; j < (matchFiles[i] as Data.Mylistfile).fileslist.Length; j++)
@@ -1498,7 +1498,7 @@ namespace Presenter
                         }
                     }
                 }
-                else if ((matchFiles[i] as Data.Mylistfile).filepath.Equals(filepath))
+                else if (!ALLMedia.Equals((matchFiles[i] as Data.Mylistfile).albumname) && (matchFiles[i] as Data.Mylistfile).filepath.Equals(filepath))
                 {
                     int index = matchFiles.IndexOf(matchFiles[i]);
                     matchFiles.RemoveAt(index);
@@ -1518,10 +1518,10 @@ namespace Presenter
                 matchFiles.Remove(Allmedia);
             }
 
+            // SetAllmedia adds the rebuilt entry to the list itself.
             if (musicarray.Count > 0)
             {
                 SetAllmedia(musicarray);
-                matchFiles.Add(Allmedia);
             }
         }
 

@@ -1673,6 +1673,8 @@ namespace com.briveria.player
                 bounds = Screen.AllScreens[i].WorkingArea;
                 if (point.X + 800 < bounds.X + bounds.Width && point.Y + 600 < bounds.Y + bounds.Height)
                 {
+                    // The saved place is kept: Mono applies CenterScreen after Load, not before.
+                    this.StartPosition = FormStartPosition.Manual;
                     Size size = presenter.GetFormsize();
                     if (size.Width > bounds.Width || size.Height > bounds.Height)
                     {
@@ -2247,14 +2249,13 @@ namespace com.briveria.player
             
         }
         /// <summary>
-        /// The grid is cleared and the card list refreshed first. If no SD card is found, the user
-        /// is told and loading ends without a scan.
+        /// The card list is refreshed first. If no SD card is found, the user is told and loading
+        /// ends without a scan, with the grid as it was; otherwise the grid is cleared.
         /// </summary>
         public void updatefile()
         {
             this.Cursor = Cursors.WaitCursor;
             mainLoding = true;
-            fileFlowlayout.Controls.Clear();
             presenter.GetTempfile();
 
             
@@ -2273,6 +2274,7 @@ namespace com.briveria.player
                 mainLoding = false;
                 return;
             }
+            fileFlowlayout.Controls.Clear();
             selectarray = checkcombobox();
             fileFlowlayout.Refresh();
             // Cross-thread checks are turned off so the presenter's background loading can add
@@ -2352,13 +2354,14 @@ namespace com.briveria.player
                 if (file.type.Equals(GauType) || file.type.Equals(Mp3Type))
                 {
                     // Deleting an album deletes each of its songs from the card, then rebuilds ALL
-                    // Media.
+                    // Media and redraws the covers.
                     foreach (var path in file.songlist)
                     {
                         presenter.removefilemusicarray(path);
                         presenter.DeleteSDFile(path);
                     }
                     presenter.UpdateAllmedia();
+                    Setcontent(presenter.GetMatchFiles(), true);
                 }
                 else
                 {

@@ -7,11 +7,14 @@ namespace com.briveria.player
     {
         public const int WM_USER = 0x0400;
 
+        public const int WM_APP = 0x8000;
+
         /// <summary>
         /// Message id posted to the running copy to tell it a file path is waiting in shared
-        /// memory. Both copies must use the same value.
+        /// memory. Both copies must use the same value. It lies in the WM_APP range, because
+        /// Mono's Windows Forms sends WM_USER + 1 to its windows as its own mouse-enter message.
         /// </summary>
-        public const int WM_MYDATA = WM_USER + 1;
+        public const int WM_MYDATA = WM_APP + 1;
 
         public const int SW_SHOW = 5;
 
