@@ -28,6 +28,11 @@ namespace Tests
 
         static EpubTests()
         {
+            // Under the test host (no entry assembly) Mono builds Application.LocalUserAppDataPath from
+            // System.Windows.Forms' own names, while the panel cuts that path at its company name (taken from
+            // the panel's assembly): the name is put in XDG_DATA_HOME, which the path follows.
+            if (Assembly.GetEntryAssembly() == null)
+                Environment.SetEnvironmentVariable("XDG_DATA_HOME", Path.Combine(Path.GetTempPath(), "epubtests_data", "EpubDisplayPanel"));
             Thread t = new Thread(() => { foreach (Action a in uiWork.GetConsumingEnumerable()) a(); });
             t.IsBackground = true;
             t.SetApartmentState(ApartmentState.STA);

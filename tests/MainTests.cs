@@ -697,6 +697,28 @@ namespace Tests
             share.GetField("mapAddress").SetValue(null, IntPtr.Zero);
         }
 
+        [Fact]
+        public void Forwarding_ASecondCopyWritesItsPathIntoTheMappingBeforeItPosts()
+        {
+            Type share = typeof(Mainform).Assembly.GetType("com.briveria.player.ShareMemory");
+            IntPtr handle = (IntPtr)Call(share, "CreateFileMapping", share.GetField("InvalidHandleValue").GetValue(null), IntPtr.Zero, 4u, 0u, 1024u, "GaldaRia");
+            IntPtr address = (IntPtr)Call(share, "MapViewOfFile", handle, 0xF001Fu, 0u, 0u, IntPtr.Zero);
+            string running = "4242##BriveRiaHandle&&";
+            Marshal.Copy(running.ToCharArray(), 0, address, running.Length);
+            try
+            {
+                // No process of the test host is named GaldaRia, so Main takes this run for a later copy: it
+                // opens no window and hands its arguments (the host's) to the running copy.
+                Call(typeof(Mainform).Assembly.GetType("com.briveria.player.Program"), "Main");
+
+                Assert.StartsWith(Environment.GetCommandLineArgs()[0] + "##BriveRia&&", Marshal.PtrToStringUni(address, 1024));
+            }
+            finally
+            {
+                share.GetField("mapAddress").SetValue(null, IntPtr.Zero);
+            }
+        }
+
         #endregion
     }
 }

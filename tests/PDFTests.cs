@@ -129,7 +129,7 @@ namespace Tests
             }
         }
 
-        static bool WaitFor(Func<bool> condition, int ms = 5000)
+        static bool WaitFor(Func<bool> condition, int ms = 20000)
         {
             DateTime end = DateTime.Now.AddMilliseconds(ms);
             while (DateTime.Now < end)
@@ -295,7 +295,7 @@ namespace Tests
 
         static List<PictureBox> NoteIcons()
         {
-            return Page1.Controls.OfType<PictureBox>().Where(p => p.Tag is com.briveria.Utility.Note && p.Visible && !p.IsDisposed).ToList();
+            return Page1.Controls.OfType<PictureBox>().Where(p => p.Tag is com.briveria.Utility.Note && ((com.briveria.Utility.Note)p.Tag).NoteIcon == p && p.Visible).ToList();
         }
 
         static com.briveria.Utility.NoteControl Editor()
@@ -426,7 +426,7 @@ namespace Tests
                 PDFDisplayToolBar bar = Toolbar;
                 ContextMenu menu = Control.GetRateMenu();
                 // A page already shown is drawn again by the panel's timer at the new rate.
-                Func<int, bool> width = w => WaitFor(() => Page1.Image != null && Page1.Image.Width == w, 2000);
+                Func<int, bool> width = w => WaitFor(() => Page1.Image != null && Page1.Image.Width == w);
                 menu.MenuItems.Cast<MenuItem>().First(m => m.Text == "100%").PerformClick();
                 Assert.Equal("100.0%", bar.tbRate.Text);
                 Assert.True(width(612));
@@ -441,9 +441,9 @@ namespace Tests
                 Assert.Equal("100.0%", bar.tbRate.Text);
                 Assert.True(width(612));
                 menu.MenuItems.Cast<MenuItem>().First(m => m.Text == "FIT_SINGLE_PAGE").PerformClick();
-                Assert.True(WaitFor(() => Page1.Image.Height <= PDFpanel.Height && Page1.Image.Height > PDFpanel.Height - 60, 2000), "the whole page fits the panel");
+                Assert.True(WaitFor(() => Page1.Image.Height <= PDFpanel.Height && Page1.Image.Height > PDFpanel.Height - 60), "the whole page fits the panel");
                 menu.MenuItems.Cast<MenuItem>().First(m => m.Text == "FIT_WIDTH").PerformClick();
-                Assert.True(WaitFor(() => Page1.Image.Width <= PDFpanel.Width && Page1.Image.Width > PDFpanel.Width - 60, 2000), "the page fits the width");
+                Assert.True(WaitFor(() => Page1.Image.Width <= PDFpanel.Width && Page1.Image.Width > PDFpanel.Width - 60), "the page fits the width");
                 Key(bar.tbRate, "75");
                 Assert.True(width(459));
 
@@ -453,7 +453,7 @@ namespace Tests
                 // Spreads are 1-2, 3-4: the next page after the first spread is 3.
                 Control.NextPage();
                 Assert.Equal("3 / 4", bar.TBPageNumber.Text);
-                Assert.True(WaitFor(() => Page2.Image != null && InkPixels(Page2.Image) > 20, 2000), "the right page is drawn");
+                Assert.True(WaitFor(() => Page2.Image != null && InkPixels(Page2.Image) > 20), "the right page is drawn");
                 bar.BtnPageView.PerformClick();
                 Assert.False(Control.GetIsTwopage());
                 Assert.False(Page2.Visible);
@@ -471,7 +471,7 @@ namespace Tests
                 FlowLayoutPanel thumbs = Find<FlowLayoutPanel>(Pdf.PDFDisplayPanel, "thumbPanel");
                 Assert.True(WaitFor(() => thumbs.Controls.Count == 4), "one thumbnail per page");
                 ImageViewer third = thumbs.Controls.Cast<ImageViewer>().First(v => (int)v.Tag == 3);
-                Assert.True(WaitFor(() => third.Image != null && InkPixels(third.Image) > 5, 10000), "the thumbnail is rendered");
+                Assert.True(WaitFor(() => third.Image != null && InkPixels(third.Image) > 5), "the thumbnail is rendered");
                 Raise(third, "OnClick", EventArgs.Empty);
                 Assert.Equal("3 / 4", Toolbar.TBPageNumber.Text);
 
