@@ -66,7 +66,6 @@ namespace Tests
 
         static Host host;
         static readonly List<PDFDisplayControlLauncher.eBookErrorCode> backToMain = new List<PDFDisplayControlLauncher.eBookErrorCode>();
-        static readonly List<object> logged = new List<object>();
 
         readonly string dir;
 
@@ -82,7 +81,6 @@ namespace Tests
                 }
                 host.Show();
                 backToMain.Clear();
-                logged.Clear();
             });
         }
 
@@ -92,11 +90,11 @@ namespace Tests
             {
                 foreach (Form f in Application.OpenForms.Cast<Form>().ToList())
                 {
-                    if (MessageFormLike(f))
+                    if (IsDialog(f))
                         f.Close();
                 }
                 if (Pdf.PDFDisplayPanel.Parent != null)
-                    Control.Stop();
+                    Pdf.Stop();
                 if (!host.Visible)
                     host.Show();
                 Pump(50);
@@ -104,9 +102,10 @@ namespace Tests
             try { Directory.Delete(dir, true); } catch (IOException) { }
         }
 
-        static bool MessageFormLike(Form f)
+        // The dialogs a failed test may leave open.
+        static bool IsDialog(Form f)
         {
-            return f is com.briveria.Utility.MessageForm || f is com.briveria.Utility.ColorPickerControl || f is com.briveria.Utility.NoteControl;
+            return f is com.briveria.Utility.MessageForm || f is com.briveria.Utility.ColorPickerControl || f is NoteManageControl;
         }
 
         static IPDFDisplayControl Pdf
@@ -152,7 +151,7 @@ namespace Tests
                 pdfcontrol.GetUIstring = new PDFDisplayControlLauncher.GetUIdstring(id => id);
             pdfcontrol.mainform = host;
             pdfcontrol.SwitchToMain = new PDFDisplayControlLauncher.BackToMain(BackToMain);
-            pdfcontrol.Log = new PDFDisplayControlLauncher.SimpleDelegate(o => logged.Add(o));
+            pdfcontrol.Log = new PDFDisplayControlLauncher.SimpleDelegate(o => Console.WriteLine(o));
             host.MediaDisplayPanel.Visible = true;
             pdfcontrol.Play(path, Path.GetDirectoryName(path) + "/", false);
             Pump(300);
@@ -202,6 +201,12 @@ namespace Tests
         static void Raise(System.Windows.Forms.Control c, string method, EventArgs e)
         {
             c.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public, null, new[] { e.GetType() }, null).Invoke(c, new object[] { e });
+        }
+
+        // Clicks a button of the toolbar window.
+        static void Press(string button)
+        {
+            Find<Button>(Toolbar, button).PerformClick();
         }
 
         static void Key(System.Windows.Forms.TextBox box, string text)
@@ -394,13 +399,13 @@ namespace Tests
                 Open(path);
                 PDFDisplayToolBar bar = Toolbar;
                 Func<string> page = () => bar.TBPageNumber.Text;
-                Control.NextPage();
+                Press("BtnNextPage");
                 Assert.Equal("2 / 4", page());
-                Control.PreviousPage();
+                Press("BtnPreviousPage");
                 Assert.Equal("1 / 4", page());
-                Control.Lastpage();
+                Press("BtnLastPage");
                 Assert.Equal("4 / 4", page());
-                Control.FirstPage();
+                Press("BtnFirstPage");
                 Assert.Equal("1 / 4", page());
                 Key(bar.TBPageNumber, "3");
                 Assert.Equal("3 / 4", page());
@@ -430,11 +435,11 @@ namespace Tests
                 menu.MenuItems.Cast<MenuItem>().First(m => m.Text == "100%").PerformClick();
                 Assert.Equal("100.0%", bar.tbRate.Text);
                 Assert.True(width(612));
-                Control.ZoomIn();
+                Press("BtnZoomIn");
                 Assert.Equal("150.0%", bar.tbRate.Text);
                 Assert.True(width(918));
-                Control.ZoomOut();
-                Control.ZoomOut();
+                Press("BtnZoomOut");
+                Press("BtnZoomOut");
                 Assert.Equal("50.0%", bar.tbRate.Text);
                 Assert.True(width(306));
                 menu.MenuItems.Cast<MenuItem>().First(m => m.Text == "ORIGINAL_SIZE").PerformClick();
@@ -451,7 +456,7 @@ namespace Tests
                 Assert.True(Control.GetIsTwopage());
                 Assert.True(Page2.Visible);
                 // Spreads are 1-2, 3-4: the next page after the first spread is 3.
-                Control.NextPage();
+                Press("BtnNextPage");
                 Assert.Equal("3 / 4", bar.TBPageNumber.Text);
                 Assert.True(WaitFor(() => Page2.Image != null && InkPixels(Page2.Image) > 20), "the right page is drawn");
                 bar.BtnPageView.PerformClick();
@@ -467,7 +472,7 @@ namespace Tests
             Ui(() =>
             {
                 Open(path);
-                Control.Openthumb();
+                Press("BtnThumbnail");
                 FlowLayoutPanel thumbs = Find<FlowLayoutPanel>(Pdf.PDFDisplayPanel, "thumbPanel");
                 Assert.True(WaitFor(() => thumbs.Controls.Count == 4), "one thumbnail per page");
                 ImageViewer third = thumbs.Controls.Cast<ImageViewer>().First(v => (int)v.Tag == 3);
@@ -489,7 +494,7 @@ namespace Tests
                 Assert.Equal("4 / 4", Toolbar.TBPageNumber.Text);
                 Assert.True(InkPixels(Page1.Image) > 50);
                 tabs.SelectedIndex = 0;
-                Control.Openthumb();
+                Press("BtnThumbnail");
             });
         }
 
@@ -502,7 +507,7 @@ namespace Tests
                 Open(path);
                 TabControl tabs = Find<TabControl>(Pdf.PDFDisplayPanel, "tabControl1");
                 tabs.SelectedIndex = 1;
-                Control.Openthumb();
+                Press("BtnThumbnail");
                 TreeView tree = Find<TreeView>(Pdf.PDFDisplayPanel, "contentsView");
                 Assert.Equal(new[] { "Page 1", "Page 2", "Page 3" }, tree.Nodes.Cast<TreeNode>().Select(n => n.Text));
                 tree.SelectedNode = tree.Nodes[2];
@@ -510,7 +515,7 @@ namespace Tests
                 // Back on the thumbnail tab, whose strip is then built, as the next book expects.
                 tabs.SelectedIndex = 0;
                 Assert.True(WaitFor(() => Find<FlowLayoutPanel>(Pdf.PDFDisplayPanel, "thumbPanel").Controls.Count == 3));
-                Control.Openthumb();
+                Press("BtnThumbnail");
             });
         }
 
@@ -521,15 +526,15 @@ namespace Tests
             Ui(() =>
             {
                 Open(path);
-                Control.Fillscreen();
+                Raise(Find<Button>(Toolbar, "BtnFullScreen"), "OnMouseClick", new MouseEventArgs(MouseButtons.Left, 1, 3, 3, 0));
                 Pump(100);
                 PDFForm form = Application.OpenForms.OfType<PDFForm>().Single(f => f.Visible);
                 Assert.True(Control.GetIsFullscreen());
                 Assert.False(host.Visible);
                 Assert.Same(form, Page1.Parent);
                 Assert.True(InkPixels(Page1.Image) > 50);
-                Raise(Page1, "OnMouseClick", new MouseEventArgs(MouseButtons.Left, 1, 5, 5, 0));
-                Control.Fillscreen();
+                // Escape on the full-screen form leaves it.
+                typeof(PDFForm).GetMethod("ProcessCmdKey", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(form, new object[] { new Message(), Keys.Escape });
                 Pump(100);
                 Assert.False(Control.GetIsFullscreen());
                 Assert.True(host.Visible);
@@ -554,7 +559,7 @@ namespace Tests
                 Assert.Equal(3, Highlights().Count);
                 Assert.All(Highlights(), r => Assert.Equal(Color.FromArgb(100, Color.Yellow), r.BackColor));
                 Assert.InRange(Mid(new[] { Highlights()[0].Top, Highlights()[0].Bottom }), Mid(lines[1]) - 4, Mid(lines[1]) + 4);
-                Control.Stop();
+                Pdf.Stop();
             });
             Assert.Contains("<HL>", File.ReadAllText(gba));
             Ui(() =>
@@ -566,7 +571,7 @@ namespace Tests
                 WhenShown<com.briveria.Utility.MessageForm>(f => { f.result = true; f.Close(); });
                 Raise(shown[1], "OnMouseUp", new MouseEventArgs(MouseButtons.Right, 1, 3, 3, 0));
                 Assert.Empty(Highlights());
-                Control.Stop();
+                Pdf.Stop();
             });
             Assert.DoesNotContain("<HL>", File.ReadAllText(gba));
         }
@@ -614,7 +619,7 @@ namespace Tests
                 Assert.Equal("edited words", grid.Rows[0].Cells[3].Value);
                 manager.Close();
                 Raise(Editor().ConfirmBt, "OnMouseUp", new MouseEventArgs(MouseButtons.Left, 1, 2, 2, 0));
-                Control.Stop();
+                Pdf.Stop();
                 Assert.Contains("edited words", File.ReadAllText(gba));
 
                 Open(path);
@@ -624,7 +629,7 @@ namespace Tests
                 WhenShown<com.briveria.Utility.MessageForm>(f => { f.result = true; f.Close(); });
                 Raise(icon, "OnMouseUp", new MouseEventArgs(MouseButtons.Right, 1, 3, 3, 0));
                 Assert.Empty(NoteIcons());
-                Control.Stop();
+                Pdf.Stop();
             });
             Assert.DoesNotContain("edited words", File.ReadAllText(gba));
         }
@@ -636,9 +641,9 @@ namespace Tests
             Ui(() =>
             {
                 Open(path);
-                Control.NextPage();
-                Control.NextPage();
-                Control.Stop();
+                Press("BtnNextPage");
+                Press("BtnNextPage");
+                Press("Exit");
                 Assert.Equal("errNone", string.Join(",", backToMain));
                 Assert.Empty(host.MediaDisplayPanel.Controls);
                 Assert.Null(Toolbar);
@@ -695,12 +700,9 @@ namespace Tests
             MakePdf(geb, 1, 1, false);
             Ui(() =>
             {
-                int saError = -1;
-                Pdf.SwitchToMain = null;
                 Open(geb);
                 Assert.Equal("errOpenFile", string.Join(",", backToMain));
-                saError = Pdf.GetSAErrorCode();
-                Assert.Equal(0x04, saError);
+                Assert.Equal(0x04, Pdf.GetSAErrorCode());
                 Pdf.ResetSAErrorcode();
                 Assert.Equal(0, Pdf.GetSAErrorCode());
             });
