@@ -203,6 +203,16 @@ namespace Tests
             c.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public, null, new[] { e.GetType() }, null).Invoke(c, new object[] { e });
         }
 
+        // The thumbnail strip re-centres itself once, a second after it is built; a book closed before that
+        // leaves the panel's timer to find no thumbnails. Tests wait for it as a reader would.
+        static bool ThumbsSettled()
+        {
+            BindingFlags own = BindingFlags.Instance | BindingFlags.NonPublic;
+            bool built = (bool)Pdf.GetType().GetField("IsThumbInitial", own).GetValue(Pdf);
+            System.Windows.Forms.Timer focus = (System.Windows.Forms.Timer)Pdf.GetType().GetField("focusthumbtimer", own).GetValue(Pdf);
+            return built && focus != null && !focus.Enabled;
+        }
+
         // Clicks a button of the toolbar window.
         static void Press(string button)
         {
@@ -474,7 +484,7 @@ namespace Tests
                 Open(path);
                 Press("BtnThumbnail");
                 FlowLayoutPanel thumbs = Find<FlowLayoutPanel>(Pdf.PDFDisplayPanel, "thumbPanel");
-                Assert.True(WaitFor(() => thumbs.Controls.Count == 4), "one thumbnail per page");
+                Assert.True(WaitFor(() => thumbs.Controls.Count == 4 && ThumbsSettled()), "one thumbnail per page");
                 ImageViewer third = thumbs.Controls.Cast<ImageViewer>().First(v => (int)v.Tag == 3);
                 Assert.True(WaitFor(() => third.Image != null && InkPixels(third.Image) > 5), "the thumbnail is rendered");
                 Raise(third, "OnClick", EventArgs.Empty);
@@ -514,7 +524,7 @@ namespace Tests
                 Assert.Equal("3 / 3", Toolbar.TBPageNumber.Text);
                 // Back on the thumbnail tab, whose strip is then built, as the next book expects.
                 tabs.SelectedIndex = 0;
-                Assert.True(WaitFor(() => Find<FlowLayoutPanel>(Pdf.PDFDisplayPanel, "thumbPanel").Controls.Count == 3));
+                Assert.True(WaitFor(() => Find<FlowLayoutPanel>(Pdf.PDFDisplayPanel, "thumbPanel").Controls.Count == 3 && ThumbsSettled()));
                 Press("BtnThumbnail");
             });
         }

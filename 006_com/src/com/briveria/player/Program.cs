@@ -57,7 +57,9 @@ namespace com.briveria.player
 
             // Only the first running copy, or the debug host, creates the 1024-byte named mapping
             // and opens the main form. A later copy skips this step and only forwards its
-            // arguments.
+            // arguments. Mono names its own process after the exe (GaldaRia, the product name)
+            // but lists other Mono processes as "mono-sgen", so there every copy counts itself
+            // alone and opens its window.
             if (Process.GetProcessesByName(Application.ProductName).Length == 1 ||
                 Process.GetProcessesByName(Application.ProductName + ".vshost").Length == 1)
             {
@@ -83,6 +85,7 @@ namespace com.briveria.player
                     }
                     ShareMemory.mapHandle = ShareMemory.CreateFileMapping(ShareMemory.InvalidHandleValue, IntPtr.Zero, 0x04, 0, 1024, Application.ProductName.ToString());
                     ShareMemory.mapAddress = ShareMemory.MapViewOfFile(ShareMemory.mapHandle, ShareMemory.FILE_MAP_ALL_ACCESS, 0, 0, IntPtr.Zero);
+                    // The mapping holds UTF-16 text on both hosts (Auto would read UTF-8 under Mono).
                     string GetData = Marshal.PtrToStringUni(ShareMemory.mapAddress, 1024);
                     // The running copy is expected to have written its window handle before the
                     // "##BriveRiaHandle&&" marker. If the marker is missing, IndexOf returns -1
