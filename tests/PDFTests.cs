@@ -27,6 +27,14 @@ namespace Tests
 
         static PDFTests()
         {
+            // Page turns play the flip sound through SoundPlayer. On a machine with no sound card Mono's player
+            // spins for ever in a pool thread; an ALSA null device lets each sound end at once.
+            if (Environment.GetEnvironmentVariable("ALSA_CONFIG_PATH") == null)
+            {
+                string alsa = Path.Combine(Path.GetTempPath(), "pdftests_asound.conf");
+                File.WriteAllText(alsa, "pcm.!default { type null }\n");
+                Environment.SetEnvironmentVariable("ALSA_CONFIG_PATH", alsa);
+            }
             Thread t = new Thread(() => { foreach (Action a in uiWork.GetConsumingEnumerable()) a(); });
             t.IsBackground = true;
             t.SetApartmentState(ApartmentState.STA);
