@@ -9,7 +9,9 @@ using System.Text;
 using System.Threading;
 using System.Windows.Forms;
 using com.briveria.PDFDisplayPanel;
+using com.briveria.Utility;
 using Xunit;
+using Ctl = System.Windows.Forms.Control;
 
 namespace Tests
 {
@@ -113,7 +115,7 @@ namespace Tests
         // The dialogs a failed test may leave open.
         static bool IsDialog(Form f)
         {
-            return f is com.briveria.Utility.MessageForm || f is com.briveria.Utility.ColorPickerControl || f is NoteManageControl;
+            return f is MessageForm || f is ColorPickerControl || f is NoteManageControl;
         }
 
         static IPDFDisplayControl Pdf
@@ -177,9 +179,9 @@ namespace Tests
             get { return host.OwnedForms.OfType<PDFDisplayToolBar>().LastOrDefault(f => !f.IsDisposed); }
         }
 
-        static T Find<T>(System.Windows.Forms.Control root, string name) where T : System.Windows.Forms.Control
+        static T Find<T>(Ctl root, string name) where T : System.Windows.Forms.Control
         {
-            foreach (System.Windows.Forms.Control c in root.Controls)
+            foreach (Ctl c in root.Controls)
             {
                 if (c.Name == name && c is T)
                     return (T)c;
@@ -206,7 +208,7 @@ namespace Tests
         }
 
         // Raises a control's protected On<Event> as the window system would.
-        static void Raise(System.Windows.Forms.Control c, string method, EventArgs e)
+        static void Raise(Ctl c, string method, EventArgs e)
         {
             c.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public, null, new[] { e.GetType() }, null).Invoke(c, new object[] { e });
         }
@@ -219,6 +221,11 @@ namespace Tests
             bool built = (bool)Pdf.GetType().GetField("IsThumbInitial", own).GetValue(Pdf);
             System.Windows.Forms.Timer focus = (System.Windows.Forms.Timer)Pdf.GetType().GetField("focusthumbtimer", own).GetValue(Pdf);
             return built && focus != null && !focus.Enabled;
+        }
+
+        static MouseEventArgs M(MouseButtons button, int x, int y, int clicks = 1)
+        {
+            return new MouseEventArgs(button, clicks, x, y, 0);
         }
 
         // Clicks a button of the toolbar window.
@@ -267,19 +274,19 @@ namespace Tests
         // Picks the colour of the given swatch (1..9) when the pen's colour picker opens.
         static void Pick(int tag)
         {
-            WhenShown<com.briveria.Utility.ColorPickerControl>(picker =>
+            WhenShown<ColorPickerControl>(picker =>
             {
                 FlowLayoutPanel swatches = picker.Controls.OfType<FlowLayoutPanel>().First();
-                System.Windows.Forms.Control swatch = swatches.Controls.Cast<System.Windows.Forms.Control>().First(c => (int)c.Tag == tag);
-                Raise(swatch, "OnMouseUp", new MouseEventArgs(MouseButtons.Left, 1, 5, 5, 0));
+                Ctl swatch = swatches.Controls.Cast<Ctl>().First(c => (int)c.Tag == tag);
+                Raise(swatch, "OnMouseUp", M(MouseButtons.Left, 5, 5));
             });
         }
 
-        static void Drag(System.Windows.Forms.Control page, Point from, Point to)
+        static void Drag(Ctl page, Point from, Point to)
         {
-            Raise(page, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, from.X, from.Y, 0));
-            Raise(page, "OnMouseMove", new MouseEventArgs(MouseButtons.Left, 0, to.X, to.Y, 0));
-            Raise(page, "OnMouseUp", new MouseEventArgs(MouseButtons.Left, 1, to.X, to.Y, 0));
+            Raise(page, "OnMouseDown", M(MouseButtons.Left, from.X, from.Y));
+            Raise(page, "OnMouseMove", M(MouseButtons.Left, to.X, to.Y, 0));
+            Raise(page, "OnMouseUp", M(MouseButtons.Left, to.X, to.Y));
             Pump(400);
         }
 
@@ -318,12 +325,12 @@ namespace Tests
 
         static List<PictureBox> NoteIcons()
         {
-            return Page1.Controls.OfType<PictureBox>().Where(p => p.Tag is com.briveria.Utility.Note && ((com.briveria.Utility.Note)p.Tag).NoteIcon == p && p.Visible).ToList();
+            return Page1.Controls.OfType<PictureBox>().Where(p => p.Tag is Note && ((Note)p.Tag).NoteIcon == p && p.Visible).ToList();
         }
 
-        static com.briveria.Utility.NoteControl Editor()
+        static NoteControl Editor()
         {
-            return PDFpanel.Controls.OfType<com.briveria.Utility.NoteControl>().SingleOrDefault(n => n.Visible);
+            return PDFpanel.Controls.OfType<NoteControl>().SingleOrDefault(n => n.Visible);
         }
 
         /// <summary>
@@ -431,9 +438,9 @@ namespace Tests
                 Assert.Equal("4 / 4", page());
                 Raise(PDFpanel, "OnPreviewKeyDown", new PreviewKeyDownEventArgs(Keys.PageUp));
                 Assert.Equal("3 / 4", page());
-                Raise(PDFpanel, "OnMouseClick", new MouseEventArgs(MouseButtons.Left, 1, 2, 100, 0));
+                Raise(PDFpanel, "OnMouseClick", M(MouseButtons.Left, 2, 100));
                 Assert.Equal("2 / 4", page());
-                Raise(PDFpanel, "OnMouseClick", new MouseEventArgs(MouseButtons.Left, 1, PDFpanel.Width - 2, 100, 0));
+                Raise(PDFpanel, "OnMouseClick", M(MouseButtons.Left, PDFpanel.Width - 2, 100));
                 Assert.Equal("3 / 4", page());
                 Assert.True(InkPixels(Page1.Image) > 50);
             });
@@ -447,10 +454,11 @@ namespace Tests
             {
                 Open(path);
                 PDFDisplayToolBar bar = Toolbar;
-                ContextMenu menu = Control.GetRateMenu();
-                // A page already shown is drawn again by the panel's timer at the new rate.
+                // The rate menu the toolbar's drop button shows; a page already shown is drawn again by the
+                // panel's timer at the new rate.
+                Action<string> menu = text => Control.GetRateMenu().MenuItems.Cast<MenuItem>().First(m => m.Text == text).PerformClick();
                 Func<int, bool> width = w => WaitFor(() => Page1.Image != null && Page1.Image.Width == w);
-                menu.MenuItems.Cast<MenuItem>().First(m => m.Text == "100%").PerformClick();
+                menu("100%");
                 Assert.Equal("100.0%", bar.tbRate.Text);
                 Assert.True(width(612));
                 Press("BtnZoomIn");
@@ -460,12 +468,12 @@ namespace Tests
                 Press("BtnZoomOut");
                 Assert.Equal("50.0%", bar.tbRate.Text);
                 Assert.True(width(306));
-                menu.MenuItems.Cast<MenuItem>().First(m => m.Text == "ORIGINAL_SIZE").PerformClick();
+                menu("ORIGINAL_SIZE");
                 Assert.Equal("100.0%", bar.tbRate.Text);
                 Assert.True(width(612));
-                menu.MenuItems.Cast<MenuItem>().First(m => m.Text == "FIT_SINGLE_PAGE").PerformClick();
+                menu("FIT_SINGLE_PAGE");
                 Assert.True(WaitFor(() => Page1.Image.Height <= PDFpanel.Height && Page1.Image.Height > PDFpanel.Height - 60), "the whole page fits the panel");
-                menu.MenuItems.Cast<MenuItem>().First(m => m.Text == "FIT_WIDTH").PerformClick();
+                menu("FIT_WIDTH");
                 Assert.True(WaitFor(() => Page1.Image.Width <= PDFpanel.Width && Page1.Image.Width > PDFpanel.Width - 60), "the page fits the width");
                 Key(bar.tbRate, "75");
                 Assert.True(width(459));
@@ -503,7 +511,7 @@ namespace Tests
                 Pump(100);
                 TreeView tree = Find<TreeView>(Pdf.PDFDisplayPanel, "contentsView");
                 Assert.Equal(new[] { "Chapter 1", "Chapter 2", "Chapter 3", "Chapter 4" }, tree.Nodes.Cast<TreeNode>().Select(n => n.Text));
-                Assert.Equal(0, tree.Nodes[0].Nodes.Count);
+                Assert.Empty(tree.Nodes[0].Nodes);
                 Assert.Equal("Section 2.1", tree.Nodes[1].Nodes[0].Text);
                 Assert.Same(tree.Nodes[2], tree.SelectedNode);
                 tree.SelectedNode = tree.Nodes[1];
@@ -544,7 +552,7 @@ namespace Tests
             Ui(() =>
             {
                 Open(path);
-                Raise(Find<Button>(Toolbar, "BtnFullScreen"), "OnMouseClick", new MouseEventArgs(MouseButtons.Left, 1, 3, 3, 0));
+                Raise(Find<Button>(Toolbar, "BtnFullScreen"), "OnMouseClick", M(MouseButtons.Left, 3, 3));
                 Pump(100);
                 PDFForm form = Application.OpenForms.OfType<PDFForm>().Single(f => f.Visible);
                 Assert.True(Control.GetIsFullscreen());
@@ -586,8 +594,8 @@ namespace Tests
                 List<UserRectangle> shown = Highlights();
                 Assert.Equal(3, shown.Count);
                 Raise(shown[1], "OnMouseEnter", EventArgs.Empty);
-                WhenShown<com.briveria.Utility.MessageForm>(f => { f.result = true; f.Close(); });
-                Raise(shown[1], "OnMouseUp", new MouseEventArgs(MouseButtons.Right, 1, 3, 3, 0));
+                WhenShown<MessageForm>(f => { f.result = true; f.Close(); });
+                Raise(shown[1], "OnMouseUp", M(MouseButtons.Right, 3, 3));
                 Assert.Empty(Highlights());
                 Pdf.Stop();
             });
@@ -603,49 +611,49 @@ namespace Tests
             {
                 Open(path);
                 Toolbar.BtnNote.PerformClick();
-                Raise(Page1, "OnMouseUp", new MouseEventArgs(MouseButtons.Left, 1, 150, 150, 0));
+                Raise(Page1, "OnMouseUp", M(MouseButtons.Left, 150, 150));
                 Editor().Notetb.Text = "first words";
-                Raise(Editor().ConfirmBt, "OnMouseUp", new MouseEventArgs(MouseButtons.Left, 1, 2, 2, 0));
+                Raise(Editor().ConfirmBt, "OnMouseUp", M(MouseButtons.Left, 2, 2));
                 Assert.Null(Editor());
                 PictureBox icon = NoteIcons().Single();
-                com.briveria.Utility.Note note = (com.briveria.Utility.Note)icon.Tag;
+                Note note = (Note)icon.Tag;
                 Assert.Equal("first words", note.NoteContent.Text);
 
                 // Edit: a double click on the note's picture opens the editor with its text.
                 Raise(note.Notebmp, "OnMouseEnter", EventArgs.Empty);
-                Raise(note.Notebmp, "OnMouseDoubleClick", new MouseEventArgs(MouseButtons.Left, 2, 5, 40, 0));
+                Raise(note.Notebmp, "OnMouseDoubleClick", M(MouseButtons.Left, 5, 40, 2));
                 Assert.Equal("first words", Editor().Notetb.Text);
                 Editor().Notetb.Text = "edited words";
-                Raise(Editor().ConfirmBt, "OnMouseUp", new MouseEventArgs(MouseButtons.Left, 1, 2, 2, 0));
+                Raise(Editor().ConfirmBt, "OnMouseUp", M(MouseButtons.Left, 2, 2));
                 Assert.Equal("edited words", note.NoteContent.Text);
 
                 Point before = icon.Location;
-                Raise(icon, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, 5, 5, 0));
-                Raise(icon, "OnMouseMove", new MouseEventArgs(MouseButtons.Left, 0, 65, 45, 0));
-                Raise(icon, "OnMouseUp", new MouseEventArgs(MouseButtons.Left, 1, 65, 45, 0));
+                Raise(icon, "OnMouseDown", M(MouseButtons.Left, 5, 5));
+                Raise(icon, "OnMouseMove", M(MouseButtons.Left, 65, 45, 0));
+                Raise(icon, "OnMouseUp", M(MouseButtons.Left, 65, 45));
                 Assert.Equal(new Point(before.X + 60, before.Y + 40), icon.Location);
 
                 // The manager, from the editor's button, lists the note with its time and page.
                 Raise(note.Notebmp, "OnMouseEnter", EventArgs.Empty);
-                Raise(note.Notebmp, "OnMouseDoubleClick", new MouseEventArgs(MouseButtons.Left, 2, 5, 40, 0));
-                Raise(Editor().ManageBt, "OnMouseUp", new MouseEventArgs(MouseButtons.Left, 1, 2, 2, 0));
+                Raise(note.Notebmp, "OnMouseDoubleClick", M(MouseButtons.Left, 5, 40, 2));
+                Raise(Editor().ManageBt, "OnMouseUp", M(MouseButtons.Left, 2, 2));
                 NoteManageControl manager = Application.OpenForms.OfType<NoteManageControl>().Single();
                 DataGridView grid = Find<DataGridView>(manager, "notetable");
-                Assert.Equal(1, grid.Rows.Count);
+                Assert.Single(grid.Rows.Cast<DataGridViewRow>());
                 Assert.Matches(@"^\d\d:\d\d$", grid.Rows[0].Cells[1].Value.ToString());
                 Assert.Equal("1", grid.Rows[0].Cells[2].Value);
                 Assert.Equal("edited words", grid.Rows[0].Cells[3].Value);
                 manager.Close();
-                Raise(Editor().ConfirmBt, "OnMouseUp", new MouseEventArgs(MouseButtons.Left, 1, 2, 2, 0));
+                Raise(Editor().ConfirmBt, "OnMouseUp", M(MouseButtons.Left, 2, 2));
                 Pdf.Stop();
                 Assert.Contains("edited words", File.ReadAllText(gba));
 
                 Open(path);
                 icon = NoteIcons().Single();
-                Assert.Equal("edited words", ((com.briveria.Utility.Note)icon.Tag).NoteContent.Text);
+                Assert.Equal("edited words", ((Note)icon.Tag).NoteContent.Text);
                 Assert.InRange(icon.Left, before.X + 55, before.X + 65);
-                WhenShown<com.briveria.Utility.MessageForm>(f => { f.result = true; f.Close(); });
-                Raise(icon, "OnMouseUp", new MouseEventArgs(MouseButtons.Right, 1, 3, 3, 0));
+                WhenShown<MessageForm>(f => { f.result = true; f.Close(); });
+                Raise(icon, "OnMouseUp", M(MouseButtons.Right, 3, 3));
                 Assert.Empty(NoteIcons());
                 Pdf.Stop();
             });
@@ -676,17 +684,25 @@ namespace Tests
         }
 
         [Fact]
-        public void DamagedOrMissingFileSetsPDFErrorAndReturnsToHost()
+        public void DamagedMissingOrProtectedFileSetsPDFErrorAndReturnsToHost()
         {
             string damaged = Path.Combine(dir, "damaged.pdf");
             File.WriteAllText(damaged, "%PDF-1.4\nthis is not a PDF body\n");
+            string geb = Path.Combine(dir, "book.geb");
+            MakePdf(geb, 1, 1, false);
             Ui(() =>
             {
                 Open(damaged);
                 Open(Path.Combine(dir, "missing.pdf"));
-                Assert.Equal("errOpenFile,errOpenFile", string.Join(",", backToMain));
+                Assert.Equal(0, Pdf.GetSAErrorCode());
+                // A protected book stays refused, with the card's "no permission" error until the host resets it.
+                Open(geb);
+                Assert.Equal("errOpenFile,errOpenFile,errOpenFile", string.Join(",", backToMain));
                 Assert.Empty(host.MediaDisplayPanel.Controls);
                 Assert.Equal(PDFDisplayControlLauncher.eBookErrorCode.errNone, Pdf.PDFError);
+                Assert.Equal(0x04, Pdf.GetSAErrorCode());
+                Pdf.ResetSAErrorcode();
+                Assert.Equal(0, Pdf.GetSAErrorCode());
             });
         }
 
@@ -695,50 +711,26 @@ namespace Tests
         #region rules the jobs rest on
 
         [Fact]
-        public void HighlightCoversEveryLineWhenTheTextIsStoredBottomUp()
+        public void HighlightNeedsAPenAndCoversEveryLineEvenWhenTheTextIsStoredBottomUp()
         {
             string path = Path.Combine(dir, "reversed.pdf");
             MakePdf(path, 2, 5, false, true);
             Ui(() =>
             {
                 Open(path);
+                List<int[]> lines = LineBands(Page1.Image);
+                // The picker closed without a colour leaves the pen off: a drag marks nothing.
+                WhenShown<ColorPickerControl>(f => f.Close());
+                Toolbar.BtnHighLight.PerformClick();
+                Assert.False(Toolbar.Ishighlight);
+                Drag(Page1, new Point(120, Mid(lines[0])), new Point(300, Mid(lines[2])));
+                Assert.Empty(Highlights());
+                // Lines stored last-first are numbered from the bottom; the stroke still covers all three.
                 Pick(2);
                 Toolbar.BtnHighLight.PerformClick();
-                List<int[]> lines = LineBands(Page1.Image);
                 Drag(Page1, new Point(120, Mid(lines[0])), new Point(300, Mid(lines[2])));
                 Assert.Equal(3, Highlights().Count);
                 Assert.Equal(Color.FromArgb(100, Color.Red), Highlights()[0].BackColor);
-            });
-        }
-
-        [Fact]
-        public void ProtectedBookIsRefusedWithTheCardError()
-        {
-            string geb = Path.Combine(dir, "book.geb");
-            MakePdf(geb, 1, 1, false);
-            Ui(() =>
-            {
-                Open(geb);
-                Assert.Equal("errOpenFile", string.Join(",", backToMain));
-                Assert.Equal(0x04, Pdf.GetSAErrorCode());
-                Pdf.ResetSAErrorcode();
-                Assert.Equal(0, Pdf.GetSAErrorCode());
-            });
-        }
-
-        [Fact]
-        public void PickerClosedWithoutColourLeavesHighlightOff()
-        {
-            string path = Book();
-            Ui(() =>
-            {
-                Open(path);
-                WhenShown<com.briveria.Utility.ColorPickerControl>(f => f.Close());
-                Toolbar.BtnHighLight.PerformClick();
-                Assert.False(Toolbar.Ishighlight);
-                List<int[]> lines = LineBands(Page1.Image);
-                Drag(Page1, new Point(120, Mid(lines[0])), new Point(300, Mid(lines[2])));
-                Assert.Empty(Highlights());
             });
         }
 

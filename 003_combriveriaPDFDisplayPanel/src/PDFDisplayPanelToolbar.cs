@@ -312,7 +312,7 @@ namespace com.briveria.PDFDisplayPanel
             // PDFDisplayToolBar
             // 
             this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
-            this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.None;
+            this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
             this.BackColor = System.Drawing.Color.Gray;
             this.ClientSize = new System.Drawing.Size(780, 34);
             this.Controls.Add(this.barbgpanel);
