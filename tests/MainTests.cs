@@ -290,10 +290,16 @@ namespace Tests
         /// <summary>
         /// The launchers hold one shared control per panel, and Mainform hands it its handlers (way back, log,
         /// strings) only while they are unset, as there is one window per run. Each test starts a window of its
-        /// own, so the handlers an earlier window (or another test's host) gave are taken back first.
+        /// own, so the handlers an earlier window (or another test's host) gave are taken back first, and an
+        /// error an earlier test left on a panel is cleared.
         /// </summary>
         static void ForgetHandlers()
         {
+            com.briveria.MusicDisplayPanel.MusicDisplayPanelLauncher.MovieDisplayControl.musicError = com.briveria.MusicDisplayPanel.MusicDisplayPanelLauncher.MusicErrorCode.errNone;
+            new com.briveria.MovieDisplayPanel.MovieDisplayPanelLauncher().MovieDisplayControl.MovieError = com.briveria.MovieDisplayPanel.MovieDisplayPanelLauncher.MovieErrorCode.errNone;
+            com.briveria.PDFDisplayPanel.PDFDisplayControlLauncher.getPDFDisplayControl().PDFError = com.briveria.PDFDisplayPanel.PDFDisplayControlLauncher.eBookErrorCode.errNone;
+            com.briveria.EpubDisplayPanel.EPUBDisplayControlLauncher.getEPUBDisplayControl().EPUBError = com.briveria.EpubDisplayPanel.EPUBDisplayControlLauncher.eBookErrorCode.errNone;
+            com.briveria.FlashDisplayPanel.FlashDisplayPanelLauncher.FlashDisplayControl.FlashError = com.briveria.FlashDisplayPanel.FlashDisplayPanelLauncher.FlashErrorCode.errNone;
             object[] shared =
             {
                 com.briveria.FlashDisplayPanel.FlashDisplayPanelLauncher.FlashDisplayControl,
@@ -312,6 +318,9 @@ namespace Tests
 
         Mainform Start()
         {
+            // As under Application.Run: the cover loaders (BackgroundWorker) report back through the window's
+            // message loop.
+            SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
             if (dialogs == null)
                 dialogs = new Dialogs();
             ForgetHandlers();
@@ -437,7 +446,7 @@ namespace Tests
             {
                 Click(CoverOf(form, kind.Item1));
                 Pump(200);
-                Assert.True(media.Visible, kind.Item1);
+                Assert.True(media.Visible, kind.Item1 + " " + string.Join(";", dialogs.Seen));
                 Assert.Same(kind.Item2(), media.Controls[0]);
 
                 kind.Item3();
