@@ -4,7 +4,6 @@
 // events do (3 Playing once opened, 10 Ready when the file cannot be opened, 1 Stopped after stop).
 using System;
 using System.IO;
-using System.Threading;
 using System.Windows.Forms;
 
 namespace WMPLib
@@ -40,7 +39,11 @@ namespace WMPLib
         private Media media;
         private readonly Settings playerSettings = new Settings();
         private readonly Controls playerControls;
-        private SynchronizationContext context;
+        // Mono's WindowsFormsSynchronizationContext posts through one control made on whichever thread
+        // first used it; the player raises its events on its own thread, so each thread gets its own.
+        [ThreadStatic]
+        private static Control threadControl;
+        private Control context;
 
         public event _WMPOCXEvents_PlayStateChangeEventHandler PlayStateChange;
 
@@ -77,9 +80,12 @@ namespace WMPLib
             set
             {
                 url = value ?? "";
-                context = SynchronizationContext.Current as WindowsFormsSynchronizationContext;
-                if (context == null)
-                    context = new WindowsFormsSynchronizationContext();
+                if (threadControl == null)
+                {
+                    threadControl = new Control();
+                    threadControl.CreateControl();
+                }
+                context = threadControl;
                 media = null;
                 if (url.Length == 0)
                     return;
@@ -111,12 +117,12 @@ namespace WMPLib
         private void SetState(int state)
         {
             playState = state;
-            context.Post(delegate(object s)
+            context.BeginInvoke((MethodInvoker)delegate
             {
                 _WMPOCXEvents_PlayStateChangeEventHandler handler = PlayStateChange;
                 if (handler != null)
-                    handler((int)s);
-            }, state);
+                    handler(state);
+            });
         }
 
         private class Settings : IWMPSettings

@@ -35,7 +35,9 @@ namespace Tests
         #region Set-up, helpers and sample files
 
         readonly string dir;
+        readonly string xdgDataHome = Environment.GetEnvironmentVariable("XDG_DATA_HOME");
         readonly CultureInfo culture;
+        readonly SynchronizationContext context = SynchronizationContext.Current;
         Mainform form;
         Dialogs dialogs;
 
@@ -62,6 +64,8 @@ namespace Tests
                 dialogs.Dispose();
             Thread.CurrentThread.CurrentCulture = culture;
             UserDebug(false);
+            Environment.SetEnvironmentVariable("XDG_DATA_HOME", xdgDataHome);
+            SynchronizationContext.SetSynchronizationContext(context);
             try { Directory.Delete(dir, true); } catch (Exception) { }
         }
 
