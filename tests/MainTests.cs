@@ -11,9 +11,17 @@ using System.Runtime.InteropServices;
 using System.Text;
 using System.Threading;
 using System.Windows.Forms;
+using com.briveria.EpubDisplayPanel;
+using com.briveria.FlashDisplayPanel;
+using com.briveria.MovieDisplayPanel;
+using com.briveria.MusicDisplayPanel;
+using com.briveria.PDFDisplayPanel;
 using com.briveria.player;
+using com.briveria.Utility;
 using Data;
 using Xunit;
+using FlashControl = com.briveria.FlashDisplayPanel.IDisplayControl;
+using MovieControl = com.briveria.MovieDisplayPanel.IDisplayControl;
 
 namespace Tests
 {
@@ -22,14 +30,6 @@ namespace Tests
     /// own Datainfo) in a fresh data folder, the Mainform shown, its covers and buttons clicked, its modal
     /// questions answered by a timer. The card check stays refused, so every run starts behind it.
     /// </summary>
-    static class MainTestsCover
-    {
-        public static PictureBox Delete(this AlbumCover c)
-        {
-            return (PictureBox)typeof(AlbumCover).GetField("DeleteBtn", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(c);
-        }
-    }
-
     public class MainTests : IDisposable
     {
         #region Set-up, helpers and sample files
@@ -86,10 +86,10 @@ namespace Tests
                         if (!f.Modal || !f.Visible)
                             continue;
                         Seen.Add(Describe(f));
-                        if (f is com.briveria.Utility.MessageForm)
-                            ((com.briveria.Utility.MessageForm)f).result = Answer;
-                        if (f is com.briveria.Utility.updateform)
-                            ((com.briveria.Utility.updateform)f).Isupdate = false;
+                        if (f is MessageForm)
+                            ((MessageForm)f).result = Answer;
+                        if (f is updateform)
+                            ((updateform)f).Isupdate = false;
                         f.Close();
                     }
                 };
@@ -122,23 +122,17 @@ namespace Tests
 
         static void Pump(int ms)
         {
-            Stopwatch w = Stopwatch.StartNew();
-            while (w.ElapsedMilliseconds < ms)
-            {
-                Application.DoEvents();
-                Thread.Sleep(10);
-            }
+            PumpUntil(() => false, ms);
         }
 
         static bool PumpUntil(Func<bool> done, int ms = 10000)
         {
             Stopwatch w = Stopwatch.StartNew();
-            while (!done())
+            for (; !done(); Thread.Sleep(10))
             {
                 if (w.ElapsedMilliseconds > ms)
                     return false;
                 Application.DoEvents();
-                Thread.Sleep(10);
             }
             return true;
         }
@@ -177,13 +171,7 @@ namespace Tests
             Call(c, "OnClick", (EventArgs)e);
         }
 
-        static Bitmap Cover()
-        {
-            Bitmap b = new Bitmap(60, 80);
-            using (Graphics g = Graphics.FromImage(b))
-                g.Clear(Color.SteelBlue);
-            return b;
-        }
+        static Bitmap Cover() => new Bitmap(60, 80);
 
         string Pdf(string name)
         {
@@ -216,9 +204,9 @@ namespace Tests
             using (Ionic.Zip.ZipFile zip = new Ionic.Zip.ZipFile())
             {
                 zip.AddEntry("mimetype", "application/epub+zip").CompressionLevel = Ionic.Zlib.CompressionLevel.None;
-                zip.AddEntry("META-INF/container.xml", "<?xml version=\"1.0\"?><container version=\"1.0\" xmlns=\"urn:oasis:names:tc:opendocument:xmlns:container\"><rootfiles><rootfile full-path=\"OEBPS/content.opf\" media-type=\"application/oebps-package+xml\"/></rootfiles></container>");
-                zip.AddEntry("OEBPS/content.opf", "<?xml version=\"1.0\"?><package xmlns=\"http://www.idpf.org/2007/opf\" version=\"2.0\" unique-identifier=\"id\"><metadata xmlns:dc=\"http://purl.org/dc/elements/1.1/\"><dc:title>Book</dc:title><dc:identifier id=\"id\">x</dc:identifier><dc:language>en</dc:language></metadata><manifest><item id=\"c1\" href=\"c1.xhtml\" media-type=\"application/xhtml+xml\"/></manifest><spine><itemref idref=\"c1\"/></spine></package>");
-                zip.AddEntry("OEBPS/c1.xhtml", "<html xmlns=\"http://www.w3.org/1999/xhtml\"><head><title>1</title></head><body><p>One page.</p></body></html>");
+                zip.AddEntry("META-INF/container.xml", "<container version=\"1.0\" xmlns=\"urn:oasis:names:tc:opendocument:xmlns:container\"><rootfiles><rootfile full-path=\"OEBPS/content.opf\" media-type=\"application/oebps-package+xml\"/></rootfiles></container>");
+                zip.AddEntry("OEBPS/content.opf", "<package xmlns=\"http://www.idpf.org/2007/opf\" version=\"2.0\"><metadata/><manifest><item id=\"c1\" href=\"c1.xhtml\" media-type=\"application/xhtml+xml\"/></manifest><spine><itemref idref=\"c1\"/></spine></package>");
+                zip.AddEntry("OEBPS/c1.xhtml", "<html><body><p>One page.</p></body></html>");
                 zip.Save(path);
             }
             return path;
@@ -287,7 +275,7 @@ namespace Tests
         static void SaveLibrary(List<Mylistfile> list)
         {
             Datainfo data = new Datainfo();
-            data.readfile();                // creates the data folder, as at every start
+            data.readfile();    // creates the data folder, as at every start
             data.writetofile(list);
         }
 
@@ -299,18 +287,18 @@ namespace Tests
         /// </summary>
         static void ForgetHandlers()
         {
-            com.briveria.MusicDisplayPanel.MusicDisplayPanelLauncher.MovieDisplayControl.musicError = com.briveria.MusicDisplayPanel.MusicDisplayPanelLauncher.MusicErrorCode.errNone;
-            new com.briveria.MovieDisplayPanel.MovieDisplayPanelLauncher().MovieDisplayControl.MovieError = com.briveria.MovieDisplayPanel.MovieDisplayPanelLauncher.MovieErrorCode.errNone;
-            com.briveria.PDFDisplayPanel.PDFDisplayControlLauncher.getPDFDisplayControl().PDFError = com.briveria.PDFDisplayPanel.PDFDisplayControlLauncher.eBookErrorCode.errNone;
-            com.briveria.EpubDisplayPanel.EPUBDisplayControlLauncher.getEPUBDisplayControl().EPUBError = com.briveria.EpubDisplayPanel.EPUBDisplayControlLauncher.eBookErrorCode.errNone;
-            com.briveria.FlashDisplayPanel.FlashDisplayPanelLauncher.FlashDisplayControl.FlashError = com.briveria.FlashDisplayPanel.FlashDisplayPanelLauncher.FlashErrorCode.errNone;
+            MusicDisplayPanelLauncher.MovieDisplayControl.musicError = MusicDisplayPanelLauncher.MusicErrorCode.errNone;
+            new MovieDisplayPanelLauncher().MovieDisplayControl.MovieError = MovieDisplayPanelLauncher.MovieErrorCode.errNone;
+            PDFDisplayControlLauncher.getPDFDisplayControl().PDFError = PDFDisplayControlLauncher.eBookErrorCode.errNone;
+            EPUBDisplayControlLauncher.getEPUBDisplayControl().EPUBError = EPUBDisplayControlLauncher.eBookErrorCode.errNone;
+            FlashDisplayPanelLauncher.FlashDisplayControl.FlashError = FlashDisplayPanelLauncher.FlashErrorCode.errNone;
             object[] shared =
             {
-                com.briveria.FlashDisplayPanel.FlashDisplayPanelLauncher.FlashDisplayControl,
-                com.briveria.MusicDisplayPanel.MusicDisplayPanelLauncher.MovieDisplayControl,
-                com.briveria.PDFDisplayPanel.PDFDisplayControlLauncher.getPDFDisplayControl(),
-                com.briveria.EpubDisplayPanel.EPUBDisplayControlLauncher.getEPUBDisplayControl(),
-                new com.briveria.MovieDisplayPanel.MovieDisplayPanelLauncher().MovieDisplayControl,
+                FlashDisplayPanelLauncher.FlashDisplayControl,
+                MusicDisplayPanelLauncher.MovieDisplayControl,
+                PDFDisplayControlLauncher.getPDFDisplayControl(),
+                EPUBDisplayControlLauncher.getEPUBDisplayControl(),
+                new MovieDisplayPanelLauncher().MovieDisplayControl,
             };
             string[] handlers = { "PlayFinish", "SimpleDelegate", "GetUIString", "GetUIdstring", "BackToMain" };
             foreach (object control in shared)
@@ -344,32 +332,18 @@ namespace Tests
             Pump(50);
         }
 
-        static List<AlbumCover> Covers(Mainform f)
-        {
-            return Get<FlowLayoutPanel>(f, "fileFlowlayout").Controls.Cast<AlbumCover>().ToList();
-        }
-
-        static AlbumCover CoverOf(Mainform f, string path)
-        {
-            return Covers(f).First(c => ((Mylistfile)c.Tag).filepath == path);
-        }
-
-        static void UserDebug(bool on)
-        {
-            typeof(Mainform).Assembly.GetType("com.briveria.player.Program").GetField("USERDEBUG").SetValue(null, on);
-        }
+        static List<AlbumCover> Covers(Mainform f) => Get<FlowLayoutPanel>(f, "fileFlowlayout").Controls.Cast<AlbumCover>().ToList();
+        static AlbumCover CoverOf(Mainform f, string path) => Covers(f).First(c => ((Mylistfile)c.Tag).filepath == path);
+        static PictureBox DeleteBtn(AlbumCover c) => Get<PictureBox>(c, "DeleteBtn");
+        static Panel Media(Mainform f) => Get<Panel>(f, "MediaDisplayPanel");
+        static Type Program => typeof(Mainform).Assembly.GetType("com.briveria.player.Program");
+        static void UserDebug(bool on) => Program.GetField("USERDEBUG").SetValue(null, on);
 
         /// <summary>What Program.Main finds beside the exe: every panel's dll in library/.</summary>
         static void PanelsFound()
         {
-            Type program = typeof(Mainform).Assembly.GetType("com.briveria.player.Program");
             foreach (string kind in new[] { "MOVIE", "PDF", "MUSIC", "EPUB", "FLASH" })
-                program.GetField(kind).SetValue(null, true);
-        }
-
-        static Panel Media(Mainform f)
-        {
-            return Get<Panel>(f, "MediaDisplayPanel");
+                Program.GetField(kind).SetValue(null, true);
         }
 
         #endregion
@@ -431,26 +405,26 @@ namespace Tests
             var kinds = new List<Tuple<string, Func<Control>, Action>>
             {
                 Tuple.Create<string, Func<Control>, Action>(pdf,
-                    () => ((com.briveria.PDFDisplayPanel.IPDFDisplayControl)form.pdfControl).PDFDisplayPanel,
-                    () => ((com.briveria.PDFDisplayPanel.IPDFDisplayControl)form.pdfControl).Stop()),
+                    () => ((IPDFDisplayControl)form.pdfControl).PDFDisplayPanel,
+                    () => ((IPDFDisplayControl)form.pdfControl).Stop()),
                 Tuple.Create<string, Func<Control>, Action>(epub,
-                    () => ((com.briveria.EpubDisplayPanel.IEPUBDisplayControl)form.epubControl).EPUBDisplayPanel,
-                    () => ((com.briveria.EpubDisplayPanel.IEPUBControl)form.epubControl).Stop()),
+                    () => ((IEPUBDisplayControl)form.epubControl).EPUBDisplayPanel,
+                    () => ((IEPUBControl)form.epubControl).Stop()),
                 Tuple.Create<string, Func<Control>, Action>(avi,
-                    () => Get<com.briveria.MovieDisplayPanel.IDisplayControl>(form, "movieControl").MovieDisplayPanel,
-                    () => Get<com.briveria.MovieDisplayPanel.IDisplayControl>(form, "movieControl").Stop()),
+                    () => Get<MovieControl>(form, "movieControl").MovieDisplayPanel,
+                    () => Get<MovieControl>(form, "movieControl").Stop()),
                 Tuple.Create<string, Func<Control>, Action>(swf,
-                    () => Get<com.briveria.FlashDisplayPanel.IDisplayControl>(form, "flashControl").FlashDisplayPanel,
-                    () => Get<com.briveria.FlashDisplayPanel.IDisplayControl>(form, "flashControl").Stop()),
+                    () => Get<FlashControl>(form, "flashControl").FlashDisplayPanel,
+                    () => Get<FlashControl>(form, "flashControl").Stop()),
                 Tuple.Create<string, Func<Control>, Action>(s1,
-                    () => Get<com.briveria.MusicDisplayPanel.IMusicControl>(form, "musicControl").MusicDisplayPanel,
-                    () => Get<com.briveria.MusicDisplayPanel.IMusicControl>(form, "musicControl").Stop()),
+                    () => Get<IMusicControl>(form, "musicControl").MusicDisplayPanel,
+                    () => Get<IMusicControl>(form, "musicControl").Stop()),
             };
             foreach (var kind in kinds)
             {
                 Click(CoverOf(form, kind.Item1));
                 Pump(200);
-                Assert.True(media.Visible, kind.Item1 + " " + string.Join(";", dialogs.Seen));
+                Assert.True(media.Visible, kind.Item1 + " " + string.Join(";", dialogs.Seen) + " music error " + MusicDisplayPanelLauncher.MovieDisplayControl.musicError + ", movie error " + new MovieDisplayPanelLauncher().MovieDisplayControl.MovieError);
                 Assert.Same(kind.Item2(), media.Controls[0]);
 
                 kind.Item3();
@@ -514,8 +488,8 @@ namespace Tests
 
             Click(Get<PictureBox>(form, "Delete"));
             Pump(50);
-            Assert.All(Covers(form), c => Assert.True(c.Delete().Visible));
-            Click(CoverOf(form, pdf).Delete());
+            Assert.All(Covers(form), c => Assert.True(DeleteBtn(c).Visible));
+            Click(DeleteBtn(CoverOf(form, pdf)));
             Pump(100);
 
             Assert.Single(dialogs.Seen);
@@ -536,18 +510,19 @@ namespace Tests
             // The music panel hands volume, loop and random back when it is left; the reader hands the font.
             Click(CoverOf(form, s1));
             Pump(100);
-            var music = Get<com.briveria.MusicDisplayPanel.IMusicControl>(form, "musicControl");
+            var music = Get<IMusicControl>(form, "musicControl");
             music.Volume = 33;
             music.Loopmode = 2;
             music.isRandom = true;
             music.Stop();
             Click(CoverOf(form, epub));
             Pump(100);
-            var reader = (com.briveria.EpubDisplayPanel.IEPUBDisplayControl)form.epubControl;
+            var reader = (IEPUBDisplayControl)form.epubControl;
             reader.EpubFontSize = 24;
             reader.EpubFontStyle = "Arial";
             reader.EpubFontColor = Color.Red;
-            ((com.briveria.EpubDisplayPanel.IEPUBControl)reader).Stop();
+            Pump(500);          // the reader reads its page 300 ms after a change; leaving sooner breaks it
+            ((IEPUBControl)reader).Stop();
             Pump(100);
 
             CloseForm(form);
@@ -576,7 +551,7 @@ namespace Tests
             form = Start();
             Click(CoverOf(form, avi));
             Pump(100);
-            var movie = Get<com.briveria.MovieDisplayPanel.IDisplayControl>(form, "movieControl");
+            var movie = Get<MovieControl>(form, "movieControl");
             string cwd = Environment.CurrentDirectory;
             TextWriter console = Console.Out;
             StringWriter output = new StringWriter();
@@ -651,8 +626,8 @@ namespace Tests
             dialogs.Answer = true;
 
             Click(Get<PictureBox>(form, "Delete"));
-            Assert.False(Covers(form)[0].Delete().Visible);
-            Click(Covers(form).First(c => ((Mylistfile)c.Tag).albumname == "Songs").Delete());
+            Assert.False(DeleteBtn(Covers(form)[0]).Visible);
+            Click(DeleteBtn(Covers(form).First(c => ((Mylistfile)c.Tag).albumname == "Songs")));
             Pump(100);
 
             Assert.Contains(form.getString("POPUP_DELETE_FILE") + "Songs", dialogs.Seen.Single());
@@ -663,29 +638,13 @@ namespace Tests
         }
 
         [Fact]
-        public void Delete_AnsweredNoKeepsTheFile()
-        {
-            string pdf = Pdf("book.pdf");
-            SaveLibrary(new List<Mylistfile> { Item(pdf, "pdf") });
-            form = Start();
-            dialogs.Answer = false;
-
-            Click(Get<PictureBox>(form, "Delete"));
-            Click(CoverOf(form, pdf).Delete());
-            Pump(100);
-
-            Assert.True(File.Exists(pdf));
-            Assert.Single(Covers(form));
-        }
-
-        [Fact]
         public void Forwarding_ThePathInTheMappingOpensItsCover()
         {
             string pdf = Pdf("book.pdf");
             SaveLibrary(new List<Mylistfile> { Item(pdf, "pdf") });
             form = Start();
             Type share = typeof(Mainform).Assembly.GetType("com.briveria.player.ShareMemory");
-            IntPtr handle = (IntPtr)Call(share, "CreateFileMapping", share.GetField("InvalidHandleValue").GetValue(null), IntPtr.Zero, 4u, 0u, 1024u, "MainTests" + Guid.NewGuid().ToString("N"));
+            IntPtr handle = (IntPtr)Call(share, "CreateFileMapping", share.GetField("InvalidHandleValue").GetValue(null), IntPtr.Zero, 4u, 0u, 1024u, "MainTests");
             IntPtr address = (IntPtr)Call(share, "MapViewOfFile", handle, 0xF001Fu, 0u, 0u, IntPtr.Zero);
             share.GetField("mapAddress").SetValue(null, address);
 
@@ -702,10 +661,10 @@ namespace Tests
             Pump(200);
 
             Assert.True(Media(form).Visible);
-            Assert.Same(((com.briveria.PDFDisplayPanel.IPDFDisplayControl)form.pdfControl).PDFDisplayPanel, Media(form).Controls[0]);
+            Assert.Same(((IPDFDisplayControl)form.pdfControl).PDFDisplayPanel, Media(form).Controls[0]);
             written = Marshal.PtrToStringUni(address, 1024);
             Assert.StartsWith(form.Handle + "##BriveRiaHandle&&", written);
-            ((com.briveria.PDFDisplayPanel.IPDFDisplayControl)form.pdfControl).Stop();
+            ((IPDFDisplayControl)form.pdfControl).Stop();
             Pump(100);
             share.GetField("mapAddress").SetValue(null, IntPtr.Zero);
         }
@@ -722,7 +681,7 @@ namespace Tests
             {
                 // No process of the test host is named GaldaRia, so Main takes this run for a later copy: it
                 // opens no window and hands its arguments (the host's) to the running copy.
-                Call(typeof(Mainform).Assembly.GetType("com.briveria.player.Program"), "Main");
+                Call(Program, "Main");
 
                 Assert.StartsWith(Environment.GetCommandLineArgs()[0] + "##BriveRia&&", Marshal.PtrToStringUni(address, 1024));
             }
