@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Concurrent;
 using System.Drawing;
 using System.IO;
 using System.Linq;
@@ -21,40 +20,7 @@ namespace Tests
     /// </summary>
     public class EpubTests : IDisposable
     {
-        #region UI thread, host and helpers
-
-        // The shared control and its forms live on one thread for the whole run, as in the program.
-        static readonly BlockingCollection<Action> uiWork = new BlockingCollection<Action>();
-
-        static EpubTests()
-        {
-            // Under the test host (no entry assembly) Mono builds Application.LocalUserAppDataPath from
-            // System.Windows.Forms' own names, while the panel cuts that path at its company name (taken from
-            // the panel's assembly): the name is put in XDG_DATA_HOME, which the path follows.
-            if (Assembly.GetEntryAssembly() == null)
-                Environment.SetEnvironmentVariable("XDG_DATA_HOME", Path.Combine(Path.GetTempPath(), "epubtests_data", "EpubDisplayPanel"));
-            Thread t = new Thread(() => { foreach (Action a in uiWork.GetConsumingEnumerable()) a(); });
-            t.IsBackground = true;
-            t.SetApartmentState(ApartmentState.STA);
-            t.Start();
-        }
-
-        static void Ui(Action action)
-        {
-            Exception error = null;
-            using (ManualResetEventSlim done = new ManualResetEventSlim())
-            {
-                uiWork.Add(() =>
-                {
-                    try { action(); }
-                    catch (Exception ex) { error = ex; }
-                    finally { done.Set(); }
-                });
-                done.Wait();
-            }
-            if (error != null)
-                throw new Exception("UI thread: " + error, error);
-        }
+        #region Host and helpers
 
         class Host : Form
         {
@@ -89,7 +55,7 @@ namespace Tests
 
         public void Dispose()
         {
-            Ui(() =>
+            UiThread.Run(() =>
             {
                 if (host != null)
                 {
@@ -258,7 +224,7 @@ namespace Tests
         {
             string book = MakeBook("open.epub", 100);
             SaveNotes(book);
-            Ui(() =>
+            UiThread.Run(() =>
             {
                 Play(book);
                 Assert.True(Toolbar().Visible);
@@ -275,7 +241,7 @@ namespace Tests
         public void Reading_TurnsPagesGoesToPercentAndSetsFontAndColours()
         {
             string book = MakeBook("read.epub", 100);
-            Ui(() =>
+            UiThread.Run(() =>
             {
                 Play(book);
                 Turn(() => Click("BtnNextPage"), "11 %");
@@ -333,7 +299,7 @@ namespace Tests
         {
             string book = MakeBook("notes.epub", 100);
             SaveNotes(book);
-            Ui(() =>
+            UiThread.Run(() =>
             {
                 Play(book);
                 // A note: the note button, then a click in the page that the reader reports.
@@ -371,7 +337,7 @@ namespace Tests
             Assert.Contains("saved note", saved);
             Assert.DoesNotContain("marked words", saved);
 
-            Ui(() =>
+            UiThread.Run(() =>
             {
                 Play(book);
                 string[] notes = null;
@@ -396,7 +362,7 @@ namespace Tests
         public void ContentsFullScreenAndMusic()
         {
             string book = MakeBook("view.epub", 100);
-            Ui(() =>
+            UiThread.Run(() =>
             {
                 Play(book);
                 Click("BtnThumbnail");
@@ -427,7 +393,7 @@ namespace Tests
         {
             string book = MakeBook("close.epub", 100);
             SaveNotes(book);
-            Ui(() =>
+            UiThread.Run(() =>
             {
                 Play(book);
                 Click("BtnNote");
@@ -457,7 +423,7 @@ namespace Tests
             File.Move(Path.Combine(dir, "locked.epub"), gep);
             string damaged = Path.Combine(dir, "damaged.epub");
             File.WriteAllBytes(damaged, Encoding.ASCII.GetBytes("not a zip at all"));
-            Ui(() =>
+            UiThread.Run(() =>
             {
                 Play(gep, false);
                 Pump(() => host.Back > 0, 4000);
@@ -481,7 +447,7 @@ namespace Tests
         public void FontSize_StaysWithinLimitsAndBadInputRestoresIt()
         {
             string book = MakeBook("size.epub", 100);
-            Ui(() =>
+            UiThread.Run(() =>
             {
                 Play(book);
                 Toolbar().tbfont.Text = "100";
@@ -506,7 +472,7 @@ namespace Tests
         public void PageBox_EdgesAndBadInput()
         {
             string book = MakeBook("edges.epub", 100);
-            Ui(() =>
+            UiThread.Run(() =>
             {
                 Play(book);
                 Toolbar().TBPageNumber.Text = "0%";
@@ -531,7 +497,7 @@ namespace Tests
         {
             string book = MakeBook("answers.epub", 100);
             SaveNotes(book);
-            Ui(() =>
+            UiThread.Run(() =>
             {
                 Play(book);
                 // Paragraph 2 is under the cursor: the saved note there is opened and replaced.
@@ -561,7 +527,7 @@ namespace Tests
         public void Stop_InFullScreen_ReturnsToHost()
         {
             string book = MakeBook("fullstop.epub", 100);
-            Ui(() =>
+            UiThread.Run(() =>
             {
                 Play(book);
                 Click("BtnFullScreen");

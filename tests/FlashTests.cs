@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
@@ -16,35 +15,7 @@ namespace Tests
     /// </summary>
     public class FlashTests : IDisposable
     {
-        #region UI thread, host and helpers
-
-        // Every form of the shared control lives on one thread for the whole run, as in the program.
-        static readonly BlockingCollection<Action> uiWork = new BlockingCollection<Action>();
-
-        static FlashTests()
-        {
-            Thread t = new Thread(() => { foreach (Action a in uiWork.GetConsumingEnumerable()) a(); });
-            t.IsBackground = true;
-            t.SetApartmentState(ApartmentState.STA);
-            t.Start();
-        }
-
-        static void Ui(Action action)
-        {
-            Exception error = null;
-            using (ManualResetEventSlim done = new ManualResetEventSlim())
-            {
-                uiWork.Add(() =>
-                {
-                    try { action(); }
-                    catch (Exception ex) { error = ex; }
-                    finally { done.Set(); }
-                });
-                done.Wait();
-            }
-            if (error != null)
-                throw new Exception("UI thread: " + error.Message, error);
-        }
+        #region Host and helpers
 
         class Host : Form
         {
@@ -82,7 +53,7 @@ namespace Tests
         {
             dir = Path.Combine(Path.GetTempPath(), "flashtests_" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(dir);
-            Ui(() =>
+            UiThread.Run(() =>
             {
                 finished = 0;
                 logged.Clear();
@@ -94,7 +65,7 @@ namespace Tests
 
         public void Dispose()
         {
-            Ui(() =>
+            UiThread.Run(() =>
             {
                 IDisplayControl c = FlashDisplayPanelLauncher.FlashDisplayControl;
                 if (Field(c, "player") != null && c.FlashDisplayPanel.Controls.Contains((Control)Field(c, "player")))
@@ -204,7 +175,7 @@ namespace Tests
         public void Play_swf_puts_player_in_panel_and_shows_bar_after_delay()
         {
             string swf = Swf("a.swf");
-            Ui(() =>
+            UiThread.Run(() =>
             {
                 IDisplayControl c = Setup();
                 Bar(c).Visible = false;
@@ -227,7 +198,7 @@ namespace Tests
         public void Stop_button_stops_leaves_full_screen_and_returns_to_main()
         {
             string swf = Swf("b.swf");
-            Ui(() =>
+            UiThread.Run(() =>
             {
                 IDisplayControl c = Setup();
                 c.Play(swf);
@@ -255,7 +226,7 @@ namespace Tests
         public void Full_screen_button_moves_player_to_FlashForm_and_Escape_brings_it_back()
         {
             string swf = Swf("c.swf");
-            Ui(() =>
+            UiThread.Run(() =>
             {
                 IDisplayControl c = Setup();
                 c.Play(swf);
@@ -294,7 +265,7 @@ namespace Tests
         public void Location_change_and_resize_move_the_bar_with_the_panel()
         {
             string swf = Swf("d.swf");
-            Ui(() =>
+            UiThread.Run(() =>
             {
                 IDisplayControl c = Setup();
                 c.Play(swf);
@@ -319,7 +290,7 @@ namespace Tests
         {
             string gfl = Swf("e.gfl");
             string missing = Path.Combine(dir, "missing.swf");
-            Ui(() =>
+            UiThread.Run(() =>
             {
                 IDisplayControl c = Setup();
                 Bar(c).Visible = false;
@@ -347,7 +318,7 @@ namespace Tests
         {
             string upper = Swf("f.GFL");
             string swf = Swf("g.swf");
-            Ui(() =>
+            UiThread.Run(() =>
             {
                 IDisplayControl c = Setup();
                 Bar(c).Visible = false;
@@ -365,7 +336,7 @@ namespace Tests
         public void Ready_state_4_at_the_movie_end_stops_and_returns_to_main()
         {
             string swf = Swf("h.swf");
-            Ui(() =>
+            UiThread.Run(() =>
             {
                 IDisplayControl c = Setup();
                 c.Play(swf);

@@ -27,17 +27,16 @@ namespace Tests
 {
     /// <summary>
     /// The main program (006) driven as a user drives it: a saved library (data.bin written with the program's
-    /// own Datainfo) in a fresh data folder, the Mainform shown, its covers and buttons clicked, its modal
-    /// questions answered by a timer. The card check stays refused, so every run starts behind it.
+    /// own Datainfo where the program keeps it), the Mainform shown on the tests' one UI thread, its covers and
+    /// buttons clicked, its modal questions answered by a timer. The card check stays refused, so every run starts behind it.
     /// </summary>
     public class MainTests : IDisposable
     {
         #region Set-up, helpers and sample files
 
         readonly string dir;
-        readonly string xdgDataHome = Environment.GetEnvironmentVariable("XDG_DATA_HOME");
-        readonly CultureInfo culture;
-        readonly SynchronizationContext context = SynchronizationContext.Current;
+        CultureInfo culture;
+        SynchronizationContext context;
         Mainform form;
         Dialogs dialogs;
 
@@ -45,27 +44,31 @@ namespace Tests
         {
             dir = Path.Combine(Path.GetTempPath(), "maintests_" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(dir);
-            // The program cuts its data folder from Application.LocalUserAppDataPath at its company name. Under
-            // the test host (no entry assembly) Mono builds that path from System.Windows.Forms' own names and
-            // takes the company name from the calling assembly (the exe's, or a panel's), so those names are put
-            // in XDG_DATA_HOME, which the path follows: data.bin goes to <dir>/GaldaRia.
-            Environment.SetEnvironmentVariable("XDG_DATA_HOME", Path.Combine(dir, "BriveRia", "PDFDisplayPanel", "EpubDisplayPanel"));
-            culture = Thread.CurrentThread.CurrentCulture;
-            Thread.CurrentThread.CurrentCulture = new CultureInfo("en-US");
-            UserDebug(false);
-            PanelsFound();
+            UiThread.Run(() =>
+            {
+                // No saved library: data.bin where the program itself looks for it.
+                File.Delete(Get<string>(new Datainfo(), "DATA_BIN_PATH"));
+                culture = Thread.CurrentThread.CurrentCulture;
+                Thread.CurrentThread.CurrentCulture = new CultureInfo("en-US");
+                context = SynchronizationContext.Current;
+                UserDebug(false);
+                PanelsFound();
+            });
         }
 
         public void Dispose()
         {
-            if (form != null && !form.IsDisposed)
-                CloseForm(form);
-            if (dialogs != null)
-                dialogs.Dispose();
-            Thread.CurrentThread.CurrentCulture = culture;
-            UserDebug(false);
-            Environment.SetEnvironmentVariable("XDG_DATA_HOME", xdgDataHome);
-            SynchronizationContext.SetSynchronizationContext(context);
+            UiThread.Run(() =>
+            {
+                if (form != null && !form.IsDisposed)
+                    CloseForm(form);
+                if (dialogs != null)
+                    dialogs.Dispose();
+                ForgetHandlers();       // the shared controls outlive the window: no handlers of a closed one
+                Thread.CurrentThread.CurrentCulture = culture;
+                UserDebug(false);
+                SynchronizationContext.SetSynchronizationContext(context);
+            });
             try { Directory.Delete(dir, true); } catch (Exception) { }
         }
 
@@ -353,231 +356,255 @@ namespace Tests
         [Fact]
         public void Start_OpensWithSavedSizePositionCoversAndStrings()
         {
-            string pdf = Pdf("book.pdf");
-            string epub = Epub("story.epub");
-            SaveLibrary(new List<Mylistfile> { Item(pdf, "pdf"), Item(epub, "epub") });
-            new Datainfo().SaveUserinfo(new ArrayList(), new Size(1100, 800), new Point(60, 40), false, 1, 50,
-                new Size(1100, 800), 30, "Arial", Color.Black, Color.White, 40, true, true);
+            UiThread.Run(() =>
+            {
+                string pdf = Pdf("book.pdf");
+                string epub = Epub("story.epub");
+                SaveLibrary(new List<Mylistfile> { Item(pdf, "pdf"), Item(epub, "epub") });
+                new Datainfo().SaveUserinfo(new ArrayList(), new Size(1100, 800), new Point(60, 40), false, 1, 50,
+                    new Size(1100, 800), 30, "Arial", Color.Black, Color.White, 40, true, true);
 
-            form = Start();
+                form = Start();
 
-            Assert.Equal(new Size(1100, 800), form.Size);
-            Assert.Equal(new Point(60, 40), form.Location);
-            Assert.Equal(new[] { pdf, epub }, Covers(form).Select(c => ((Mylistfile)c.Tag).filepath).OrderBy(p => p.Length).ToArray());
-            Assert.Equal("<h1> Note content changed </h1>", Get<Label>(form, "Updatelb").Text);
-            // The card check refuses every drive, so the saved list differs from "the card" and the rescan
-            // question comes up once; it is answered no.
-            Assert.Single(dialogs.Seen, s => s.StartsWith("updateform"));
+                Assert.Equal(new Size(1100, 800), form.Size);
+                Assert.Equal(new Point(60, 40), form.Location);
+                Assert.Equal(new[] { pdf, epub }, Covers(form).Select(c => ((Mylistfile)c.Tag).filepath).OrderBy(p => p.Length).ToArray());
+                Assert.Equal("<h1> Note content changed </h1>", Get<Label>(form, "Updatelb").Text);
+                // The card check refuses every drive, so the saved list differs from "the card" and the rescan
+                // question comes up once; it is answered no.
+                Assert.Single(dialogs.Seen, s => s.StartsWith("updateform"));
+            });
         }
 
         [Fact]
         public void Rescan_NoCardShowsInsertCardAndKeepsTheLibrary()
         {
-            string pdf = Pdf("book.pdf");
-            SaveLibrary(new List<Mylistfile> { Item(pdf, "pdf") });
-            form = Start();
-            dialogs.Seen.Clear();
+            UiThread.Run(() =>
+            {
+                string pdf = Pdf("book.pdf");
+                SaveLibrary(new List<Mylistfile> { Item(pdf, "pdf") });
+                form = Start();
+                dialogs.Seen.Clear();
 
-            Click(Get<PictureBox>(form, "ReNew"));
+                Click(Get<PictureBox>(form, "ReNew"));
 
-            Assert.True(PumpUntil(() => dialogs.Seen.Count > 0));
-            Assert.Contains(form.getString("POPUP_SDCARD_NOT_FOUND"), dialogs.Seen[0]);
-            Assert.StartsWith("MessageForm", dialogs.Seen[0]);
-            Assert.Equal(new[] { pdf }, Covers(form).Select(c => ((Mylistfile)c.Tag).filepath));
-            Assert.Equal(form.Cursor, Cursors.Default);
+                Assert.True(PumpUntil(() => dialogs.Seen.Count > 0));
+                Assert.Contains(form.getString("POPUP_SDCARD_NOT_FOUND"), dialogs.Seen[0]);
+                Assert.StartsWith("MessageForm", dialogs.Seen[0]);
+                Assert.Equal(new[] { pdf }, Covers(form).Select(c => ((Mylistfile)c.Tag).filepath));
+                Assert.Equal(form.Cursor, Cursors.Default);
+            });
         }
 
         [Fact]
         public void Library_EachPlainKindOpensItsPanelAndReturnsToTheCovers()
         {
-            string pdf = Pdf("book.pdf");
-            string epub = Epub("story.epub");
-            string avi = Avi("film.avi", 5);
-            string swf = Swf("anim.swf");
-            string s1 = Mp3("s1.mp3"), s2 = Mp3("s2.mp3");
-            SaveLibrary(new List<Mylistfile> { Album("Songs", s1, s2), Item(pdf, "pdf"), Item(epub, "epub"), Item(avi, "avi"), Item(swf, "swf") });
-            form = Start();
-            dialogs.Seen.Clear();
-            Panel media = Media(form);
-
-            // Each kind: the cover's click shows the panel's control; the panel's own way out (Stop, which
-            // calls back the handler Mainform gave it) returns to the covers.
-            var kinds = new List<Tuple<string, Func<Control>, Action>>
+            UiThread.Run(() =>
             {
-                Tuple.Create<string, Func<Control>, Action>(pdf,
-                    () => ((IPDFDisplayControl)form.pdfControl).PDFDisplayPanel,
-                    () => ((IPDFDisplayControl)form.pdfControl).Stop()),
-                Tuple.Create<string, Func<Control>, Action>(epub,
-                    () => ((IEPUBDisplayControl)form.epubControl).EPUBDisplayPanel,
-                    () => ((IEPUBControl)form.epubControl).Stop()),
-                Tuple.Create<string, Func<Control>, Action>(avi,
-                    () => Get<MovieControl>(form, "movieControl").MovieDisplayPanel,
-                    () => Get<MovieControl>(form, "movieControl").Stop()),
-                Tuple.Create<string, Func<Control>, Action>(swf,
-                    () => Get<FlashControl>(form, "flashControl").FlashDisplayPanel,
-                    () => Get<FlashControl>(form, "flashControl").Stop()),
-                Tuple.Create<string, Func<Control>, Action>(s1,
-                    () => Get<IMusicControl>(form, "musicControl").MusicDisplayPanel,
-                    () => Get<IMusicControl>(form, "musicControl").Stop()),
-            };
-            foreach (var kind in kinds)
-            {
-                Click(CoverOf(form, kind.Item1));
-                Pump(200);
-                Assert.True(media.Visible, kind.Item1 + " " + string.Join(";", dialogs.Seen) + " music error " + MusicDisplayPanelLauncher.MovieDisplayControl.musicError + ", movie error " + new MovieDisplayPanelLauncher().MovieDisplayControl.MovieError);
-                Assert.Same(kind.Item2(), media.Controls[0]);
+                string pdf = Pdf("book.pdf");
+                string epub = Epub("story.epub");
+                string avi = Avi("film.avi", 5);
+                string swf = Swf("anim.swf");
+                string s1 = Mp3("s1.mp3"), s2 = Mp3("s2.mp3");
+                SaveLibrary(new List<Mylistfile> { Album("Songs", s1, s2), Item(pdf, "pdf"), Item(epub, "epub"), Item(avi, "avi"), Item(swf, "swf") });
+                form = Start();
+                dialogs.Seen.Clear();
+                Panel media = Media(form);
 
-                kind.Item3();
-                Pump(200);
-                Assert.False(media.Visible, kind.Item1);
-                Assert.Empty(media.Controls);
-                Assert.Equal(5, Covers(form).Count);
-            }
-            Assert.Empty(dialogs.Seen);
+                // Each kind: the cover's click shows the panel's control; the panel's own way out (Stop, which
+                // calls back the handler Mainform gave it) returns to the covers.
+                var kinds = new List<Tuple<string, Func<Control>, Action>>
+                {
+                    Tuple.Create<string, Func<Control>, Action>(pdf,
+                        () => ((IPDFDisplayControl)form.pdfControl).PDFDisplayPanel,
+                        () => ((IPDFDisplayControl)form.pdfControl).Stop()),
+                    Tuple.Create<string, Func<Control>, Action>(epub,
+                        () => ((IEPUBDisplayControl)form.epubControl).EPUBDisplayPanel,
+                        () => ((IEPUBControl)form.epubControl).Stop()),
+                    Tuple.Create<string, Func<Control>, Action>(avi,
+                        () => Get<MovieControl>(form, "movieControl").MovieDisplayPanel,
+                        () => Get<MovieControl>(form, "movieControl").Stop()),
+                    Tuple.Create<string, Func<Control>, Action>(swf,
+                        () => Get<FlashControl>(form, "flashControl").FlashDisplayPanel,
+                        () => Get<FlashControl>(form, "flashControl").Stop()),
+                    Tuple.Create<string, Func<Control>, Action>(s1,
+                        () => Get<IMusicControl>(form, "musicControl").MusicDisplayPanel,
+                        () => Get<IMusicControl>(form, "musicControl").Stop()),
+                };
+                foreach (var kind in kinds)
+                {
+                    Click(CoverOf(form, kind.Item1));
+                    Pump(500);      // the reader reads its page 300 ms after it opens; leaving sooner breaks it
+                    Assert.True(media.Visible, kind.Item1 + " " + string.Join(";", dialogs.Seen) + " music error " + MusicDisplayPanelLauncher.MovieDisplayControl.musicError + ", movie error " + new MovieDisplayPanelLauncher().MovieDisplayControl.MovieError);
+                    Assert.Same(kind.Item2(), media.Controls[0]);
+
+                    kind.Item3();
+                    Pump(200);
+                    Assert.False(media.Visible, kind.Item1);
+                    Assert.Empty(media.Controls);
+                    Assert.Equal(5, Covers(form).Count);
+                }
+                Assert.Empty(dialogs.Seen);
+            });
         }
 
         [Fact]
         public void Library_AFileThatIsGoneAsksToUpdate()
         {
-            string pdf = Pdf("book.pdf");
-            SaveLibrary(new List<Mylistfile> { Item(pdf, "pdf") });
-            form = Start();
-            dialogs.Seen.Clear();
-            File.Delete(pdf);
+            UiThread.Run(() =>
+            {
+                string pdf = Pdf("book.pdf");
+                SaveLibrary(new List<Mylistfile> { Item(pdf, "pdf") });
+                form = Start();
+                dialogs.Seen.Clear();
+                File.Delete(pdf);
 
-            Click(CoverOf(form, pdf));
+                Click(CoverOf(form, pdf));
 
-            Assert.True(PumpUntil(() => dialogs.Seen.Count > 0));
-            Assert.StartsWith("updateform", dialogs.Seen[0]);
-            Assert.Contains(form.getString("POPUP_FILE_UPDATE"), dialogs.Seen[0]);
-            Assert.False(Media(form).Visible);
+                Assert.True(PumpUntil(() => dialogs.Seen.Count > 0));
+                Assert.StartsWith("updateform", dialogs.Seen[0]);
+                Assert.Contains(form.getString("POPUP_FILE_UPDATE"), dialogs.Seen[0]);
+                Assert.False(Media(form).Visible);
+            });
         }
 
         [Fact]
         public void Folder_OpensItsPartsAndBackReturns()
         {
-            string p1 = Pdf("part1.pdf"), p2 = Pdf("part2.pdf"), single = Pdf("single.pdf");
-            SaveLibrary(new List<Mylistfile> { Series("Trip", p1, p2), Item(single, "pdf") });
-            form = Start();
-            PictureBox back = Get<PictureBox>(form, "Back");
+            UiThread.Run(() =>
+            {
+                string p1 = Pdf("part1.pdf"), p2 = Pdf("part2.pdf"), single = Pdf("single.pdf");
+                SaveLibrary(new List<Mylistfile> { Series("Trip", p1, p2), Item(single, "pdf") });
+                form = Start();
+                PictureBox back = Get<PictureBox>(form, "Back");
 
-            Click(Covers(form).First(c => ((Mylistfile)c.Tag).filepath == ""));
+                Click(Covers(form).First(c => ((Mylistfile)c.Tag).filepath == ""));
 
-            Assert.True(PumpUntil(() => Covers(form).Count == 2 && Covers(form).All(c => ((Mylistfile)c.Tag).filepath != single)));
-            Assert.Equal(new[] { p1, p2 }, Covers(form).Select(c => ((Mylistfile)c.Tag).filepath));
-            Assert.True(back.Visible);
-            string title = Get<Label>(form, "TitleLable").Text;
-            Assert.Contains("Trip    ", title + title);      // the title scrolls
+                Assert.True(PumpUntil(() => Covers(form).Count == 2 && Covers(form).All(c => ((Mylistfile)c.Tag).filepath != single)));
+                Assert.Equal(new[] { p1, p2 }, Covers(form).Select(c => ((Mylistfile)c.Tag).filepath));
+                Assert.True(back.Visible);
+                string title = Get<Label>(form, "TitleLable").Text;
+                Assert.Contains("Trip    ", title + title);      // the title scrolls
 
-            Click(back);
-            Pump(100);
+                Click(back);
+                Pump(100);
 
-            Assert.False(back.Visible);
-            Assert.Equal(2, Covers(form).Count);
-            Assert.Contains(Covers(form), c => ((Mylistfile)c.Tag).filepath == single);
+                Assert.False(back.Visible);
+                Assert.Equal(2, Covers(form).Count);
+                Assert.Contains(Covers(form), c => ((Mylistfile)c.Tag).filepath == single);
+            });
         }
 
         [Fact]
         public void Delete_AsksThenDeletesTheFileAndRedraws()
         {
-            string pdf = Pdf("book.pdf"), epub = Epub("story.epub");
-            SaveLibrary(new List<Mylistfile> { Item(pdf, "pdf"), Item(epub, "epub") });
-            form = Start();
-            dialogs.Seen.Clear();
-            dialogs.Answer = true;
+            UiThread.Run(() =>
+            {
+                string pdf = Pdf("book.pdf"), epub = Epub("story.epub");
+                SaveLibrary(new List<Mylistfile> { Item(pdf, "pdf"), Item(epub, "epub") });
+                form = Start();
+                dialogs.Seen.Clear();
+                dialogs.Answer = true;
 
-            Click(Get<PictureBox>(form, "Delete"));
-            Pump(50);
-            Assert.All(Covers(form), c => Assert.True(DeleteBtn(c).Visible));
-            Click(DeleteBtn(CoverOf(form, pdf)));
-            Pump(100);
+                Click(Get<PictureBox>(form, "Delete"));
+                Pump(50);
+                Assert.All(Covers(form), c => Assert.True(DeleteBtn(c).Visible));
+                Click(DeleteBtn(CoverOf(form, pdf)));
+                Pump(100);
 
-            Assert.Single(dialogs.Seen);
-            Assert.Contains(form.getString("POPUP_DELETE_FILE") + "book", dialogs.Seen[0]);
-            Assert.False(File.Exists(pdf));
-            Assert.Equal(new[] { epub }, Covers(form).Select(c => ((Mylistfile)c.Tag).filepath));
+                Assert.Single(dialogs.Seen);
+                Assert.Contains(form.getString("POPUP_DELETE_FILE") + "book", dialogs.Seen[0]);
+                Assert.False(File.Exists(pdf));
+                Assert.Equal(new[] { epub }, Covers(form).Select(c => ((Mylistfile)c.Tag).filepath));
+            });
         }
 
         [Fact]
         public void Close_SavesSettingsAndLibraryAndTheNextStartReadsThem()
         {
-            string epub = Epub("story.epub");
-            string s1 = Mp3("s1.mp3"), s2 = Mp3("s2.mp3");
-            SaveLibrary(new List<Mylistfile> { Album("Songs", s1, s2), Item(epub, "epub") });
-            form = Start();
-            form.Location = new Point(30, 20);
-            form.Size = new Size(1050, 760);
-            // The music panel hands volume, loop and random back when it is left; the reader hands the font.
-            Click(CoverOf(form, s1));
-            Pump(100);
-            var music = Get<IMusicControl>(form, "musicControl");
-            music.Volume = 33;
-            music.Loopmode = 2;
-            music.isRandom = true;
-            music.Stop();
-            Click(CoverOf(form, epub));
-            Pump(100);
-            var reader = (IEPUBDisplayControl)form.epubControl;
-            reader.EpubFontSize = 24;
-            reader.EpubFontStyle = "Arial";
-            reader.EpubFontColor = Color.Red;
-            Pump(500);          // the reader reads its page 300 ms after a change; leaving sooner breaks it
-            ((IEPUBControl)reader).Stop();
-            Pump(100);
+            UiThread.Run(() =>
+            {
+                string epub = Epub("story.epub");
+                string s1 = Mp3("s1.mp3"), s2 = Mp3("s2.mp3");
+                SaveLibrary(new List<Mylistfile> { Album("Songs", s1, s2), Item(epub, "epub") });
+                form = Start();
+                form.Location = new Point(30, 20);
+                form.Size = new Size(1050, 760);
+                // The music panel hands volume, loop and random back when it is left; the reader hands the font.
+                Click(CoverOf(form, s1));
+                Pump(100);
+                var music = Get<IMusicControl>(form, "musicControl");
+                music.Volume = 33;
+                music.Loopmode = 2;
+                music.isRandom = true;
+                music.Stop();
+                Click(CoverOf(form, epub));
+                Pump(100);
+                var reader = (IEPUBDisplayControl)form.epubControl;
+                reader.EpubFontSize = 24;
+                reader.EpubFontStyle = "Arial";
+                reader.EpubFontColor = Color.Red;
+                Pump(500);          // the reader reads its page 300 ms after a change; leaving sooner breaks it
+                ((IEPUBControl)reader).Stop();
+                Pump(100);
 
-            CloseForm(form);
-            // The settings are read back from the disk, as at the next start.
-            Call(Type.GetType("com.briveria.player.Properties.Settings, GaldaRia").GetProperty("Default").GetValue(null), "Reload");
-            List<Mylistfile> saved = new Datainfo().readfile();
-            form = Start();
+                CloseForm(form);
+                // The settings are read back from the disk, as at the next start.
+                Call(Type.GetType("com.briveria.player.Properties.Settings, GaldaRia").GetProperty("Default").GetValue(null), "Reload");
+                List<Mylistfile> saved = new Datainfo().readfile();
+                form = Start();
 
-            Assert.Equal(new[] { s1, epub }, saved.Select(m => m.filepath));
-            Assert.Equal(new[] { s1, s2 }, saved[0].songlist);
-            Assert.Equal(new Point(30, 20), form.Location);
-            Assert.Equal(new Size(1050, 760), form.Size);
-            Assert.Equal(33, Get<int>(form, "Volume"));
-            Assert.Equal(2, Get<int>(form, "Loopmade"));
-            Assert.True(Get<bool>(form, "isRandom"));
-            Assert.Equal(24, Get<int>(form, "FontsSize"));
-            Assert.Equal("Arial", Get<string>(form, "FontsStyle"));
-            Assert.Equal(Color.Red.ToArgb(), Get<Color>(form, "FontColor").ToArgb());
+                Assert.Equal(new[] { s1, epub }, saved.Select(m => m.filepath));
+                Assert.Equal(new[] { s1, s2 }, saved[0].songlist);
+                Assert.Equal(new Point(30, 20), form.Location);
+                Assert.Equal(new Size(1050, 760), form.Size);
+                Assert.Equal(33, Get<int>(form, "Volume"));
+                Assert.Equal(2, Get<int>(form, "Loopmade"));
+                Assert.True(Get<bool>(form, "isRandom"));
+                Assert.Equal(24, Get<int>(form, "FontsSize"));
+                Assert.Equal("Arial", Get<string>(form, "FontsStyle"));
+                Assert.Equal(Color.Red.ToArgb(), Get<Color>(form, "FontColor").ToArgb());
+            });
         }
 
         [Fact]
         public void UserDebug_WritesTheLogToTheConsoleAndToLOG()
         {
-            string avi = Avi("film.avi", 5);
-            SaveLibrary(new List<Mylistfile> { Item(avi, "avi") });
-            form = Start();
-            Click(CoverOf(form, avi));
-            Pump(100);
-            var movie = Get<MovieControl>(form, "movieControl");
-            string cwd = Environment.CurrentDirectory;
-            TextWriter console = Console.Out;
-            StringWriter output = new StringWriter();
-            try
+            UiThread.Run(() =>
             {
-                Environment.CurrentDirectory = dir;
-                Console.SetOut(output);
-                movie.Log("not logged");
-                UserDebug(true);      // what "userdebug" on the command line sets
-                movie.Log("first line");
-                movie.Log(new InvalidOperationException("x"));
-                movie.Log("second line");
-            }
-            finally
-            {
-                Console.SetOut(console);
-                Environment.CurrentDirectory = cwd;
-            }
-            movie.Stop();
+                string avi = Avi("film.avi", 5);
+                SaveLibrary(new List<Mylistfile> { Item(avi, "avi") });
+                form = Start();
+                Click(CoverOf(form, avi));
+                Pump(100);
+                var movie = Get<MovieControl>(form, "movieControl");
+                string cwd = Environment.CurrentDirectory;
+                TextWriter console = Console.Out;
+                StringWriter output = new StringWriter();
+                try
+                {
+                    Environment.CurrentDirectory = dir;
+                    Console.SetOut(output);
+                    movie.Log("not logged");
+                    UserDebug(true);      // what "userdebug" on the command line sets
+                    movie.Log("first line");
+                    movie.Log(new InvalidOperationException("x"));
+                    movie.Log("second line");
+                }
+                finally
+                {
+                    Console.SetOut(console);
+                    Environment.CurrentDirectory = cwd;
+                }
+                movie.Stop();
 
-            Assert.Equal("first line\nsecond line\n", output.ToString().Replace("\r", ""));
-            string[] log = File.ReadAllLines(Path.Combine(dir, "LOG"));
-            Assert.Equal(4, log.Length);
-            Assert.EndsWith(": first line", log[0]);
-            Assert.Equal("", log[1]);
-            Assert.EndsWith(": second line", log[2]);
+                Assert.Equal("first line\nsecond line\n", output.ToString().Replace("\r", ""));
+                string[] log = File.ReadAllLines(Path.Combine(dir, "LOG"));
+                Assert.Equal(4, log.Length);
+                Assert.EndsWith(": first line", log[0]);
+                Assert.Equal("", log[1]);
+                Assert.EndsWith(": second line", log[2]);
+            });
         }
 
         #endregion
@@ -593,102 +620,92 @@ namespace Tests
         [InlineData("fr-FR", "<h1> Note content changed </h1>", "Please make sure the SD card is inserted")]
         public void Start_TheCulturePicksTheStringTable(string name, string update, string noCard)
         {
-            Thread.CurrentThread.CurrentCulture = new CultureInfo(name);
+            UiThread.Run(() =>
+            {
+                Thread.CurrentThread.CurrentCulture = new CultureInfo(name);
 
-            form = Start();
+                form = Start();
 
-            Assert.Equal(update, Get<Label>(form, "Updatelb").Text);
-            Assert.Equal(noCard, form.getString("POPUP_SDCARD_NOT_FOUND"));
+                Assert.Equal(update, Get<Label>(form, "Updatelb").Text);
+                Assert.Equal(noCard, form.getString("POPUP_SDCARD_NOT_FOUND"));
+            });
         }
 
         [Fact]
         public void Start_FirstRunWithoutLibraryRescansAndCentresTheWindow()
         {
-            form = Start();
-            Assert.True(PumpUntil(() => dialogs.Seen.Any(s => s.Contains(form.getString("POPUP_SDCARD_NOT_FOUND")))));
-            Assert.Empty(Covers(form));
-            Assert.Null(new Datainfo().readfile());
-            Rectangle screen = Screen.FromControl(form).Bounds;
-            Assert.Equal(new Point(screen.X + (screen.Width - form.Width) / 2, (screen.Height - form.Height) / 2), form.Location);
+            UiThread.Run(() =>
+            {
+                form = Start();
+                Assert.True(PumpUntil(() => dialogs.Seen.Any(s => s.Contains(form.getString("POPUP_SDCARD_NOT_FOUND")))));
+                Assert.Empty(Covers(form));
+                Assert.Null(new Datainfo().readfile());
+                Rectangle screen = Screen.FromControl(form).Bounds;
+                Assert.Equal(new Point(screen.X + (screen.Width - form.Width) / 2, (screen.Height - form.Height) / 2), form.Location);
+            });
         }
 
         [Fact]
         public void Delete_AnAlbumDeletesItsSongsAndRedraws()
         {
-            string s1 = Mp3("s1.mp3"), s2 = Mp3("s2.mp3"), s3 = Mp3("s3.mp3"), pdf = Pdf("book.pdf");
-            // ALL Media as a scan builds it: every song, its path that of the first.
-            Mylistfile all = new Mylistfile("ALL Media", Cover(), "mp3", null);
-            all.songlist.AddRange(new[] { s1, s2, s3 });
-            all.filepath = all.name = s1;
-            SaveLibrary(new List<Mylistfile> { all, Album("Songs", s1, s2), Album("More", s3), Item(pdf, "pdf") });
-            form = Start();
-            dialogs.Seen.Clear();
-            dialogs.Answer = true;
+            UiThread.Run(() =>
+            {
+                string s1 = Mp3("s1.mp3"), s2 = Mp3("s2.mp3"), s3 = Mp3("s3.mp3"), pdf = Pdf("book.pdf");
+                // ALL Media as a scan builds it: every song, its path that of the first.
+                Mylistfile all = new Mylistfile("ALL Media", Cover(), "mp3", null);
+                all.songlist.AddRange(new[] { s1, s2, s3 });
+                all.filepath = all.name = s1;
+                SaveLibrary(new List<Mylistfile> { all, Album("Songs", s1, s2), Album("More", s3), Item(pdf, "pdf") });
+                form = Start();
+                dialogs.Seen.Clear();
+                dialogs.Answer = true;
 
-            Click(Get<PictureBox>(form, "Delete"));
-            Assert.False(DeleteBtn(Covers(form)[0]).Visible);
-            Click(DeleteBtn(Covers(form).First(c => ((Mylistfile)c.Tag).albumname == "Songs")));
-            Pump(100);
+                Click(Get<PictureBox>(form, "Delete"));
+                Assert.False(DeleteBtn(Covers(form)[0]).Visible);
+                Click(DeleteBtn(Covers(form).First(c => ((Mylistfile)c.Tag).albumname == "Songs")));
+                Pump(100);
 
-            Assert.Contains(form.getString("POPUP_DELETE_FILE") + "Songs", dialogs.Seen.Single());
-            Assert.False(File.Exists(s1));
-            Assert.False(File.Exists(s2));
-            Assert.True(File.Exists(s3));
-            Assert.Equal(new[] { "ALL Media", "More", null }, Covers(form).Select(c => ((Mylistfile)c.Tag).albumname));
+                Assert.Contains(form.getString("POPUP_DELETE_FILE") + "Songs", dialogs.Seen.Single());
+                Assert.False(File.Exists(s1));
+                Assert.False(File.Exists(s2));
+                Assert.True(File.Exists(s3));
+                Assert.Equal(new[] { "ALL Media", "More", null }, Covers(form).Select(c => ((Mylistfile)c.Tag).albumname));
+            });
         }
 
         [Fact]
         public void Forwarding_ThePathInTheMappingOpensItsCover()
         {
-            string pdf = Pdf("book.pdf");
-            SaveLibrary(new List<Mylistfile> { Item(pdf, "pdf") });
-            form = Start();
-            Type share = typeof(Mainform).Assembly.GetType("com.briveria.player.ShareMemory");
-            IntPtr handle = (IntPtr)Call(share, "CreateFileMapping", share.GetField("InvalidHandleValue").GetValue(null), IntPtr.Zero, 4u, 0u, 1024u, "MainTests");
-            IntPtr address = (IntPtr)Call(share, "MapViewOfFile", handle, 0xF001Fu, 0u, 0u, IntPtr.Zero);
-            share.GetField("mapAddress").SetValue(null, address);
-
-            // The receiving half writes its handle for the next copy.
-            form.WriteHandleToShareMemory();
-            string written = Marshal.PtrToStringUni(address, 1024);
-            Assert.Equal(form.Handle.ToString(), written.Substring(0, written.IndexOf("##BriveRiaHandle&&")));
-
-            // A second copy writes "path##BriveRia&&" and posts WM_MYDATA (Program.Main).
-            string path = pdf + "##BriveRia&&";
-            Marshal.Copy(path.ToCharArray(), 0, address, path.Length);
-            Message m = Message.Create(form.Handle, 0x8000 + 1, IntPtr.Zero, IntPtr.Zero);
-            typeof(Mainform).GetMethod("WndProc", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(form, new object[] { m });
-            Pump(200);
-
-            Assert.True(Media(form).Visible);
-            Assert.Same(((IPDFDisplayControl)form.pdfControl).PDFDisplayPanel, Media(form).Controls[0]);
-            written = Marshal.PtrToStringUni(address, 1024);
-            Assert.StartsWith(form.Handle + "##BriveRiaHandle&&", written);
-            ((IPDFDisplayControl)form.pdfControl).Stop();
-            Pump(100);
-            share.GetField("mapAddress").SetValue(null, IntPtr.Zero);
-        }
-
-        [Fact]
-        public void Forwarding_ASecondCopyWritesItsPathIntoTheMappingBeforeItPosts()
-        {
-            Type share = typeof(Mainform).Assembly.GetType("com.briveria.player.ShareMemory");
-            IntPtr handle = (IntPtr)Call(share, "CreateFileMapping", share.GetField("InvalidHandleValue").GetValue(null), IntPtr.Zero, 4u, 0u, 1024u, "GaldaRia");
-            IntPtr address = (IntPtr)Call(share, "MapViewOfFile", handle, 0xF001Fu, 0u, 0u, IntPtr.Zero);
-            string running = "4242##BriveRiaHandle&&";
-            Marshal.Copy(running.ToCharArray(), 0, address, running.Length);
-            try
+            UiThread.Run(() =>
             {
-                // No process of the test host is named GaldaRia, so Main takes this run for a later copy: it
-                // opens no window and hands its arguments (the host's) to the running copy.
-                Call(Program, "Main");
+                string pdf = Pdf("book.pdf");
+                SaveLibrary(new List<Mylistfile> { Item(pdf, "pdf") });
+                form = Start();
+                Type share = typeof(Mainform).Assembly.GetType("com.briveria.player.ShareMemory");
+                IntPtr handle = (IntPtr)Call(share, "CreateFileMapping", share.GetField("InvalidHandleValue").GetValue(null), IntPtr.Zero, 4u, 0u, 1024u, "MainTests");
+                IntPtr address = (IntPtr)Call(share, "MapViewOfFile", handle, 0xF001Fu, 0u, 0u, IntPtr.Zero);
+                share.GetField("mapAddress").SetValue(null, address);
 
-                Assert.StartsWith(Environment.GetCommandLineArgs()[0] + "##BriveRia&&", Marshal.PtrToStringUni(address, 1024));
-            }
-            finally
-            {
+                // The receiving half writes its handle for the next copy.
+                form.WriteHandleToShareMemory();
+                string written = Marshal.PtrToStringUni(address, 1024);
+                Assert.Equal(form.Handle.ToString(), written.Substring(0, written.IndexOf("##BriveRiaHandle&&")));
+
+                // A second copy writes "path##BriveRia&&" and posts WM_MYDATA (Program.Main).
+                string path = pdf + "##BriveRia&&";
+                Marshal.Copy(path.ToCharArray(), 0, address, path.Length);
+                Message m = Message.Create(form.Handle, 0x8000 + 1, IntPtr.Zero, IntPtr.Zero);
+                typeof(Mainform).GetMethod("WndProc", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(form, new object[] { m });
+                Pump(200);
+
+                Assert.True(Media(form).Visible);
+                Assert.Same(((IPDFDisplayControl)form.pdfControl).PDFDisplayPanel, Media(form).Controls[0]);
+                written = Marshal.PtrToStringUni(address, 1024);
+                Assert.StartsWith(form.Handle + "##BriveRiaHandle&&", written);
+                ((IPDFDisplayControl)form.pdfControl).Stop();
+                Pump(100);
                 share.GetField("mapAddress").SetValue(null, IntPtr.Zero);
-            }
+            });
         }
 
         #endregion

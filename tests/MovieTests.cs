@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
@@ -18,35 +17,7 @@ namespace Tests
     /// </summary>
     public class MovieTests : IDisposable
     {
-        #region UI thread, host and helpers
-
-        // Every form of the shared control lives on one thread for the whole run, as in the program.
-        static readonly BlockingCollection<Action> uiWork = new BlockingCollection<Action>();
-
-        static MovieTests()
-        {
-            Thread t = new Thread(() => { foreach (Action a in uiWork.GetConsumingEnumerable()) a(); });
-            t.IsBackground = true;
-            t.SetApartmentState(ApartmentState.STA);
-            t.Start();
-        }
-
-        static void Ui(Action action)
-        {
-            Exception error = null;
-            using (ManualResetEventSlim done = new ManualResetEventSlim())
-            {
-                uiWork.Add(() =>
-                {
-                    try { action(); }
-                    catch (Exception ex) { error = ex; }
-                    finally { done.Set(); }
-                });
-                done.Wait();
-            }
-            if (error != null)
-                throw new Exception("UI thread: " + error.Message, error);
-        }
+        #region Host and helpers
 
         class Host : Form
         {
@@ -82,7 +53,7 @@ namespace Tests
         {
             dir = Path.Combine(Path.GetTempPath(), "movietests_" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(dir);
-            Ui(() =>
+            UiThread.Run(() =>
             {
                 finished = 0;
                 finishVolume = -99;
@@ -94,7 +65,7 @@ namespace Tests
 
         public void Dispose()
         {
-            Ui(() =>
+            UiThread.Run(() =>
             {
                 IDisplayControl c = new MovieDisplayPanelLauncher().MovieDisplayControl;
                 int state = FFQlay.FFQLAY_get_play_state();
@@ -232,7 +203,7 @@ namespace Tests
         public void PlayAvi_ShowsNameTimeAndMovesTheProgressBar()
         {
             string avi = Avi("clip.avi", 10);
-            Ui(() =>
+            UiThread.Run(() =>
             {
                 IDisplayControl c = Play(avi);
                 Assert.Equal((int)FFQlay.PlayState.Playing, State());
@@ -248,7 +219,7 @@ namespace Tests
         public void PlayButton_PausesAndResumes()
         {
             string avi = Avi("clip.avi", 10);
-            Ui(() =>
+            UiThread.Run(() =>
             {
                 IDisplayControl c = Play(avi);
                 Pump(300);
@@ -268,7 +239,7 @@ namespace Tests
         public void StopButton_ReturnsToMainWithTheVolume()
         {
             string avi = Avi("clip.avi", 10);
-            Ui(() =>
+            UiThread.Run(() =>
             {
                 IDisplayControl c = Play(avi, 35);
                 Pump(300);
@@ -284,7 +255,7 @@ namespace Tests
         public void ProgressBar_Seeks()
         {
             string avi = Avi("clip.avi", 10);
-            Ui(() =>
+            UiThread.Run(() =>
             {
                 IDisplayControl c = Play(avi);
                 Assert.True(WaitFor(() => TimeText(c).EndsWith(" / 0:10"), 2000));
@@ -299,7 +270,7 @@ namespace Tests
         public void VolumePopup_SetsTheVolume_AndMuteToggles()
         {
             string avi = Avi("clip.avi", 10);
-            Ui(() =>
+            UiThread.Run(() =>
             {
                 IDisplayControl c = Play(avi, 50);
                 Raise(BarPart(c, "pbFSMute"), "OnMouseHover", EventArgs.Empty);
@@ -317,7 +288,7 @@ namespace Tests
         public void FullScreenButton_EntersFullScreen_AndEscapeComesBack()
         {
             string avi = Avi("clip.avi", 10);
-            Ui(() =>
+            UiThread.Run(() =>
             {
                 IDisplayControl c = Play(avi);
                 Pump(100);
@@ -336,7 +307,7 @@ namespace Tests
         public void MouseOverTheVideo_ShowsTheBar_WhichHidesAfterItsDelay()
         {
             string avi = Avi("clip.avi", 20);
-            Ui(() =>
+            UiThread.Run(() =>
             {
                 IDisplayControl c = Play(avi);
                 Pump(100);
@@ -353,7 +324,7 @@ namespace Tests
         public void EndOfTheClip_ReturnsToMain()
         {
             string avi = Avi("short.avi", 1);
-            Ui(() =>
+            UiThread.Run(() =>
             {
                 IDisplayControl c = Play(avi, 45);
                 Assert.True(WaitFor(() => finished == 1, 3000));
@@ -368,7 +339,7 @@ namespace Tests
         {
             string bad = Path.Combine(dir, "bad.avi");
             File.WriteAllText(bad, "not a movie");
-            Ui(() =>
+            UiThread.Run(() =>
             {
                 IDisplayControl c = Play(bad);
                 Assert.True(WaitFor(() => finished == 1, 2000));
@@ -385,7 +356,7 @@ namespace Tests
         public void SeekWhilePaused_ShowsTheTarget_AndMovesOnlyOnResume()
         {
             string avi = Avi("clip.avi", 10);
-            Ui(() =>
+            UiThread.Run(() =>
             {
                 IDisplayControl c = Play(avi);
                 Assert.True(WaitFor(() => TimeText(c).EndsWith(" / 0:10"), 2000));
@@ -404,7 +375,7 @@ namespace Tests
         public void SeekToTheEnd_IsPulledBackTwoSeconds()
         {
             string avi = Avi("clip.avi", 10);
-            Ui(() =>
+            UiThread.Run(() =>
             {
                 IDisplayControl c = Play(avi);
                 Assert.True(WaitFor(() => TimeText(c).EndsWith(" / 0:10"), 2000));
@@ -418,7 +389,7 @@ namespace Tests
         public void HourLongClip_ShowsHoursInTheTime()
         {
             string avi = Avi("long.avi", 3725);
-            Ui(() =>
+            UiThread.Run(() =>
             {
                 IDisplayControl c = Play(avi);
                 Assert.True(WaitFor(() => TimeText(c).EndsWith(" / 1:02:05"), 2000), TimeText(c));
@@ -429,7 +400,7 @@ namespace Tests
         public void PlayerClickOverTheVideo_TogglesFullScreen_InBothWindows()
         {
             string avi = Avi("clip.avi", 10);
-            Ui(() =>
+            UiThread.Run(() =>
             {
                 IDisplayControl c = Play(avi);
                 Pump(100);

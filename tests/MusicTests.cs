@@ -1,6 +1,5 @@
 using System;
 using System.Collections;
-using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.IO;
@@ -19,35 +18,7 @@ namespace Tests
     /// </summary>
     public class MusicTests : IDisposable
     {
-        #region UI thread, host and helpers
-
-        // The launcher's one shared control and its forms live on one thread for the whole run, as in the program.
-        static readonly BlockingCollection<Action> uiWork = new BlockingCollection<Action>();
-
-        static MusicTests()
-        {
-            Thread t = new Thread(() => { foreach (Action a in uiWork.GetConsumingEnumerable()) a(); });
-            t.IsBackground = true;
-            t.SetApartmentState(ApartmentState.STA);
-            t.Start();
-        }
-
-        static void Ui(Action action)
-        {
-            Exception error = null;
-            using (ManualResetEventSlim done = new ManualResetEventSlim())
-            {
-                uiWork.Add(() =>
-                {
-                    try { action(); }
-                    catch (Exception ex) { error = ex; }
-                    finally { done.Set(); }
-                });
-                done.Wait();
-            }
-            if (error != null)
-                throw new Exception("UI thread: " + error.Message, error);
-        }
+        #region Host and helpers
 
         class Host : Form
         {
@@ -94,7 +65,7 @@ namespace Tests
         {
             dir = Path.Combine(Path.GetTempPath(), "musictests_" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(dir);
-            Ui(() =>
+            UiThread.Run(() =>
             {
                 isRandom = false;
                 loopmode = -1;
@@ -110,7 +81,7 @@ namespace Tests
 
         public void Dispose()
         {
-            Ui(() =>
+            UiThread.Run(() =>
             {
                 IMusicControl c = MusicDisplayPanelLauncher.MovieDisplayControl;
                 if (Bar(c).Visible)
@@ -252,7 +223,7 @@ namespace Tests
         public void OpenAlbum_FillsThePlaylist_PlaysTheFirstSong_AndTheBarShowsIt()
         {
             List<string> songs = Album(10, 3);
-            Ui(() =>
+            UiThread.Run(() =>
             {
                 IMusicControl c = Open(songs);
                 Assert.True(WaitFor(() => NamesShown(c, "Song A", "Song B", "Song C"), 5000));
@@ -272,7 +243,7 @@ namespace Tests
         public void PlayPause_Next_Previous()
         {
             List<string> songs = Album(10, 3);
-            Ui(() =>
+            UiThread.Run(() =>
             {
                 IMusicControl c = Open(songs);
                 c.UpdatePlayingPath = new MusicDisplayPanelLauncher.SimpleDelegate(Playing);
@@ -294,7 +265,7 @@ namespace Tests
         public void Seek_MovesThePlayerToThePlaceClickedOnTheBar()
         {
             List<string> songs = Album(10, 2);
-            Ui(() =>
+            UiThread.Run(() =>
             {
                 IMusicControl c = Open(songs);
                 Control bar = BarItem(c, "tbprogressBar");
@@ -308,7 +279,7 @@ namespace Tests
         public void Volume_AndMute_ReachThePlayer_AndGoBackToTheHost()
         {
             List<string> songs = Album(10, 2);
-            Ui(() =>
+            UiThread.Run(() =>
             {
                 IMusicControl c = Open(songs);
                 Control mute = BarItem(c, "MusicMute");
@@ -329,7 +300,7 @@ namespace Tests
         public void RandomAndTheThreeLoopModes_GoBackToTheHost()
         {
             List<string> songs = Album(10, 4);
-            Ui(() =>
+            UiThread.Run(() =>
             {
                 IMusicControl c = Open(songs);
                 Click(BarItem(c, "Randombtn"));
@@ -359,7 +330,7 @@ namespace Tests
         public void Lyrics_OpenOverThePlaylist_AndClose()
         {
             List<string> songs = Album(10, 2);
-            Ui(() =>
+            UiThread.Run(() =>
             {
                 IMusicControl c = Open(songs);
                 Click(BarItem(c, "lyricbtn"));
@@ -378,7 +349,7 @@ namespace Tests
         public void DoubleClickARow_PlaysThatSong()
         {
             List<string> songs = Album(10, 3);
-            Ui(() =>
+            UiThread.Run(() =>
             {
                 IMusicControl c = Open(songs);
                 Assert.True(WaitFor(() => NamesShown(c, "Song A", "Song B", "Song C"), 5000));
@@ -397,7 +368,7 @@ namespace Tests
         public void Leave_PlayFinishHandsBackTheSettingsAndTheLists()
         {
             List<string> songs = Album(10, 2);
-            Ui(() =>
+            UiThread.Run(() =>
             {
                 IMusicControl c = Open(songs);
                 Assert.True(WaitFor(() => NamesShown(c, "Song A", "Song B"), 5000));
@@ -436,7 +407,7 @@ namespace Tests
         public void CachedLists_AreShownWhenTheirCountMatches_AndReadAgainWhenNot()
         {
             List<string> songs = Album(10, 2);
-            Ui(() =>
+            UiThread.Run(() =>
             {
                 namelist = new List<string> { "Cached A", "Cached B" };
                 timelist = new List<string> { "9:99", "9:98" };
@@ -458,7 +429,7 @@ namespace Tests
         public void SongEnd_FollowsTheLoopMode()
         {
             List<string> songs = Album(1, 2);
-            Ui(() =>
+            UiThread.Run(() =>
             {
                 // None: the album plays through once and the first song waits for the play button.
                 IMusicControl c = Open(songs);
@@ -496,7 +467,7 @@ namespace Tests
         public void NextAndPrevious_WrapRoundTheAlbum()
         {
             List<string> songs = Album(10, 3);
-            Ui(() =>
+            UiThread.Run(() =>
             {
                 IMusicControl c = Open(songs);
                 c.UpdatePlayingPath = new MusicDisplayPanelLauncher.SimpleDelegate(Playing);
@@ -514,7 +485,7 @@ namespace Tests
             string good = Mp3("good.mp3", 10, "Good");
             string bad = Path.Combine(dir, "bad.mp3");
             File.WriteAllText(bad, "not an mp3 at all");
-            Ui(() =>
+            UiThread.Run(() =>
             {
                 IMusicControl c = Open(new List<string> { bad, good });
                 Assert.Equal(MusicDisplayPanelLauncher.MusicErrorCode.errDamaged, c.musicError);
@@ -546,7 +517,7 @@ namespace Tests
         static Dictionary<string, Collection<string>> Metadata(params string[] paths)
         {
             MetadataSink sink = new MetadataSink();
-            Ui(() =>
+            UiThread.Run(() =>
             {
                 ToolsType.GetMethod("TerminateMetadataCallback").Invoke(null, null);
                 MethodInfo launch = ToolsType.GetMethod("LaunchMP3Metadata");

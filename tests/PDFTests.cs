@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
@@ -22,10 +21,7 @@ namespace Tests
     /// </summary>
     public class PDFTests : IDisposable
     {
-        #region UI thread, host and helpers
-
-        // The shared control and its forms live on one thread for the whole run, as in the program.
-        static readonly BlockingCollection<Action> uiWork = new BlockingCollection<Action>();
+        #region Host and helpers
 
         static PDFTests()
         {
@@ -37,27 +33,6 @@ namespace Tests
                 File.WriteAllText(alsa, "pcm.!default { type null }\n");
                 Environment.SetEnvironmentVariable("ALSA_CONFIG_PATH", alsa);
             }
-            Thread t = new Thread(() => { foreach (Action a in uiWork.GetConsumingEnumerable()) a(); });
-            t.IsBackground = true;
-            t.SetApartmentState(ApartmentState.STA);
-            t.Start();
-        }
-
-        static void Ui(Action action)
-        {
-            Exception error = null;
-            using (ManualResetEventSlim done = new ManualResetEventSlim())
-            {
-                uiWork.Add(() =>
-                {
-                    try { action(); }
-                    catch (Exception ex) { error = ex; }
-                    finally { done.Set(); }
-                });
-                done.Wait();
-            }
-            if (error != null)
-                throw new Exception("UI thread: " + error.Message, error);
         }
 
         class Host : Form
@@ -83,7 +58,7 @@ namespace Tests
         {
             dir = Path.Combine(Path.GetTempPath(), "pdftests_" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(dir);
-            Ui(() =>
+            UiThread.Run(() =>
             {
                 if (host == null || host.IsDisposed)
                 {
@@ -96,7 +71,7 @@ namespace Tests
 
         public void Dispose()
         {
-            Ui(() =>
+            UiThread.Run(() =>
             {
                 foreach (Form f in Application.OpenForms.Cast<Form>().ToList())
                 {
@@ -404,7 +379,7 @@ namespace Tests
         public void OpenRendersFirstPageAndShowsPageBox()
         {
             string path = Book();
-            Ui(() =>
+            UiThread.Run(() =>
             {
                 Open(path);
                 Assert.NotNull(Page1.Image);
@@ -419,7 +394,7 @@ namespace Tests
         public void PagesTurnByButtonsTypedNumberKeysAndEdgeClicks()
         {
             string path = Book();
-            Ui(() =>
+            UiThread.Run(() =>
             {
                 Open(path);
                 PDFDisplayToolBar bar = Toolbar;
@@ -450,7 +425,7 @@ namespace Tests
         public void ZoomStepsRateMenuAndTwoPageView()
         {
             string path = Book();
-            Ui(() =>
+            UiThread.Run(() =>
             {
                 Open(path);
                 PDFDisplayToolBar bar = Toolbar;
@@ -495,7 +470,7 @@ namespace Tests
         public void ThumbnailsAndContentsTreeShowTheChosenPage()
         {
             string path = Book();
-            Ui(() =>
+            UiThread.Run(() =>
             {
                 Open(path);
                 Press("BtnThumbnail");
@@ -528,7 +503,7 @@ namespace Tests
         public void ContentsTreeWithoutOutlineHasOneNodePerPage()
         {
             string path = Book("plain.pdf", 3, 2, false);
-            Ui(() =>
+            UiThread.Run(() =>
             {
                 Open(path);
                 TabControl tabs = Find<TabControl>(Pdf.PDFDisplayPanel, "tabControl1");
@@ -549,7 +524,7 @@ namespace Tests
         public void FullScreenAndBack()
         {
             string path = Book();
-            Ui(() =>
+            UiThread.Run(() =>
             {
                 Open(path);
                 Raise(Find<Button>(Toolbar, "BtnFullScreen"), "OnMouseClick", M(MouseButtons.Left, 3, 3));
@@ -574,7 +549,7 @@ namespace Tests
         {
             string path = Book();
             string gba = Path.ChangeExtension(path, ".gba");
-            Ui(() =>
+            UiThread.Run(() =>
             {
                 Open(path);
                 Pick(5);
@@ -588,7 +563,7 @@ namespace Tests
                 Pdf.Stop();
             });
             Assert.Contains("<HL>", File.ReadAllText(gba));
-            Ui(() =>
+            UiThread.Run(() =>
             {
                 Open(path);
                 List<UserRectangle> shown = Highlights();
@@ -607,7 +582,7 @@ namespace Tests
         {
             string path = Book();
             string gba = Path.ChangeExtension(path, ".gba");
-            Ui(() =>
+            UiThread.Run(() =>
             {
                 Open(path);
                 Toolbar.BtnNote.PerformClick();
@@ -664,7 +639,7 @@ namespace Tests
         public void StopSavesThePageReachedAndReopeningResumesThere()
         {
             string path = Book();
-            Ui(() =>
+            UiThread.Run(() =>
             {
                 Open(path);
                 Press("BtnNextPage");
@@ -675,7 +650,7 @@ namespace Tests
                 Assert.Null(Toolbar);
             });
             Assert.Contains("<RP>3</RP>", File.ReadAllText(Path.ChangeExtension(path, ".gba")));
-            Ui(() =>
+            UiThread.Run(() =>
             {
                 Open(path);
                 Assert.Equal("3 / 4", Toolbar.TBPageNumber.Text);
@@ -690,7 +665,7 @@ namespace Tests
             File.WriteAllText(damaged, "%PDF-1.4\nthis is not a PDF body\n");
             string geb = Path.Combine(dir, "book.geb");
             MakePdf(geb, 1, 1, false);
-            Ui(() =>
+            UiThread.Run(() =>
             {
                 Open(damaged);
                 Open(Path.Combine(dir, "missing.pdf"));
@@ -715,7 +690,7 @@ namespace Tests
         {
             string path = Path.Combine(dir, "reversed.pdf");
             MakePdf(path, 2, 5, false, true);
-            Ui(() =>
+            UiThread.Run(() =>
             {
                 Open(path);
                 List<int[]> lines = LineBands(Page1.Image);

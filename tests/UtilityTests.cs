@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
+using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using com.briveria.MACTrackBarLib;
@@ -20,18 +21,32 @@ namespace Tests
         #region helpers
 
         readonly List<Form> forms = new List<Form>();
+        readonly List<Form> enabled = new List<Form>();
+
+        public UtilityTests()
+        {
+            UiThread.Run(() => enabled.AddRange(Application.OpenForms.Cast<Form>().Where(f => f.Enabled)));
+        }
 
         public void Dispose()
         {
-            foreach (Form f in forms)
+            UiThread.Run(() =>
             {
-                if (!f.IsDisposed)
+                // updateform disposes itself inside ShowDialog; under Mono that leaves the other open forms
+                // (the shared panels' bars) disabled. They are enabled again so later tests find them as they were.
+                foreach (Form f in enabled)
+                    if (!f.IsDisposed)
+                        f.Enabled = true;
+                foreach (Form f in forms)
                 {
-                    f.Close();
-                    f.Dispose();
+                    if (!f.IsDisposed)
+                    {
+                        f.Close();
+                        f.Dispose();
+                    }
                 }
-            }
-            Application.DoEvents();
+                Application.DoEvents();
+            });
         }
 
         T Track<T>(T form) where T : Form
@@ -148,160 +163,181 @@ namespace Tests
         [Fact]
         public void HighlightChooserReturnsThePickedRow()
         {
-            Form main = Track(Mainform());
-            Deletepopup popup = Track(new Deletepopup(new List<string> { "first", "second", "third" }, new List<int> { 0, 1, 2 }, "CONTENT", main.Icon));
-            int picked = -1;
-            // As the EPUB panel does: its own handler on the confirm button reads the row and closes.
-            popup.Confirmbtn.MouseUp += delegate { picked = popup.Selectidx; popup.Close(); };
-
-            ShowDialog(popup, delegate
+            UiThread.Run(() =>
             {
-                // The user clicks the text of the third row.
-                Rectangle cell = popup.Deletegrid.GetCellDisplayRectangle(0, 2, false);
-                Click(popup.Deletegrid, cell.X + 4, cell.Y + cell.Height / 2);
-                Click(popup.Confirmbtn);
-            });
+                Form main = Track(Mainform());
+                Deletepopup popup = Track(new Deletepopup(new List<string> { "first", "second", "third" }, new List<int> { 0, 1, 2 }, "CONTENT", main.Icon));
+                int picked = -1;
+                // As the EPUB panel does: its own handler on the confirm button reads the row and closes.
+                popup.Confirmbtn.MouseUp += delegate { picked = popup.Selectidx; popup.Close(); };
 
-            Assert.Equal(2, picked);
-            Assert.True(popup.Deletegrid.Rows[2].Selected);
-            Assert.Equal("CONTENT", popup.Deletegrid.Columns[0].HeaderText);
+                ShowDialog(popup, delegate
+                {
+                    // The user clicks the text of the third row.
+                    Rectangle cell = popup.Deletegrid.GetCellDisplayRectangle(0, 2, false);
+                    Click(popup.Deletegrid, cell.X + 4, cell.Y + cell.Height / 2);
+                    Click(popup.Confirmbtn);
+                });
+
+                Assert.Equal(2, picked);
+                Assert.True(popup.Deletegrid.Rows[2].Selected);
+                Assert.Equal("CONTENT", popup.Deletegrid.Columns[0].HeaderText);
+            });
         }
 
         [Fact]
         public void UpdateQuestionReturnsIsupdateForYesAndNo()
         {
-            Form main = Track(Mainform());
-            updateform yes = new updateform(main, "file changed, update?", "UPDATE");
-            ShowDialog(yes, f => Click(Find(f, "Confirmbtn")));
-            Assert.True(yes.Isupdate);
-            Assert.True(yes.IsDisposed);
+            UiThread.Run(() =>
+            {
+                Form main = Track(Mainform());
+                updateform yes = new updateform(main, "file changed, update?", "UPDATE");
+                ShowDialog(yes, f => Click(Find(f, "Confirmbtn")));
+                Assert.True(yes.Isupdate);
+                Assert.True(yes.IsDisposed);
 
-            updateform no = new updateform(main, "file changed, update?", "hint \"here\"", "UPDATE");
-            ShowDialog(no, f => Click(Find(f, "CancelBtn")));
-            Assert.False(no.Isupdate);
-            Assert.True(no.IsDisposed);
-            Assert.Equal("UPDATE", no.Text);
+                updateform no = new updateform(main, "file changed, update?", "hint \"here\"", "UPDATE");
+                ShowDialog(no, f => Click(Find(f, "CancelBtn")));
+                Assert.False(no.Isupdate);
+                Assert.True(no.IsDisposed);
+                Assert.Equal("UPDATE", no.Text);
+            });
         }
 
         [Fact]
         public void MessageFormReturnsResultForConfirmAndCancel()
         {
-            Form main = Track(Mainform());
-            MessageForm confirm = Track(new MessageForm("delete this note?", MessageForm.MessageIcon.Warning, main.Icon));
-            confirm.result = false;
-            ShowDialog(confirm, f => Click(Find(f, "Confirmbtn")));
-            Assert.True(confirm.result);
-            Assert.False(confirm.Visible);
+            UiThread.Run(() =>
+            {
+                Form main = Track(Mainform());
+                MessageForm confirm = Track(new MessageForm("delete this note?", MessageForm.MessageIcon.Warning, main.Icon));
+                confirm.result = false;
+                ShowDialog(confirm, f => Click(Find(f, "Confirmbtn")));
+                Assert.True(confirm.result);
+                Assert.False(confirm.Visible);
 
-            MessageForm cancel = Track(new MessageForm("delete this file?", MessageForm.MessageIcon.Delete, main.Icon));
-            cancel.result = false;
-            ShowDialog(cancel, f => Click(Find(f, "CancelBtn")));
-            Assert.False(cancel.result);
-            Assert.False(cancel.Visible);
+                MessageForm cancel = Track(new MessageForm("delete this file?", MessageForm.MessageIcon.Delete, main.Icon));
+                cancel.result = false;
+                ShowDialog(cancel, f => Click(Find(f, "CancelBtn")));
+                Assert.False(cancel.result);
+                Assert.False(cancel.Visible);
+            });
         }
 
         [Fact]
         public void PinFormPassesTheTypedPinToItsHandlerAndReportsTheAnswer()
         {
-            Form main = Track(Mainform());
-            PINForm pinform = Track(new PINForm(main.Icon));
-            List<string> asked = new List<string>();
-            pinform.CheckPin += new PinCodeLuncher.CheckPinfromSA(delegate(string path, string password)
+            UiThread.Run(() =>
             {
-                asked.Add(path + "|" + password);
-                return password == "1234";
-            });
-            bool result = false;
-            pinform.FormClosing += delegate { result = pinform.PINCheck; };
-            pinform.path = "E:\\book.gep";
-            pinform.BtnEnable = false;
+                Form main = Track(Mainform());
+                PINForm pinform = Track(new PINForm(main.Icon));
+                List<string> asked = new List<string>();
+                pinform.CheckPin += new PinCodeLuncher.CheckPinfromSA(delegate(string path, string password)
+                {
+                    asked.Add(path + "|" + password);
+                    return password == "1234";
+                });
+                bool result = false;
+                pinform.FormClosing += delegate { result = pinform.PINCheck; };
+                pinform.path = "E:\\book.gep";
+                pinform.BtnEnable = false;
 
-            ShowDialog(pinform, f =>
-            {
-                Find(f, "pintb").Text = "1234";
-                Click(Find(f, "Confirmbtn"));
-            });
+                ShowDialog(pinform, f =>
+                {
+                    Find(f, "pintb").Text = "1234";
+                    Click(Find(f, "Confirmbtn"));
+                });
 
-            Assert.Equal(new[] { "E:\\book.gep|1234" }, asked);
-            Assert.True(result);
+                Assert.Equal(new[] { "E:\\book.gep|1234" }, asked);
+                Assert.True(result);
+            });
         }
 
         [Fact]
         public void ColorPickerReturnsThePickedColourAndTagOrBrownWhenCancelled()
         {
-            Form main = Track(Mainform());
-            ColorPickerControl picker = Track(new ColorPickerControl(main.Icon));
-            Color picked = Color.Empty;
-            int tag = 0;
-            picker.FormClosing += delegate { picked = picker.PickColor; tag = picker.Colortag; };
-            ShowDialog(picker, f => Click(Find(f, "colorpanel").Controls[1]));
-            Assert.Equal(Color.Red, picked);
-            Assert.Equal(2, tag);
+            UiThread.Run(() =>
+            {
+                Form main = Track(Mainform());
+                ColorPickerControl picker = Track(new ColorPickerControl(main.Icon));
+                Color picked = Color.Empty;
+                int tag = 0;
+                picker.FormClosing += delegate { picked = picker.PickColor; tag = picker.Colortag; };
+                ShowDialog(picker, f => Click(Find(f, "colorpanel").Controls[1]));
+                Assert.Equal(Color.Red, picked);
+                Assert.Equal(2, tag);
 
-            ColorPickerControl cancelled = Track(new ColorPickerControl(2, main.Icon, Color.Yellow, Color.White));
-            cancelled.FormClosing += delegate { picked = cancelled.PickColor; };
-            ShowDialog(cancelled, f => Click(Find(f, "CancelBtn")));
-            Assert.True(picked == Color.Brown);
+                ColorPickerControl cancelled = Track(new ColorPickerControl(2, main.Icon, Color.Yellow, Color.White));
+                cancelled.FormClosing += delegate { picked = cancelled.PickColor; };
+                ShowDialog(cancelled, f => Click(Find(f, "CancelBtn")));
+                Assert.True(picked == Color.Brown);
+            });
         }
 
         [Fact]
         public void TrackBarMovesByDragAndClickAndOnlyTheUserRaisesScroll()
         {
-            Form main = Track(Mainform());
-            MACTrackBar bar = new MACTrackBar();
-            bar.BackColor = Color.Transparent;
-            bar.IndentWidth = 0;
-            bar.TrackerSize = new Size(10, 10);
-            bar.Size = new Size(110, 15);
-            bar.Maximum = 100;
-            main.Controls.Add(bar);
-            main.Show();
-            int scrolls = 0;
-            List<decimal> changes = new List<decimal>();
-            bar.Scroll += delegate { scrolls++; };
-            bar.ValueChanged += delegate(object sender, decimal value) { changes.Add(value); };
+            UiThread.Run(() =>
+            {
+                Form main = Track(Mainform());
+                MACTrackBar bar = new MACTrackBar();
+                bar.BackColor = Color.Transparent;
+                bar.IndentWidth = 0;
+                bar.TrackerSize = new Size(10, 10);
+                bar.Size = new Size(110, 15);
+                bar.Maximum = 100;
+                main.Controls.Add(bar);
+                main.Show();
+                int scrolls = 0;
+                List<decimal> changes = new List<decimal>();
+                bar.Scroll += delegate { scrolls++; };
+                bar.ValueChanged += delegate(object sender, decimal value) { changes.Add(value); };
 
-            // A click at the middle of the line (5 + 50 px) moves the thumb there.
-            Raise(bar, "OnMouseDown", Mouse(55, 7));
-            Raise(bar, "OnMouseUp", Mouse(55, 7));
-            Assert.Equal(50, bar.Value);
-            // Dragging to the end of the line.
-            Raise(bar, "OnMouseDown", Mouse(55, 7));
-            Raise(bar, "OnMouseMove", Mouse(80, 7));
-            Raise(bar, "OnMouseMove", Mouse(200, 7));
-            Raise(bar, "OnMouseUp", Mouse(200, 7));
-            Assert.Equal(100, bar.Value);
-            Assert.Equal(new decimal[] { 50, 75, 100 }, changes);
-            Assert.Equal(4, scrolls);
+                // A click at the middle of the line (5 + 50 px) moves the thumb there.
+                Raise(bar, "OnMouseDown", Mouse(55, 7));
+                Raise(bar, "OnMouseUp", Mouse(55, 7));
+                Assert.Equal(50, bar.Value);
+                // Dragging to the end of the line.
+                Raise(bar, "OnMouseDown", Mouse(55, 7));
+                Raise(bar, "OnMouseMove", Mouse(80, 7));
+                Raise(bar, "OnMouseMove", Mouse(200, 7));
+                Raise(bar, "OnMouseUp", Mouse(200, 7));
+                Assert.Equal(100, bar.Value);
+                Assert.Equal(new decimal[] { 50, 75, 100 }, changes);
+                Assert.Equal(4, scrolls);
 
-            // As Mainform's timer does: a Value set by code raises ValueChanged but no Scroll.
-            bar.Value = 30;
-            Assert.Equal(4, scrolls);
-            Assert.Equal(30m, changes[changes.Count - 1]);
+                // As Mainform's timer does: a Value set by code raises ValueChanged but no Scroll.
+                bar.Value = 30;
+                Assert.Equal(4, scrolls);
+                Assert.Equal(30m, changes[changes.Count - 1]);
+            });
         }
 
         [Fact]
         public void BackgroundSoundPlaysAndStopsTheEmbeddedSound()
         {
-            Form main = Track(Mainform());
-            Backgroundplayer player = new Backgroundplayer(SoundBookMetadata.GetBgSound(), main);
-            SecondaryBuffer buffer = (SecondaryBuffer)typeof(Backgroundplayer).GetField("mSecondaryBuffer", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(player);
+            UiThread.Run(() =>
+            {
+                Form main = Track(Mainform());
+                Backgroundplayer player = new Backgroundplayer(SoundBookMetadata.GetBgSound(), main);
+                SecondaryBuffer buffer = (SecondaryBuffer)typeof(Backgroundplayer).GetField("mSecondaryBuffer", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(player);
 
-            player.Play(true);
-            Assert.True(buffer.Status.Playing);
-            Assert.True(buffer.Status.Looping);
-            player.Stop();
-            Assert.False(buffer.Status.Playing);
-            player.Play(false);
-            Assert.True(buffer.Status.Playing);
-            Assert.False(buffer.Status.Looping);
-            player.Dispose();
-            // Stop after Dispose does nothing.
-            player.Stop();
+                player.Play(true);
+                Assert.True(buffer.Status.Playing);
+                Assert.True(buffer.Status.Looping);
+                player.Stop();
+                Assert.False(buffer.Status.Playing);
+                player.Play(false);
+                Assert.True(buffer.Status.Playing);
+                Assert.False(buffer.Status.Looping);
+                player.Dispose();
+                // Stop after Dispose does nothing.
+                player.Stop();
 
-            Backgroundplayer flip = new Backgroundplayer(SoundBookMetadata.GetFlipSound(), main);
-            flip.Play(false);
-            flip.Dispose();
+                Backgroundplayer flip = new Backgroundplayer(SoundBookMetadata.GetFlipSound(), main);
+                flip.Play(false);
+                flip.Dispose();
+            });
         }
 
         #endregion
@@ -311,105 +347,117 @@ namespace Tests
         [Fact]
         public void PinFormKeepsAskingAfterAWrongPinAndCancelReportsFailure()
         {
-            Form main = Track(Mainform());
-            PINForm pinform = Track(new PINForm(main.Icon));
-            int asked = 0;
-            pinform.CheckPin += delegate(string path, string password) { asked++; return false; };
-            bool result = true;
-            bool stayedOpen = false;
-            bool hint = false;
-            pinform.FormClosing += delegate { result = pinform.PINCheck; };
-            pinform.BtnEnable = false;
-
-            ShowDialog(pinform, f =>
+            UiThread.Run(() =>
             {
-                TextBox pintb = (TextBox)Find(f, "pintb");
-                // Nothing typed: the confirm button is off and asks nobody.
-                Click(Find(f, "Confirmbtn"));
-                pintb.Text = "0000";
-                Assert.True(pinform.BtnEnable);
-                Click(Find(f, "Confirmbtn"));
-                stayedOpen = f.Visible;
-                hint = Find(f, "hintlb").Visible && pintb.Text.Length == 0;
-                Click(Find(f, "CancelBtn"));
-            });
+                Form main = Track(Mainform());
+                PINForm pinform = Track(new PINForm(main.Icon));
+                int asked = 0;
+                pinform.CheckPin += delegate(string path, string password) { asked++; return false; };
+                bool result = true;
+                bool stayedOpen = false;
+                bool hint = false;
+                pinform.FormClosing += delegate { result = pinform.PINCheck; };
+                pinform.BtnEnable = false;
 
-            Assert.Equal(1, asked);
-            Assert.True(stayedOpen);
-            Assert.True(hint);
-            Assert.False(result);
+                ShowDialog(pinform, f =>
+                {
+                    TextBox pintb = (TextBox)Find(f, "pintb");
+                    // Nothing typed: the confirm button is off and asks nobody.
+                    Click(Find(f, "Confirmbtn"));
+                    pintb.Text = "0000";
+                    Assert.True(pinform.BtnEnable);
+                    Click(Find(f, "Confirmbtn"));
+                    stayedOpen = f.Visible;
+                    hint = Find(f, "hintlb").Visible && pintb.Text.Length == 0;
+                    Click(Find(f, "CancelBtn"));
+                });
+
+                Assert.Equal(1, asked);
+                Assert.True(stayedOpen);
+                Assert.True(hint);
+                Assert.False(result);
+            });
         }
 
         [Fact]
         public void ColorPickerTagsFollowTheNineColoursAndSkipTheColoursInUse()
         {
-            Form main = Track(Mainform());
-            Color[] expected = { Color.Black, Color.Red, Color.Blue, Color.Orange, Color.Yellow, Color.Salmon, Color.Green, Color.Pink, Color.Gray };
-            for (int tag = 1; tag <= 9; tag++)
+            UiThread.Run(() =>
             {
-                ColorPickerControl picker = Track(new ColorPickerControl(main.Icon));
-                picker.Show();
-                Click(Find(picker, "colorpanel").Controls[tag - 1]);
-                Assert.Equal(expected[tag - 1], picker.PickColor);
-                Assert.Equal(tag, picker.Colortag);
-            }
-            // The highlight pen cannot take the font colour (black) nor the background (yellow).
-            ColorPickerControl highlight = Track(new ColorPickerControl(1, main.Icon, Color.Black, Color.FromArgb(255, 255, 0)));
-            Control.ControlCollection swatches = Find(highlight, "colorpanel").Controls;
-            Assert.False(swatches[0].Enabled);
-            Assert.False(swatches[4].Enabled);
-            Assert.True(swatches[1].Enabled);
+                Form main = Track(Mainform());
+                Color[] expected = { Color.Black, Color.Red, Color.Blue, Color.Orange, Color.Yellow, Color.Salmon, Color.Green, Color.Pink, Color.Gray };
+                for (int tag = 1; tag <= 9; tag++)
+                {
+                    ColorPickerControl picker = Track(new ColorPickerControl(main.Icon));
+                    picker.Show();
+                    Click(Find(picker, "colorpanel").Controls[tag - 1]);
+                    Assert.Equal(expected[tag - 1], picker.PickColor);
+                    Assert.Equal(tag, picker.Colortag);
+                }
+                // The highlight pen cannot take the font colour (black) nor the background (yellow).
+                ColorPickerControl highlight = Track(new ColorPickerControl(1, main.Icon, Color.Black, Color.FromArgb(255, 255, 0)));
+                Control.ControlCollection swatches = Find(highlight, "colorpanel").Controls;
+                Assert.False(swatches[0].Enabled);
+                Assert.False(swatches[4].Enabled);
+                Assert.True(swatches[1].Enabled);
+            });
         }
 
         [Fact]
         public void MessageFormShowsTheIconOfItsKind()
         {
-            Form main = Track(Mainform());
-            foreach (MessageForm.MessageIcon kind in new[] { MessageForm.MessageIcon.Eror, MessageForm.MessageIcon.error, MessageForm.MessageIcon.YESNO, MessageForm.MessageIcon.CONFIRM })
+            UiThread.Run(() =>
             {
-                MessageForm form = Track(new MessageForm("text", kind, main.Icon));
-                Assert.NotNull(((PictureBox)Find(form, "iconpic")).Image);
-                Assert.Same(main.Icon, form.Icon);
-            }
+                Form main = Track(Mainform());
+                foreach (MessageForm.MessageIcon kind in new[] { MessageForm.MessageIcon.Eror, MessageForm.MessageIcon.error, MessageForm.MessageIcon.YESNO, MessageForm.MessageIcon.CONFIRM })
+                {
+                    MessageForm form = Track(new MessageForm("text", kind, main.Icon));
+                    Assert.NotNull(((PictureBox)Find(form, "iconpic")).Image);
+                    Assert.Same(main.Icon, form.Icon);
+                }
+            });
         }
 
         [Fact]
         public void TrackBarKeepsValueInRangeAndVerticalHasMinimumAtTheBottom()
         {
-            Form main = Track(Mainform());
-            MACTrackBar bar = new MACTrackBar();
-            // As Mainform's designer sets its music bar: Maximum 0 and then a Value.
-            bar.Maximum = 0;
-            bar.Value = 0;
-            bar.Value = 50;
-            Assert.Equal(0, bar.Value);
-            bar.Maximum = 100;
-            bar.Value = 150;
-            Assert.Equal(100, bar.Value);
-            bar.Value = -5;
-            Assert.Equal(0, bar.Value);
+            UiThread.Run(() =>
+            {
+                Form main = Track(Mainform());
+                MACTrackBar bar = new MACTrackBar();
+                // As Mainform's designer sets its music bar: Maximum 0 and then a Value.
+                bar.Maximum = 0;
+                bar.Value = 0;
+                bar.Value = 50;
+                Assert.Equal(0, bar.Value);
+                bar.Maximum = 100;
+                bar.Value = 150;
+                Assert.Equal(100, bar.Value);
+                bar.Value = -5;
+                Assert.Equal(0, bar.Value);
 
-            MACTrackBar vol = new MACTrackBar();
-            vol.Orientation = Orientation.Vertical;
-            vol.IndentHeight = 0;
-            vol.TrackerSize = new Size(13, 13);
-            vol.Size = new Size(13, 90);
-            vol.Maximum = 100;
-            vol.Value = 60;
-            main.Controls.Add(bar);
-            main.Controls.Add(vol);
-            main.Show();
-            Raise(vol, "OnMouseDown", Mouse(6, 6));
-            Raise(vol, "OnMouseUp", Mouse(6, 6));
-            Assert.Equal(100, vol.Value);
-            Raise(vol, "OnMouseDown", Mouse(6, 89));
-            Raise(vol, "OnMouseUp", Mouse(6, 89));
-            Assert.Equal(0, vol.Value);
-            // The bar paints in both orientations with a transparent back colour.
-            bar.BackColor = Color.Transparent;
-            vol.TickStyle = TickStyle.Both;
-            vol.TextTickStyle = TickStyle.Both;
-            main.Refresh();
+                MACTrackBar vol = new MACTrackBar();
+                vol.Orientation = Orientation.Vertical;
+                vol.IndentHeight = 0;
+                vol.TrackerSize = new Size(13, 13);
+                vol.Size = new Size(13, 90);
+                vol.Maximum = 100;
+                vol.Value = 60;
+                main.Controls.Add(bar);
+                main.Controls.Add(vol);
+                main.Show();
+                Raise(vol, "OnMouseDown", Mouse(6, 6));
+                Raise(vol, "OnMouseUp", Mouse(6, 6));
+                Assert.Equal(100, vol.Value);
+                Raise(vol, "OnMouseDown", Mouse(6, 89));
+                Raise(vol, "OnMouseUp", Mouse(6, 89));
+                Assert.Equal(0, vol.Value);
+                // The bar paints in both orientations with a transparent back colour.
+                bar.BackColor = Color.Transparent;
+                vol.TickStyle = TickStyle.Both;
+                vol.TextTickStyle = TickStyle.Both;
+                main.Refresh();
+            });
         }
 
         #endregion

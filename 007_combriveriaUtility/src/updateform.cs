@@ -192,9 +192,10 @@ namespace com.briveria.Utility
             temptb.Text = ss;
 
             // The hidden text box is used only to find where the first double quote falls; ww is
-            // -1 when there is none.
+            // -1 when there is none, and pt then stays empty.
             int ww = temptb.Text.IndexOf('"');
-            pt = temptb.GetPositionFromCharIndex(ww);
+            if (ww >= 0)
+                pt = temptb.GetPositionFromCharIndex(ww);
             
             this.hintlb.Text = ss;
             // The visible hint label shows the wrapped text.

@@ -1,0 +1,46 @@
+using System;
+using System.Collections.Concurrent;
+using System.IO;
+using System.Runtime.ExceptionServices;
+using System.Threading;
+
+namespace Tests
+{
+    /// <summary>
+    /// The one UI thread of the test run. The launchers hold one shared control each and Mainform uses them all
+    /// from its one thread, so every test class does its WinForms work here, as the program does.
+    /// </summary>
+    static class UiThread
+    {
+        static readonly BlockingCollection<Action> work = new BlockingCollection<Action>();
+
+        static UiThread()
+        {
+            // The program and the panels keep their data under Application.LocalUserAppDataPath, which Mono
+            // builds from XDG_DATA_HOME: a temp folder, not the user's home.
+            Environment.SetEnvironmentVariable("XDG_DATA_HOME", Path.Combine(Path.GetTempPath(), "galdaria_tests_data"));
+            Thread t = new Thread(() => { foreach (Action a in work.GetConsumingEnumerable()) a(); });
+            t.IsBackground = true;
+            t.SetApartmentState(ApartmentState.STA);
+            t.Start();
+        }
+
+        /// <summary>Runs action on the UI thread, waits for it and rethrows what it threw.</summary>
+        public static void Run(Action action)
+        {
+            ExceptionDispatchInfo error = null;
+            using (ManualResetEventSlim done = new ManualResetEventSlim())
+            {
+                work.Add(() =>
+                {
+                    try { action(); }
+                    catch (Exception ex) { error = ExceptionDispatchInfo.Capture(ex); }
+                    finally { done.Set(); }
+                });
+                done.Wait();
+            }
+            if (error != null)
+                error.Throw();
+        }
+    }
+}
