@@ -21,22 +21,11 @@ namespace Tests
         #region helpers
 
         readonly List<Form> forms = new List<Form>();
-        readonly List<Form> enabled = new List<Form>();
-
-        public UtilityTests()
-        {
-            UiThread.Run(() => enabled.AddRange(Application.OpenForms.Cast<Form>().Where(f => f.Enabled)));
-        }
 
         public void Dispose()
         {
             UiThread.Run(() =>
             {
-                // updateform disposes itself inside ShowDialog; under Mono that leaves the other open forms
-                // (the shared panels' bars) disabled. They are enabled again so later tests find them as they were.
-                foreach (Form f in enabled)
-                    if (!f.IsDisposed)
-                        f.Enabled = true;
                 foreach (Form f in forms)
                 {
                     if (!f.IsDisposed)

@@ -325,9 +325,10 @@ namespace com.briveria.Utility
         private void Confirmbtn_MouseUp(object sender, MouseEventArgs e)
         {
             Confirmbtn.Image = Properties.Resources.ConfirmNormal;
-            // The flag is set before Dispose so the caller can read Isupdate after the form is
-            // gone.
+            // The flag is set before the form closes so the caller can read Isupdate after the form
+            // is gone. Close ends the modal loop first, which enables the other forms again.
             _isupdate = true;
+            Close();
             Dispose();
         }
         private void CancelBtn_MouseDown(object sender, MouseEventArgs e)
@@ -339,6 +340,7 @@ namespace com.briveria.Utility
         {
             CancelBtn.Image = Properties.Resources.CancelNormal;
             // Cancel leaves Isupdate as it was, false unless it was set beforehand.
+            Close();
             Dispose();
         }
 #endregion
