@@ -540,6 +540,21 @@ namespace Tests
             });
         }
 
+        [Fact]
+        public void Stop_RightAfterATurn_LeavesNoErrorForTheNextBook()
+        {
+            string book = MakeBook("quickstop.epub", 100);
+            UiThread.Run(() =>
+            {
+                Play(book);
+                Click("BtnNextPage");
+                Click("Exit");
+                Pump(() => false, 500);
+                Assert.Equal(1, host.Back);
+                Assert.Equal(EPUBDisplayControlLauncher.eBookErrorCode.errNone, display.EPUBError);
+            });
+        }
+
         #endregion
     }
 }

@@ -2822,6 +2822,11 @@ namespace com.briveria.EpubDisplayPanel
         {
             _mainform.Cursor = Cursors.Default;
             SoundplayerStop();
+            // The page check of a turn made just before closing must not run on a closed book.
+            if (waittimer != null)
+            {
+                waittimer.Enabled = false;
+            }
             epubtoolbar.Opacity = 0.8;
             if (NoteObjectTable.Count > 0)
             {
