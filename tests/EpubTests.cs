@@ -10,6 +10,7 @@ using com.briveria.EpubDisplayPanel;
 using com.briveria.Utility;
 using Ionic.Zip;
 using Xunit;
+using static Tests.UiThread;
 
 namespace Tests
 {
@@ -61,7 +62,7 @@ namespace Tests
                 {
                     if (Toolbar() != null)
                         Reader.Stop();
-                    Pump(() => false, 300);
+                    Pump(300);
                     host.Close();
                     host.Dispose();
                     host = null;
@@ -88,16 +89,6 @@ namespace Tests
                 zip.Save(path);
             }
             return path;
-        }
-
-        static void Pump(Func<bool> done, int ms)
-        {
-            DateTime end = DateTime.Now.AddMilliseconds(ms);
-            while (!done() && DateTime.Now < end)
-            {
-                Application.DoEvents();
-                Thread.Sleep(10);
-            }
         }
 
         EPUBDisplayToolBar Toolbar()
@@ -138,7 +129,7 @@ namespace Tests
             display.Play(path, true);
             if (waitForReader)
             {
-                Pump(() => Reader.toolbarCanUsed() && Toolbar() != null && Toolbar().Visible && PageText() != "", 5000);
+                WaitFor(() => Reader.toolbarCanUsed() && Toolbar() != null && Toolbar().Visible && PageText() != "", 5000);
                 Assert.True(Reader.toolbarCanUsed(), "the reader did not start");
             }
         }
@@ -162,13 +153,8 @@ namespace Tests
         void Turn(Action turn, string expected)
         {
             turn();
-            Pump(() => PageText() == expected, 2000);
+            WaitFor(() => PageText() == expected, 2000);
             Assert.Equal(expected, PageText());
-        }
-
-        static void Raise(Control c, string method, EventArgs e)
-        {
-            c.GetType().GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance, null, new[] { e.GetType() }, null).Invoke(c, new object[] { e });
         }
 
         static readonly MouseEventArgs left = new MouseEventArgs(MouseButtons.Left, 1, 1, 1, 0);
@@ -232,7 +218,7 @@ namespace Tests
                 Assert.Equal("26", Toolbar().tbfont.Text);
                 Assert.Equal("Serif", Toolbar().Fonttypetb.Text);
                 // The saved note lies on the first page: the bookmark shows.
-                Pump(() => host.OwnedForms.OfType<Bookmark>().Any(b => b.Visible && b.Opacity > 0), 2000);
+                WaitFor(() => host.OwnedForms.OfType<Bookmark>().Any(b => b.Visible && b.Opacity > 0), 2000);
                 Assert.Contains(host.OwnedForms.OfType<Bookmark>(), b => b.Visible && b.Opacity > 0);
             });
         }
@@ -263,7 +249,7 @@ namespace Tests
                 // The font family menu: the reader's families, one chosen.
                 Raise(Btn("fontselectbt"), "OnMouseDown", left);
                 ContextMenuStrip menu = Reader.GetFontTypeMenu();
-                Pump(() => menu.Items.Count > 0, 2000);
+                WaitFor(() => menu.Items.Count > 0, 2000);
                 menu.Items.Cast<ToolStripItem>().First(i => i.Text == "Sans").PerformClick();
                 menu.Close();
                 Assert.Equal("Sans", Toolbar().Fonttypetb.Text);
@@ -328,7 +314,7 @@ namespace Tests
                 // A right click on the highlight asks, and yes deletes it.
                 WhenShown<MessageForm>(m => Raise(m.Controls.Find("Confirmbtn", true)[0], "OnMouseUp", left));
                 ReaderMessage(displaypanelMessages.RightMouseUp);
-                Pump(() => false, 400);
+                Pump(400);
 
                 Click("Exit");
             });
@@ -369,14 +355,14 @@ namespace Tests
                 Assert.True(Reader.CheckCatalog());
 
                 Click("BtnFullScreen");
-                Pump(() => Application.OpenForms.OfType<EPUBForm>().Any(f => f.Visible), 2000);
+                WaitFor(() => Application.OpenForms.OfType<EPUBForm>().Any(f => f.Visible), 2000);
                 EPUBForm full = Application.OpenForms.OfType<EPUBForm>().Single(f => f.Visible);
                 Assert.False(host.Visible);
                 Assert.Same(full, Page().FindForm());
                 Reader.Fillscreen();
                 Assert.True(host.Visible);
                 Assert.Same(host, Page().FindForm());
-                Pump(() => Toolbar().Visible, 2000);
+                WaitFor(() => Toolbar().Visible, 2000);
 
                 Click("Btnmusic");
                 Assert.False(Reader.Getmusicplaying());
@@ -426,13 +412,13 @@ namespace Tests
             UiThread.Run(() =>
             {
                 Play(gep, false);
-                Pump(() => host.Back > 0, 4000);
+                WaitFor(() => host.Back > 0, 4000);
                 Assert.Equal(1, host.Back);
                 Assert.NotEqual(0, display.GetSAErrorCode());
                 display.RestSAErrorCode();
 
                 Play(damaged, false);
-                Pump(() => host.Back > 1, 4000);
+                WaitFor(() => host.Back > 1, 4000);
                 Assert.Equal(2, host.Back);
                 Assert.Equal(EPUBDisplayControlLauncher.eBookErrorCode.errOpenFile, host.ErrorAtBack);
                 Assert.Equal(EPUBDisplayControlLauncher.eBookErrorCode.errNone, display.EPUBError);
@@ -480,7 +466,7 @@ namespace Tests
                 Assert.Equal("0%", PageText());
                 Turn(() => Click("BtnLastPage"), "100 %");
                 Click("BtnNextPage");
-                Pump(() => false, 400);
+                Pump(400);
                 Assert.Equal("100 %", PageText());
                 Toolbar().TBPageNumber.Text = "100";
                 Reader.PageKeyDown(new KeyEventArgs(Keys.Return));
@@ -513,7 +499,7 @@ namespace Tests
                 bool asked = false;
                 WhenShown<MessageForm>(m => { asked = true; Raise(m.Controls.Find("CancelBtn", true)[0], "OnMouseUp", left); });
                 ReaderMessage(displaypanelMessages.RightMouseUp);
-                Pump(() => asked, 2000);
+                WaitFor(() => asked, 2000);
                 Assert.True(asked);
                 Click("Exit");
             });
@@ -531,7 +517,7 @@ namespace Tests
             {
                 Play(book);
                 Click("BtnFullScreen");
-                Pump(() => Application.OpenForms.OfType<EPUBForm>().Any(f => f.Visible), 2000);
+                WaitFor(() => Application.OpenForms.OfType<EPUBForm>().Any(f => f.Visible), 2000);
                 Assert.False(host.Visible);
                 Reader.Stop();
                 Assert.True(host.Visible);
@@ -549,7 +535,7 @@ namespace Tests
                 Play(book);
                 Click("BtnNextPage");
                 Click("Exit");
-                Pump(() => false, 500);
+                Pump(500);
                 Assert.Equal(1, host.Back);
                 Assert.Equal(EPUBDisplayControlLauncher.eBookErrorCode.errNone, display.EPUBError);
             });

@@ -6,6 +6,7 @@ using System.Threading;
 using System.Windows.Forms;
 using com.briveria.FlashDisplayPanel;
 using Xunit;
+using static Tests.UiThread;
 
 namespace Tests
 {
@@ -118,29 +119,6 @@ namespace Tests
         static Form Bar(IDisplayControl c) { return (Form)Field(c, "flashtoolbar"); }
         static Form FullForm(IDisplayControl c) { return (Form)Field(c, "videoFrom"); }
         static Control Player(IDisplayControl c) { return (Control)Field(c, "player"); }
-
-        static void Pump(int ms)
-        {
-            DateTime end = DateTime.Now.AddMilliseconds(ms);
-            while (DateTime.Now < end) { Application.DoEvents(); Thread.Sleep(10); }
-        }
-
-        static bool WaitFor(Func<bool> cond, int ms)
-        {
-            DateTime end = DateTime.Now.AddMilliseconds(ms);
-            while (!cond())
-            {
-                if (DateTime.Now > end) return false;
-                Application.DoEvents();
-                Thread.Sleep(10);
-            }
-            return true;
-        }
-
-        static void Raise(Control c, string method, EventArgs e)
-        {
-            typeof(Control).GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(c, new object[] { e });
-        }
 
         static void ClickStop(IDisplayControl c)
         {

@@ -20,6 +20,7 @@ using com.briveria.player;
 using com.briveria.Utility;
 using Data;
 using Xunit;
+using static Tests.UiThread;
 using FlashControl = com.briveria.FlashDisplayPanel.IDisplayControl;
 using MovieControl = com.briveria.MovieDisplayPanel.IDisplayControl;
 
@@ -121,23 +122,6 @@ namespace Tests
                 timer.Stop();
                 timer.Dispose();
             }
-        }
-
-        static void Pump(int ms)
-        {
-            PumpUntil(() => false, ms);
-        }
-
-        static bool PumpUntil(Func<bool> done, int ms = 10000)
-        {
-            Stopwatch w = Stopwatch.StartNew();
-            for (; !done(); Thread.Sleep(10))
-            {
-                if (w.ElapsedMilliseconds > ms)
-                    return false;
-                Application.DoEvents();
-            }
-            return true;
         }
 
         static T Get<T>(object o, string name)
@@ -321,7 +305,7 @@ namespace Tests
             ForgetHandlers();
             Mainform f = new Mainform();
             f.Show();
-            Assert.True(PumpUntil(() => Get<PictureBox>(f, "bg") != null), "Shown never ran");
+            Assert.True(WaitFor(() => Get<PictureBox>(f, "bg") != null, 10000), "Shown never ran");
             Pump(100);
             return f;
         }
@@ -388,7 +372,7 @@ namespace Tests
 
                 Click(Get<PictureBox>(form, "ReNew"));
 
-                Assert.True(PumpUntil(() => dialogs.Seen.Count > 0));
+                Assert.True(WaitFor(() => dialogs.Seen.Count > 0, 10000));
                 Assert.Contains(form.getString("POPUP_SDCARD_NOT_FOUND"), dialogs.Seen[0]);
                 Assert.StartsWith("MessageForm", dialogs.Seen[0]);
                 Assert.Equal(new[] { pdf }, Covers(form).Select(c => ((Mylistfile)c.Tag).filepath));
@@ -461,7 +445,7 @@ namespace Tests
 
                 Click(CoverOf(form, pdf));
 
-                Assert.True(PumpUntil(() => dialogs.Seen.Count > 0));
+                Assert.True(WaitFor(() => dialogs.Seen.Count > 0, 10000));
                 Assert.StartsWith("updateform", dialogs.Seen[0]);
                 Assert.Contains(form.getString("POPUP_FILE_UPDATE"), dialogs.Seen[0]);
                 Assert.False(Media(form).Visible);
@@ -480,7 +464,7 @@ namespace Tests
 
                 Click(Covers(form).First(c => ((Mylistfile)c.Tag).filepath == ""));
 
-                Assert.True(PumpUntil(() => Covers(form).Count == 2 && Covers(form).All(c => ((Mylistfile)c.Tag).filepath != single)));
+                Assert.True(WaitFor(() => Covers(form).Count == 2 && Covers(form).All(c => ((Mylistfile)c.Tag).filepath != single), 10000));
                 Assert.Equal(new[] { p1, p2 }, Covers(form).Select(c => ((Mylistfile)c.Tag).filepath));
                 Assert.True(back.Visible);
                 string title = Get<Label>(form, "TitleLable").Text;
@@ -637,7 +621,7 @@ namespace Tests
             UiThread.Run(() =>
             {
                 form = Start();
-                Assert.True(PumpUntil(() => dialogs.Seen.Any(s => s.Contains(form.getString("POPUP_SDCARD_NOT_FOUND")))));
+                Assert.True(WaitFor(() => dialogs.Seen.Any(s => s.Contains(form.getString("POPUP_SDCARD_NOT_FOUND"))), 10000));
                 Assert.Empty(Covers(form));
                 Assert.Null(new Datainfo().readfile());
                 Rectangle screen = Screen.FromControl(form).Bounds;

@@ -7,6 +7,7 @@ using System.Threading;
 using System.Windows.Forms;
 using com.briveria.MovieDisplayPanel;
 using Xunit;
+using static Tests.UiThread;
 
 namespace Tests
 {
@@ -140,29 +141,6 @@ namespace Tests
         static com.briveria.MACTrackBarLib.MACTrackBar Progress(IDisplayControl c)
         {
             return (com.briveria.MACTrackBarLib.MACTrackBar)BarPart(c, "tbFSProgress");
-        }
-
-        static void Pump(int ms)
-        {
-            DateTime end = DateTime.Now.AddMilliseconds(ms);
-            while (DateTime.Now < end) { Application.DoEvents(); Thread.Sleep(10); }
-        }
-
-        static bool WaitFor(Func<bool> cond, int ms)
-        {
-            DateTime end = DateTime.Now.AddMilliseconds(ms);
-            while (!cond())
-            {
-                if (DateTime.Now > end) return false;
-                Application.DoEvents();
-                Thread.Sleep(10);
-            }
-            return true;
-        }
-
-        static void Raise(Control c, string method, EventArgs e)
-        {
-            typeof(Control).GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(c, new object[] { e });
         }
 
         static MouseEventArgs Left() { return new MouseEventArgs(MouseButtons.Left, 1, 5, 5, 0); }

@@ -9,6 +9,7 @@ using System.Threading;
 using System.Windows.Forms;
 using com.briveria.MusicDisplayPanel;
 using Xunit;
+using static Tests.UiThread;
 
 namespace Tests
 {
@@ -174,29 +175,6 @@ namespace Tests
         static DataGridView Grid(IMusicControl c) { return (DataGridView)PanelItem(c, "Mylist"); }
         static FFQlay.PlayState State() { return (FFQlay.PlayState)FFQlay.FFQLAY_get_play_state(); }
         static string SongName(IMusicControl c) { return BarItem(c, "songName").Text; }
-
-        static void Pump(int ms)
-        {
-            DateTime end = DateTime.Now.AddMilliseconds(ms);
-            while (DateTime.Now < end) { Application.DoEvents(); Thread.Sleep(10); }
-        }
-
-        static bool WaitFor(Func<bool> cond, int ms)
-        {
-            DateTime end = DateTime.Now.AddMilliseconds(ms);
-            while (!cond())
-            {
-                if (DateTime.Now > end) return false;
-                Application.DoEvents();
-                Thread.Sleep(10);
-            }
-            return true;
-        }
-
-        static void Raise(Control c, string method, EventArgs e)
-        {
-            typeof(Control).GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(c, new object[] { e });
-        }
 
         // A left click at (x, y): the previous/next buttons swallow a press within 800 ms of the last one, so wait that out.
         static void Click(Control c, int x = 5, int y = 5)

@@ -10,6 +10,7 @@ using System.Windows.Forms;
 using com.briveria.PDFDisplayPanel;
 using com.briveria.Utility;
 using Xunit;
+using static Tests.UiThread;
 using Ctl = System.Windows.Forms.Control;
 
 namespace Tests
@@ -103,29 +104,6 @@ namespace Tests
             get { return (IPDFControl)Pdf; }
         }
 
-        static void Pump(int ms)
-        {
-            DateTime end = DateTime.Now.AddMilliseconds(ms);
-            while (DateTime.Now < end)
-            {
-                Application.DoEvents();
-                Thread.Sleep(5);
-            }
-        }
-
-        static bool WaitFor(Func<bool> condition, int ms = 20000)
-        {
-            DateTime end = DateTime.Now.AddMilliseconds(ms);
-            while (DateTime.Now < end)
-            {
-                Application.DoEvents();
-                if (condition())
-                    return true;
-                Thread.Sleep(10);
-            }
-            return condition();
-        }
-
         // Mainform.setupPDFComponent and the PDF branch of its play path.
         static void Open(string path)
         {
@@ -183,11 +161,6 @@ namespace Tests
         }
 
         // Raises a control's protected On<Event> as the window system would.
-        static void Raise(Ctl c, string method, EventArgs e)
-        {
-            c.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public, null, new[] { e.GetType() }, null).Invoke(c, new object[] { e });
-        }
-
         // The thumbnail strip re-centres itself once, a second after it is built; a book closed before that
         // leaves the panel's timer to find no thumbnails. Tests wait for it as a reader would.
         static bool ThumbsSettled()
@@ -432,7 +405,7 @@ namespace Tests
                 // The rate menu the toolbar's drop button shows; a page already shown is drawn again by the
                 // panel's timer at the new rate.
                 Action<string> menu = text => Control.GetRateMenu().MenuItems.Cast<MenuItem>().First(m => m.Text == text).PerformClick();
-                Func<int, bool> width = w => WaitFor(() => Page1.Image != null && Page1.Image.Width == w);
+                Func<int, bool> width = w => WaitFor(() => Page1.Image != null && Page1.Image.Width == w, 20000);
                 menu("100%");
                 Assert.Equal("100.0%", bar.tbRate.Text);
                 Assert.True(width(612));
@@ -447,9 +420,9 @@ namespace Tests
                 Assert.Equal("100.0%", bar.tbRate.Text);
                 Assert.True(width(612));
                 menu("FIT_SINGLE_PAGE");
-                Assert.True(WaitFor(() => Page1.Image.Height <= PDFpanel.Height && Page1.Image.Height > PDFpanel.Height - 60), "the whole page fits the panel");
+                Assert.True(WaitFor(() => Page1.Image.Height <= PDFpanel.Height && Page1.Image.Height > PDFpanel.Height - 60, 20000), "the whole page fits the panel");
                 menu("FIT_WIDTH");
-                Assert.True(WaitFor(() => Page1.Image.Width <= PDFpanel.Width && Page1.Image.Width > PDFpanel.Width - 60), "the page fits the width");
+                Assert.True(WaitFor(() => Page1.Image.Width <= PDFpanel.Width && Page1.Image.Width > PDFpanel.Width - 60, 20000), "the page fits the width");
                 Key(bar.tbRate, "75");
                 Assert.True(width(459));
 
@@ -459,7 +432,7 @@ namespace Tests
                 // Spreads are 1-2, 3-4: the next page after the first spread is 3.
                 Press("BtnNextPage");
                 Assert.Equal("3 / 4", bar.TBPageNumber.Text);
-                Assert.True(WaitFor(() => Page2.Image != null && InkPixels(Page2.Image) > 20), "the right page is drawn");
+                Assert.True(WaitFor(() => Page2.Image != null && InkPixels(Page2.Image) > 20, 20000), "the right page is drawn");
                 bar.BtnPageView.PerformClick();
                 Assert.False(Control.GetIsTwopage());
                 Assert.False(Page2.Visible);
@@ -475,9 +448,9 @@ namespace Tests
                 Open(path);
                 Press("BtnThumbnail");
                 FlowLayoutPanel thumbs = Find<FlowLayoutPanel>(Pdf.PDFDisplayPanel, "thumbPanel");
-                Assert.True(WaitFor(() => thumbs.Controls.Count == 4 && ThumbsSettled()), "one thumbnail per page");
+                Assert.True(WaitFor(() => thumbs.Controls.Count == 4 && ThumbsSettled(), 20000), "one thumbnail per page");
                 ImageViewer third = thumbs.Controls.Cast<ImageViewer>().First(v => (int)v.Tag == 3);
-                Assert.True(WaitFor(() => third.Image != null && InkPixels(third.Image) > 5), "the thumbnail is rendered");
+                Assert.True(WaitFor(() => third.Image != null && InkPixels(third.Image) > 5, 20000), "the thumbnail is rendered");
                 Raise(third, "OnClick", EventArgs.Empty);
                 Assert.Equal("3 / 4", Toolbar.TBPageNumber.Text);
 
@@ -515,7 +488,7 @@ namespace Tests
                 Assert.Equal("3 / 3", Toolbar.TBPageNumber.Text);
                 // Back on the thumbnail tab, whose strip is then built, as the next book expects.
                 tabs.SelectedIndex = 0;
-                Assert.True(WaitFor(() => Find<FlowLayoutPanel>(Pdf.PDFDisplayPanel, "thumbPanel").Controls.Count == 3 && ThumbsSettled()));
+                Assert.True(WaitFor(() => Find<FlowLayoutPanel>(Pdf.PDFDisplayPanel, "thumbPanel").Controls.Count == 3 && ThumbsSettled(), 20000));
                 Press("BtnThumbnail");
             });
         }

@@ -1,8 +1,10 @@
 using System;
 using System.Collections.Concurrent;
 using System.IO;
+using System.Reflection;
 using System.Runtime.ExceptionServices;
 using System.Threading;
+using System.Windows.Forms;
 
 namespace Tests
 {
@@ -41,6 +43,32 @@ namespace Tests
             }
             if (error != null)
                 error.Throw();
+        }
+
+        /// <summary>Lets the UI thread's messages and timers run for ms milliseconds.</summary>
+        public static void Pump(int ms)
+        {
+            WaitFor(() => false, ms);
+        }
+
+        /// <summary>Lets the messages and timers run until cond holds or ms pass; tells whether it held.</summary>
+        public static bool WaitFor(Func<bool> cond, int ms)
+        {
+            DateTime end = DateTime.Now.AddMilliseconds(ms);
+            while (!cond())
+            {
+                if (DateTime.Now > end)
+                    return false;
+                Application.DoEvents();
+                Thread.Sleep(10);
+            }
+            return true;
+        }
+
+        /// <summary>Calls a control's event method (OnClick, OnMouseUp, ...) as the user's input does.</summary>
+        public static void Raise(Control c, string method, EventArgs e)
+        {
+            c.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public, null, new[] { e.GetType() }, null).Invoke(c, new object[] { e });
         }
     }
 }

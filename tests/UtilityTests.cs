@@ -8,6 +8,7 @@ using com.briveria.MACTrackBarLib;
 using com.briveria.Utility;
 using Microsoft.DirectX.DirectSound;
 using Xunit;
+using static Tests.UiThread;
 
 namespace Tests
 {
@@ -57,12 +58,6 @@ namespace Tests
             Control[] found = parent.Controls.Find(name, true);
             Assert.Single(found);
             return found[0];
-        }
-
-        static void Raise(Control c, string method, EventArgs e)
-        {
-            c.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic, null, new Type[] { e.GetType() }, null)
-                .Invoke(c, new object[] { e });
         }
 
         static MouseEventArgs Mouse(int x, int y)
