@@ -433,6 +433,35 @@ namespace Tests
         }
 
         [Fact]
+        public void Music_ASongThatCannotPlayIsReportedOnceThenCoversOpen()
+        {
+            UiThread.Run(() =>
+            {
+                string bad = Path.Combine(dir, "bad.mp3"), good = Mp3("good.mp3"), other = Mp3("other.mp3"), pdf = Pdf("book.pdf");
+                File.WriteAllText(bad, "not an mp3 at all");
+                SaveLibrary(new List<Mylistfile> { Album("Mixed", bad, good), Album("Other", other), Item(pdf, "pdf") });
+                form = Start();
+                dialogs.Seen.Clear();
+
+                foreach (string cover in new[] { bad, bad, other, pdf })
+                {
+                    int seen = dialogs.Seen.Count;
+                    Click(CoverOf(form, cover));
+                    Pump(100);
+                    Assert.True(Media(form).Visible, cover + " " + string.Join(";", dialogs.Seen));
+                    if (cover == pdf)
+                        ((IPDFDisplayControl)form.pdfControl).Stop();
+                    else
+                        Get<IMusicControl>(form, "musicControl").Stop();
+                    Pump(100);
+                    // Leaving the album with the bad song says so, once.
+                    Assert.Equal(cover == bad ? seen + 1 : seen, dialogs.Seen.Count);
+                }
+                Assert.All(dialogs.Seen, s => Assert.Contains(form.getString("POPUP_FILE_FORMAT_ERROR"), s));
+            });
+        }
+
+        [Fact]
         public void Library_AFileThatIsGoneAsksToUpdate()
         {
             UiThread.Run(() =>

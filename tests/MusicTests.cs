@@ -42,11 +42,13 @@ namespace Tests
         static int volume;
         static List<string> namelist, timelist, albumlist;
         static int finished;
+        static MusicDisplayPanelLauncher.MusicErrorCode errorOnFinish;
         static readonly List<string> playing = new List<string>();
 
         static void MusicBackToMain(bool _isRandom, int _Loopmode, List<string> nameList, List<string> timeList, List<string> albumList, int _Volume)
         {
             finished++;
+            errorOnFinish = MusicDisplayPanelLauncher.MovieDisplayControl.musicError;
             isRandom = _isRandom;
             loopmode = _Loopmode;
             volume = _Volume;
@@ -458,7 +460,7 @@ namespace Tests
         }
 
         [Fact]
-        public void ASongThePlayerCannotOpen_SetsErrDamaged()
+        public void ASongThePlayerCannotOpen_SetsErrDamagedUntilTheHostReadsIt()
         {
             string good = Mp3("good.mp3", 10, "Good");
             string bad = Path.Combine(dir, "bad.mp3");
@@ -470,6 +472,11 @@ namespace Tests
                 Assert.Equal(FFQlay.PlayState.Error, State());
                 c.Play(good);
                 Assert.Equal(FFQlay.PlayState.Playing, State());
+
+                // Leaving the album: the host's way back reads the error, then the next album starts clean.
+                c.Stop();
+                Assert.Equal(MusicDisplayPanelLauncher.MusicErrorCode.errDamaged, errorOnFinish);
+                Assert.Equal(MusicDisplayPanelLauncher.MusicErrorCode.errNone, c.musicError);
             });
         }
 

@@ -385,7 +385,8 @@ namespace com.briveria.MusicDisplayPanel
         #region IInternalControl
         /// <summary>
         /// Hands the random flag, loop mode, lists and volume to the host. The lists are given
-        /// away, so the next album starts new ones.
+        /// away, so the next album starts new ones. The error is reset only after the handler
+        /// runs, so the host reports errDamaged once and then opens covers again.
         /// </summary>
         void IInternalControl.PlayFinish()
         {
@@ -399,6 +400,7 @@ namespace com.briveria.MusicDisplayPanel
             {
                 playfinish(random, loopmode, names, times, albums, volume);
             }
+            error = MusicDisplayPanelLauncher.MusicErrorCode.errNone;
         }
 
         public int GetplayerState()
