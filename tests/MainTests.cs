@@ -324,7 +324,12 @@ namespace Tests
         static PictureBox DeleteBtn(AlbumCover c) => Get<PictureBox>(c, "DeleteBtn");
         static Panel Media(Mainform f) => Get<Panel>(f, "MediaDisplayPanel");
         static Type Program => typeof(Mainform).Assembly.GetType("com.briveria.player.Program");
-        static void UserDebug(bool on) => Program.GetField("USERDEBUG").SetValue(null, on);
+        /// <summary>What "userdebug" on the command line sets in Program.Main.</summary>
+        static void UserDebug(bool on)
+        {
+            Program.GetField("USERDEBUG").SetValue(null, on);
+            LogPrint.USERDEBUG = on;
+        }
 
         /// <summary>What Program.Main finds beside the exe: every panel's dll in library/.</summary>
         static void PanelsFound()
@@ -486,16 +491,20 @@ namespace Tests
         {
             UiThread.Run(() =>
             {
-                string p1 = Pdf("part1.pdf"), p2 = Pdf("part2.pdf"), single = Pdf("single.pdf");
-                SaveLibrary(new List<Mylistfile> { Series("Trip", p1, p2), Item(single, "pdf") });
+                // One item more than the folder holds, in a window resized before the folder opens.
+                string p1 = Pdf("part1.pdf"), p2 = Pdf("part2.pdf"), single = Pdf("single.pdf"), avi = Avi("film.avi", 5);
+                SaveLibrary(new List<Mylistfile> { Series("Trip", p1, p2), Item(single, "pdf"), Item(avi, "avi") });
                 form = Start();
-                PictureBox back = Get<PictureBox>(form, "Back");
+                form.Size = new Size(1100, 800);
+                Pump(100);
+                PictureBox back = Get<PictureBox>(form, "Back"), delete = Get<PictureBox>(form, "Delete"), renew = Get<PictureBox>(form, "ReNew");
 
                 Click(Covers(form).First(c => ((Mylistfile)c.Tag).filepath == ""));
 
                 Assert.True(WaitFor(() => Covers(form).Count == 2 && Covers(form).All(c => ((Mylistfile)c.Tag).filepath != single), 10000));
                 Assert.Equal(new[] { p1, p2 }, Covers(form).Select(c => ((Mylistfile)c.Tag).filepath));
                 Assert.True(back.Visible);
+                Assert.Equal(renew.Left - delete.Left, delete.Left - back.Left);     // beside Delete, as the designer has it
                 string title = Get<Label>(form, "TitleLable").Text;
                 Assert.Contains("Trip    ", title + title);      // the title scrolls
 
@@ -503,7 +512,7 @@ namespace Tests
                 Pump(100);
 
                 Assert.False(back.Visible);
-                Assert.Equal(2, Covers(form).Count);
+                Assert.Equal(3, Covers(form).Count);
                 Assert.Contains(Covers(form), c => ((Mylistfile)c.Tag).filepath == single);
             });
         }
@@ -526,9 +535,33 @@ namespace Tests
                 Pump(100);
 
                 Assert.Single(dialogs.Seen);
-                Assert.Contains(form.getString("POPUP_DELETE_FILE") + "book", dialogs.Seen[0]);
+                Assert.Contains("Delete this file <<book>>", dialogs.Seen[0]);
                 Assert.False(File.Exists(pdf));
                 Assert.Equal(new[] { epub }, Covers(form).Select(c => ((Mylistfile)c.Tag).filepath));
+            });
+        }
+
+        [Fact]
+        public void Epub_TheLogWindowOpensOnlyWithUserdebug()
+        {
+            UiThread.Run(() =>
+            {
+                string epub = Epub("story.epub");
+                SaveLibrary(new List<Mylistfile> { Item(epub, "epub") });
+                form = Start();
+                Func<Form> logWindow = () => Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == "Log" && f.Visible);
+
+                foreach (bool userdebug in new[] { false, true })
+                {
+                    UserDebug(userdebug);
+                    Click(CoverOf(form, epub));
+                    Pump(500);      // the reader reads its page 300 ms after it opens; leaving sooner breaks it
+                    ((IEPUBControl)form.epubControl).Stop();
+                    Pump(100);
+                    Assert.Equal(userdebug, logWindow() != null);
+                }
+                Assert.Contains("EPUBSTART", Get<TextBox>(logWindow(), "textBox1").Text);
+                logWindow().Close();
             });
         }
 
@@ -678,7 +711,7 @@ namespace Tests
                 Click(DeleteBtn(Covers(form).First(c => ((Mylistfile)c.Tag).albumname == "Songs")));
                 Pump(100);
 
-                Assert.Contains(form.getString("POPUP_DELETE_FILE") + "Songs", dialogs.Seen.Single());
+                Assert.Contains("Delete this file <<Songs>>", dialogs.Seen.Single());
                 Assert.False(File.Exists(s1));
                 Assert.False(File.Exists(s2));
                 Assert.True(File.Exists(s3));

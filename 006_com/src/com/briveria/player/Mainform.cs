@@ -857,7 +857,12 @@ namespace com.briveria.player
                 this.ReNew.Enabled = false;
                 this.ReNew.Image = Properties.Resources.renewPress;
                 this.calculateLabel();
+                // Mono moves no hidden anchored control when the window is resized: Back is put
+                // beside Delete, as the designer has it, and the panel takes that as its anchor.
                 this.Back.Visible = true;
+                this.Back.Left = 2 * this.Delete.Left - this.ReNew.Left;
+                this.TitlePanel.SuspendLayout();
+                this.TitlePanel.ResumeLayout(false);
                 subLoading = true;
                 presenter.SetSubpic((sender as Control).Tag as Mylistfile);
             }
@@ -2341,7 +2346,7 @@ namespace com.briveria.player
             }
             if (Messageform == null)
             {
-                Messageform = new MessageForm((getString("POPUP_DELETE_FILE") + type), MessageForm.MessageIcon.Delete, this.Icon);
+                Messageform = new MessageForm(string.Format(getString("POPUP_DELETE_FILE"), type), MessageForm.MessageIcon.Delete, this.Icon);
                 Messageform.Owner = this;
             }
             Messageform.Location = new Point(this.Location.X + ((this.Width - (Messageform).Width) / 2), this.Location.Y + (this.Height - (Messageform).Height) / 2);
@@ -2422,6 +2427,8 @@ namespace com.briveria.player
                 presenter.SubBW.CancelAsync();
                 Thread.Sleep(300);
             }
+            // The folder's covers go first, so the library is built anew whatever the counts.
+            this.fileFlowlayout.Controls.Clear();
             Setcontent(presenter.GetMatchFiles(), true);
             this.Back.Visible = false;
             this.ReNew.Enabled = true;

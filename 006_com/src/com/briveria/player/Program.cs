@@ -52,6 +52,7 @@ namespace com.briveria.player
                 if (String.Compare(arg, "userdebug", true) == 0)
                 {
                     USERDEBUG = true;
+                    com.briveria.Utility.LogPrint.USERDEBUG = true;
                 }
             }
 
