@@ -216,14 +216,17 @@ namespace Tests
                 Assert.Same(full, Player(c).Parent);
                 Assert.False(host.Visible);
                 Assert.False(c.FlashDisplayPanel.Visible);
-                // After its delay the bar sits along the full-screen form's bottom edge.
-                Assert.True(WaitFor(() => Bar(c).Owner == full && Bar(c).Visible, 3000));
+                // After its delay the bar sits along the full-screen form's bottom edge, above it and still
+                // owned by the main form.
+                Assert.True(WaitFor(() => Bar(c).TopMost && Bar(c).Visible, 3000));
+                Assert.Same(host, Bar(c).Owner);
                 Assert.Equal(full.Height - Bar(c).Height, Bar(c).Top);
                 Assert.Equal(full.Width, Bar(c).Width);
 
                 Assert.True(PressKey(full, Keys.Escape));
                 Assert.False(full.Visible);
                 Assert.True(host.Visible);
+                Assert.False(Bar(c).TopMost);
                 Assert.True(c.FlashDisplayPanel.Visible);
                 Assert.Same(c.FlashDisplayPanel, Player(c).Parent);
                 Assert.Equal(0, finished);

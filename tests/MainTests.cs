@@ -310,11 +310,13 @@ namespace Tests
             return f;
         }
 
-        /// <summary>Closes the window as the user does; the shared panel controls are taken out first so they
-        /// outlive this window (the launchers hold them for the next one).</summary>
+        /// <summary>Closes the window as the user does; the shared panel controls and their bars are taken out
+        /// first so they outlive this window (the launchers hold them for the next one).</summary>
         static void CloseForm(Mainform f)
         {
             Get<Panel>(f, "MediaDisplayPanel").Controls.Clear();
+            foreach (Form owned in f.OwnedForms)
+                owned.Owner = null;
             f.Close();
             Pump(50);
         }

@@ -270,12 +270,18 @@ namespace Tests
             {
                 IDisplayControl c = Play(avi);
                 Pump(100);
+                // The bar keeps the main form as its one owner and stays above the full-screen form.
+                Assert.Same(host, Bar(c).Owner);
                 Click(c, "pbFStoMain");
                 Assert.True(FullForm(c).Visible);
                 Assert.Same(FullForm(c), Video(c).Parent);
                 Assert.False(c.MovieDisplayPanel.Visible);
+                Assert.Same(host, Bar(c).Owner);
+                Assert.True(Bar(c).TopMost);
                 Assert.True(PressKey(FullForm(c), Keys.Escape));
                 Assert.False(FullForm(c).Visible);
+                Assert.Same(host, Bar(c).Owner);
+                Assert.False(Bar(c).TopMost);
                 Assert.True(c.MovieDisplayPanel.Visible);
                 Assert.Same(Field(c.MovieDisplayPanel, "resizePbVideoPanel"), Video(c).Parent);
             });

@@ -389,6 +389,9 @@ namespace com.briveria.FlashDisplayPanel
                 }
 
                 mainform.Visible = true;
+                // Out of the topmost layer, the bar is raised again above the main form shown again.
+                flashtoolbar.TopMost = false;
+                flashtoolbar.BringToFront();
                 // Adding the player to the panel takes it out of the full-screen form.
                 flashDisplayPanel.Controls.Add(this.player);
                 flashtoolbar.fullScreen.Image = Resources.Fullscreen_Normal;
@@ -551,7 +554,9 @@ namespace com.briveria.FlashDisplayPanel
 
                 this.flashtoolbar.Location = new Point(this.videoFrom.Location.X, videoFrom.Height - this.flashtoolbar.Height);
                 this.flashtoolbar.Size = new Size(this.videoFrom.Width, this.flashtoolbar.Height);
-                this.flashtoolbar.Owner = this.videoFrom;
+                // The bar keeps one owner, the main form (under Mono a bar whose owner changes
+                // never shows again), and stays above the full-screen form as a topmost window.
+                this.flashtoolbar.TopMost = true;
                 this.flashtoolbar.Visible = true;
             }
             else
@@ -591,6 +596,9 @@ namespace com.briveria.FlashDisplayPanel
             flashtoolbar.Location = new Point(startpoint.X, startpoint.Y + mainformheight - controlform.Height - 3);
 
             flashtoolbar.Owner = mainform;
+            // The control form keeps the same one owner, so the main form disposes it (and lets go
+            // of the volume pop-up it owns) when it closes.
+            controlform.Owner = mainform;
             flashtoolbar.controlpanel1.Visible = false;
             flashtoolbar.Opacity = 0.01;
 

@@ -210,16 +210,9 @@ namespace com.briveria.MovieDisplayPanel
                 {
                     controlform.Visible = true;
                     controlform.Timelb.Focus();
-                    // The owner is whichever window currently shows the video, so the bar stays
-                    // above it.
-                    if (videoFrom.Visible)
-                    {
-                        controlform.Owner = videoFrom;
-                    }
-                    else
-                    {
-                        controlform.Owner = mainform;
-                    }
+                    // The bar keeps one owner, the main form (under Mono a bar whose owner changes
+                    // never shows again), and stays above the full-screen form as a topmost window.
+                    controlform.TopMost = videoFrom.Visible;
                     // The inner panel appears 100 ms after the bar itself, through fristtimer.
                     if (!controlform.controlpanel.Visible)
                     {
@@ -291,7 +284,7 @@ namespace com.briveria.MovieDisplayPanel
                 // than to the screen.
                 Resize(movieDisplayPanel.Width, movieDisplayPanel.Height);
                 videoFrom.Owner = null;
-                controlform.Owner = mainform;
+                controlform.TopMost = false;
                 mainform.Focus();
             }
             else
@@ -319,7 +312,7 @@ namespace com.briveria.MovieDisplayPanel
                 int w = screen.Bounds.Width;
                 int h = screen.Bounds.Height;
                 Resize(w, h);
-                controlform.Owner = videoFrom;
+                controlform.TopMost = true;
                 if (controlform.Visible)
                 {
                     if (timerProgress.Enabled)
@@ -422,7 +415,7 @@ namespace com.briveria.MovieDisplayPanel
                 // position and title.
                 if (!controlform.Visible)
                 {
-                    controlform.Owner = movieDisplayPanel.Parent as Form;
+                    controlform.Owner = mainform;
                     controlform.Width = width;
                     controlform.Location = new Point(panelLocate.X, panelLocate.Y + height - controlform.Height);
                     // The title is the text after the last backslash or slash. For example,

@@ -1741,6 +1741,12 @@ namespace com.briveria.player
             }
             CloseAllPlayer();
             deleteSoundFile();
+            // The players' bars, and the pop-ups they own, go with the window: Mono finalizes the
+            // forms left at exit and lays out their owner, whose images are freed by then.
+            foreach (Form form in OwnedForms)
+            {
+                form.Dispose();
+            }
         }
 
         /// <summary>
