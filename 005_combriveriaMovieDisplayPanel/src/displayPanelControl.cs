@@ -210,9 +210,6 @@ namespace com.briveria.MovieDisplayPanel
                 {
                     controlform.Visible = true;
                     controlform.Timelb.Focus();
-                    // The bar keeps one owner, the main form (under Mono a bar whose owner changes
-                    // never shows again), and stays above the full-screen form as a topmost window.
-                    controlform.TopMost = videoFrom.Visible;
                     // The inner panel appears 100 ms after the bar itself, through fristtimer.
                     if (!controlform.controlpanel.Visible)
                     {
@@ -312,6 +309,8 @@ namespace com.briveria.MovieDisplayPanel
                 int w = screen.Bounds.Width;
                 int h = screen.Bounds.Height;
                 Resize(w, h);
+                // The bar keeps one owner, the main form (under Mono a bar whose owner changes
+                // never shows again), and stays above the full-screen form as a topmost window.
                 controlform.TopMost = true;
                 if (controlform.Visible)
                 {
