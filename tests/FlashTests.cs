@@ -295,6 +295,28 @@ namespace Tests
         #region Rules the jobs rest on
 
         [Fact]
+        public void Bar_shows_its_buttons_on_entry_and_hides_them_only_when_the_pointer_leaves_the_panel()
+        {
+            string swf = Swf("h.swf");
+            UiThread.Run(() =>
+            {
+                IDisplayControl c = Setup();
+                c.Play(swf);
+                Assert.True(WaitFor(() => Bar(c).Visible, 3000));
+                Control panel = (Control)Field(Bar(c), "controlpanel1");
+                Raise(Bar(c), "OnMouseEnter", EventArgs.Empty);
+                Assert.True(panel.Visible);
+                // The leave Mono raises for a panel shown under the pointer: the pointer is still over it.
+                Cursor.Position = panel.PointToScreen(new System.Drawing.Point(panel.Width / 2, panel.Height / 2));
+                Raise(panel, "OnMouseLeave", EventArgs.Empty);
+                Assert.True(panel.Visible);
+                Cursor.Position = panel.PointToScreen(new System.Drawing.Point(panel.Width / 2, -100));
+                Raise(panel, "OnMouseLeave", EventArgs.Empty);
+                Assert.False(panel.Visible);
+            });
+        }
+
+        [Fact]
         public void Gfl_suffix_in_any_case_goes_through_the_card_library()
         {
             string upper = Swf("f.GFL");

@@ -145,10 +145,16 @@ namespace com.briveria.FlashDisplayPanel
         }
 
         /// <summary>
-        /// Leaving the button panel, not the form, returns the bar to its idle state.
+        /// Leaving the button panel, not the form, returns the bar to its idle state. A leave
+        /// while the pointer is still over the panel (onto a button, or the one Mono raises for a
+        /// panel shown under the pointer, which would show and hide it without end) is not one.
         /// </summary>
         private void controlpanel1_MouseLeave(object sender, EventArgs e)
         {
+            if (controlpanel1.ClientRectangle.Contains(controlpanel1.PointToClient(Cursor.Position)))
+            {
+                return;
+            }
             Opacity = 0.01;
             controlpanel1.Visible = false;
         }
