@@ -722,6 +722,30 @@ namespace Tests
         }
 
         [Fact]
+        public void Delete_ASeriesAfterASingleFileDeletesItsPartsAndTheNextStartHasNoSeries()
+        {
+            UiThread.Run(() =>
+            {
+                string pdf = Pdf("book.pdf"), p1 = Pdf("part1.pdf"), p2 = Pdf("part2.pdf");
+                // A single file as the card scan builds it: no album name.
+                SaveLibrary(new List<Mylistfile> { Item(pdf, "pdf"), Series("Series", p1, p2) });
+                form = Start();
+                dialogs.Seen.Clear();
+                dialogs.Answer = true;
+
+                Click(Get<PictureBox>(form, "Delete"));
+                Click(DeleteBtn(Covers(form).First(c => ((Mylistfile)c.Tag).albumname == "Series")));
+                Pump(100);
+
+                Assert.Contains("Delete this file <<Series>>", dialogs.Seen.Single());
+                Assert.True(WaitFor(() => !File.Exists(p1) && !File.Exists(p2), 5000));
+                Assert.Equal(new[] { pdf }, Covers(form).Select(c => ((Mylistfile)c.Tag).filepath));
+                CloseForm(form);
+                Assert.Equal(new[] { pdf }, new Datainfo().readfile().Select(m => m.filepath));
+            });
+        }
+
+        [Fact]
         public void Forwarding_ThePathInTheMappingOpensItsCover()
         {
             UiThread.Run(() =>

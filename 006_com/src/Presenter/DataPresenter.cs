@@ -1432,7 +1432,7 @@ namespace Presenter
             deleteWorker.RunWorkerAsync(dfolder);
             for (int i = 0; i < matchFiles.Count; i++)
             {
-                if ((matchFiles[i] as Data.Mylistfile).albumname.Equals(album_name) && string.IsNullOrEmpty((matchFiles[i] as Data.Mylistfile).filepath))
+                if (album_name.Equals((matchFiles[i] as Data.Mylistfile).albumname) && string.IsNullOrEmpty((matchFiles[i] as Data.Mylistfile).filepath))
                 {
                     int index = matchFiles.IndexOf(matchFiles[i]);
                     matchFiles.RemoveAt(index);
