@@ -132,13 +132,6 @@ namespace Tests
             Raise(Bar(c).Controls.Find("fullScreen", true)[0], "OnClick", EventArgs.Empty);
         }
 
-        static bool PressKey(Form f, Keys key)
-        {
-            Message m = new Message();
-            MethodInfo pck = f.GetType().GetMethod("ProcessCmdKey", BindingFlags.Instance | BindingFlags.NonPublic);
-            return (bool)pck.Invoke(f, new object[] { m, key });
-        }
-
         static int ExpectedBarY(IDisplayControl c)
         {
             System.Drawing.Point start = host.PointToScreen(c.FlashDisplayPanel.Location);

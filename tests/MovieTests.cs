@@ -164,13 +164,6 @@ namespace Tests
             return Progress(c).Value;
         }
 
-        static bool PressKey(Form f, Keys key)
-        {
-            Message m = new Message();
-            MethodInfo pck = f.GetType().GetMethod("ProcessCmdKey", BindingFlags.Instance | BindingFlags.NonPublic);
-            return (bool)pck.Invoke(f, new object[] { m, key });
-        }
-
         static int State() { return FFQlay.FFQLAY_get_play_state(); }
 
         #endregion

@@ -184,8 +184,8 @@ namespace Tests
             if (c.Name == "Musicnext" || c.Name == "Musicpre")
                 Pump(850);
             MouseEventArgs e = new MouseEventArgs(MouseButtons.Left, 1, x, y, 0);
-            c.GetType().GetMethod("OnMouseDown", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(c, new object[] { e });
-            c.GetType().GetMethod("OnMouseUp", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(c, new object[] { e });
+            Raise(c, "OnMouseDown", e);
+            Raise(c, "OnMouseUp", e);
             Raise(c, "OnMouseClick", e);
         }
 

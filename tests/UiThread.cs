@@ -70,5 +70,13 @@ namespace Tests
         {
             c.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public, null, new[] { e.GetType() }, null).Invoke(c, new object[] { e });
         }
+
+        /// <summary>Hands a key to a form's ProcessCmdKey, as a key press does; tells whether the form took it.</summary>
+        public static bool PressKey(Form f, Keys key)
+        {
+            Message m = new Message();
+            MethodInfo pck = f.GetType().GetMethod("ProcessCmdKey", BindingFlags.Instance | BindingFlags.NonPublic);
+            return (bool)pck.Invoke(f, new object[] { m, key });
+        }
     }
 }
