@@ -781,5 +781,31 @@ namespace Tests
         }
 
         #endregion
+
+        #region The card scan
+
+        [Fact]
+        public void Scan_TwoCardsListEveryFileAndADamagedOneSkipsOnlyItself()
+        {
+            UiThread.Run(() =>
+            {
+                SaveLibrary(new List<Mylistfile> { Item(Pdf("book.pdf"), "pdf") });
+                form = Start();
+                Directory.CreateDirectory(Path.Combine(dir, "cardA", "sub"));
+                Directory.CreateDirectory(Path.Combine(dir, "cardB"));
+                File.WriteAllText(Path.Combine(dir, "cardA", "damaged.gep"), "not a package");
+                string a = Pdf("cardA/sub/a.pdf"), b = Pdf("cardB/b.pdf");
+                var presenter = Get<Presenter.DataPresenter>(form, "presenter");
+                // The two folders stand where GetSDRoot lists the cards the card check accepted (here none).
+                presenter.SDdrivers.AddRange(new[] { Path.Combine(dir, "cardA"), Path.Combine(dir, "cardB") });
+
+                presenter.GetSDfile();      // as Loadcontent
+
+                Assert.True(WaitFor(() => !presenter.LoadingPic.IsBusy, 10000));
+                Assert.Equal(new[] { a, b }, presenter.GetMatchFiles().Select(m => m.filepath));
+            });
+        }
+
+        #endregion
     }
 }

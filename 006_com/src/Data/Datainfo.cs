@@ -74,14 +74,15 @@ namespace Data
         {
             try
             {
-                // FileMode.Create truncates any existing data file before serializing. If
-                // Serialize then fails, the earlier list is lost and a partial file remains.
-                using (Stream stream = File.Open(DATA_BIN_PATH, FileMode.Create))
+                // The list is serialized in memory first, so if Serialize fails the earlier data
+                // file is kept as it was.
+                using (MemoryStream stream = new MemoryStream())
                 {
                     BinaryFormatter bin = new BinaryFormatter();
                     List<Mylistfile> writefiles = _currentfilearray;
 
                     bin.Serialize(stream, writefiles);
+                    File.WriteAllBytes(DATA_BIN_PATH, stream.ToArray());
                 }
             }
             catch (IOException e)
@@ -90,7 +91,7 @@ namespace Data
             }
             catch (Exception e)
             {
-                System.Console.WriteLine();
+                System.Console.WriteLine("Save Fail!! " + e.Message);
             }
         }
 

@@ -67,6 +67,7 @@ namespace Data
             this.type = _type;
             this.coverType = _coverType;
             this.filenameM = _filenameM;
+            this.albumname = _albumname;
         }
 
 

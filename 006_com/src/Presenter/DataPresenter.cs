@@ -126,6 +126,7 @@ namespace Presenter
 
         private void GetCompareList()
         {
+            CompareList.Clear();
             if (SDdrivers.Count > 0)
             {
                 foreach (string driver in SDdrivers)
@@ -400,13 +401,11 @@ namespace Presenter
             temparray.AddRange(tempmusic);
             tempmusic.Clear();
 
-            // filesInfo must be set before the worker starts, because startgetPic reads it by
-            // index.
+            // This card's files follow those of the cards listed before it. Getmatchfiles starts
+            // the cover worker once, after every card is listed, because startgetPic reads
+            // filesInfo by index.
+            temparray.InsertRange(0, filesInfo);
             filesInfo = (FileInfo[])temparray.ToArray(typeof(FileInfo));
-
-            // The cover worker starts here, while allfilespath is refilled below on the calling
-            // thread.
-            this.LoadingPicBW();
 
             if (allfilespath == null)
             {
@@ -482,9 +481,9 @@ namespace Presenter
         {
             int Startindex = (int)e.Argument;
 
-            try
+            for (int i = Startindex; i < filesInfo.Length; i++)
             {
-                for (int i = Startindex; i < filesInfo.Length; i++)
+                try
                 {
                     if (PicBW.CancellationPending)  // 動作被取消
                     {
@@ -721,10 +720,12 @@ namespace Presenter
                         }
                     }
                 }
-            }
-            catch (Exception e1)
-            {
-                Console.WriteLine(e1);
+                catch (Exception e1)
+                {
+                    // A file whose cover or metadata cannot be read is skipped; the scan goes on
+                    // with the next file.
+                    Console.WriteLine(e1);
+                }
             }
         }
 
@@ -878,7 +879,7 @@ namespace Presenter
                     {
                         bool IsNeedPin = false;
 
-                        System.Drawing.Image img = getCoverPic(Subfolder.fileslist[i].filepath, Subfolder.fileslist[i].type, SA.COVER_TYPE.TRACK_COVER);
+                        System.Drawing.Image img = getCoverPic(Subfolder.fileslist[i].filepath, Subfolder.fileslist[i].type, ref IsNeedPin, SA.COVER_TYPE.TRACK_COVER);
                         Subfolder.fileslist[i].bitmap = (Bitmap)img;
                         Subfolder.fileslist[i].NeedPin = IsNeedPin;
                     }
@@ -902,7 +903,8 @@ namespace Presenter
 
         /// <summary>
         /// Music files are held back in tempmusic while the tree is walked. Callers append them
-        /// after all other files, so every music file follows every non-music file in scan order.
+        /// after all other files of the card, so its music files follow its other files in scan
+        /// order.
         /// </summary>
         private ArrayList distributemusic(FileInfo[] filesInfo)
         {
@@ -945,7 +947,8 @@ namespace Presenter
                 if (item.CompareTo("*.gfl") == 0 && !com.briveria.player.Program.FLASH)
                     continue;
 
-                // GetFiles is outside the try, so an unreadable folder here throws to the caller.
+                // GetFiles is outside the try, so an unreadable folder here throws to the caller,
+                // which drops this folder alone.
                 FileInfo[] files = di.GetFiles(item);
                 list.AddRange(distributemusic(files));
             }
@@ -960,7 +963,15 @@ namespace Presenter
 
                 foreach (DirectoryInfo d in dirs)
                 {
-                    tempfiles = Getpaths(d);
+                    try
+                    {
+                        tempfiles = Getpaths(d);
+                    }
+                    catch (Exception)
+                    {
+                        Console.WriteLine("ERROR2! ==> BAD file! directory = " + d.FullName);
+                        continue;
+                    }
                     if (tempfiles.Count > 0)
                     {
                         list.AddRange(tempfiles);
@@ -1111,7 +1122,15 @@ namespace Presenter
 
                 foreach (DirectoryInfo d in dirs)
                 {
-                    tempfiles = GettempFiles(d);
+                    try
+                    {
+                        tempfiles = GettempFiles(d);
+                    }
+                    catch (Exception)
+                    {
+                        Console.WriteLine("ERROR2! ==> BAD file! directory = " + d.FullName);
+                        continue;
+                    }
                     if (tempfiles.Count > 0)
                     {
                         list.AddRange(tempfiles);
@@ -1152,10 +1171,12 @@ namespace Presenter
                     matchFiles.Clear();
                 }
 
+                filesInfo = new FileInfo[0];
                 foreach (string root in SDdrivers)
                 {
                     this.GetAllfilepath(root);
                 }
+                this.LoadingPicBW();
             }
             else
             {
@@ -1330,9 +1351,25 @@ namespace Presenter
             int fileCount = 0;
             for (int i = 0; i < SDdrivers.Count; i++)
             {
-                // Counts every file on every card, not only the media types scanned.
-                string[] theFiles = Directory.GetFiles(SDdrivers[i].ToString(), "*.*", SearchOption.AllDirectories);
-                fileCount += theFiles.Length;
+                // Counts every file on every card, not only the media types scanned. A folder that
+                // cannot be read, such as a system folder, is left out, as the scan leaves it out.
+                Stack<string> folders = new Stack<string>();
+                folders.Push(SDdrivers[i].ToString());
+                while (folders.Count > 0)
+                {
+                    string folder = folders.Pop();
+                    try
+                    {
+                        fileCount += Directory.GetFiles(folder).Length;
+                        foreach (string sub in Directory.GetDirectories(folder))
+                        {
+                            folders.Push(sub);
+                        }
+                    }
+                    catch (UnauthorizedAccessException)
+                    {
+                    }
+                }
             }
             return fileCount;
         }
