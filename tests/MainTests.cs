@@ -78,6 +78,7 @@ namespace Tests
         {
             public readonly List<string> Seen = new List<string>();
             public bool Answer;
+            public bool Hold;
             readonly System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer();
 
             public Dialogs()
@@ -85,6 +86,8 @@ namespace Tests
                 timer.Interval = 50;
                 timer.Tick += (s, e) =>
                 {
+                    if (Hold)
+                        return;
                     foreach (Form f in Application.OpenForms.Cast<Form>().ToArray())
                     {
                         if (!f.Modal || !f.Visible)
@@ -364,6 +367,78 @@ namespace Tests
                 // The card check refuses every drive, so the saved list differs from "the card" and the rescan
                 // question comes up once; it is answered no.
                 Assert.Single(dialogs.Seen, s => s.StartsWith("updateform"));
+            });
+        }
+
+        [Fact]
+        public void Start_OnlyTheSavedFiltersAreCheckedAgain()
+        {
+            UiThread.Run(() =>
+            {
+                new Datainfo().SaveUserinfo(new ArrayList { ".pdf", ".geb" }, new Size(1100, 800), new Point(60, 40), false, 1, 50,
+                    new Size(1100, 800), 30, "Arial", Color.Black, Color.White, 40, true, true);
+
+                form = Start();
+
+                Assert.Equal(new[] { "PDF" }, Get<CheckBoxComboBox>(form, "comboBox1").CheckBoxItems.Where(i => i.Checked).Select(i => i.Text));
+                Assert.Equal(new ArrayList { ".pdf", ".geb" }, Get<ArrayList>(form, "selectarray"));
+                CloseForm(form);
+                // The next tests start with every filter checked again.
+                new Datainfo().SaveUserinfo(new ArrayList(), new Size(1100, 800), new Point(60, 40), false, 1, 50,
+                    new Size(1100, 800), 30, "Arial", Color.Black, Color.White, 40, true, true);
+            });
+        }
+
+        [Fact]
+        public void Library_AKindWhosePanelIsMissingDoesNotOpen()
+        {
+            UiThread.Run(() =>
+            {
+                foreach (string kind in new[] { "MOVIE", "PDF", "MUSIC", "EPUB", "FLASH" })
+                    Program.GetField(kind).SetValue(null, false);
+                string gvi = Path.Combine(dir, "film.gvi");
+                File.WriteAllText(gvi, "protected");
+                string[] files = { Pdf("book.pdf"), Epub("story.epub"), Swf("anim.swf"), gvi };
+                SaveLibrary(files.Select(p => Item(p, Path.GetExtension(p).Substring(1))).ToList());
+                form = Start();
+
+                foreach (string file in files)
+                {
+                    Click(CoverOf(form, file));
+                    Pump(100);
+                    Assert.False(Media(form).Visible, file);
+                }
+            });
+        }
+
+        [Fact]
+        public void Error_ASecondErrorWhileTheFirstIsOpenIsShownToo()
+        {
+            UiThread.Run(() =>
+            {
+                form = Start();
+                dialogs.Seen.Clear();
+                Type check = typeof(Mainform).Assembly.GetType("com.briveria.player.CheckError");
+                Exception error = null;
+                // A timer reports the second error while the first one's dialog is open.
+                System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 10 };
+                timer.Tick += (s, e) =>
+                {
+                    if (!Application.OpenForms.OfType<MessageForm>().Any(f => f.Visible))
+                        return;
+                    timer.Stop();
+                    dialogs.Hold = false;
+                    try { Call(check, "ShowError", "second error", form); }
+                    catch (TargetInvocationException ex) { error = ex.InnerException; }
+                };
+                dialogs.Hold = true;
+                timer.Start();
+                Call(check, "ShowError", "first error", form);
+                timer.Dispose();
+
+                Assert.Null(error);
+                Assert.Contains(dialogs.Seen, s => s.Contains("first error"));
+                Assert.Contains(dialogs.Seen, s => s.Contains("second error"));
             });
         }
 

@@ -6,13 +6,12 @@ using Data;
 namespace com.briveria.player
 {
     /// <summary>
-    /// Shows error pop-ups centred on the main form. Messageform is cleared after each modal dialog
-    /// closes, so every call builds a fresh dialog with the current message.
+    /// Shows error pop-ups centred on the main form. Every call builds a fresh dialog with the
+    /// current message and disposes it once it closes, so an error reported while another's dialog
+    /// is open is shown over it.
     /// </summary>
     class CheckError
     {
-        static Utility.MessageForm Messageform;
-
         /// <summary>
         /// 檢查檔案是否存在
         /// </summary>
@@ -24,16 +23,13 @@ namespace com.briveria.player
             // Returns false only after the user has closed the modal message.
             if (!fi.Exists)
             {
-                if (Messageform == null)
-                {
-                    Messageform = new Utility.MessageForm(UIString.getString("POPUP_FILE_NOT_FOUND"), Utility.MessageForm.MessageIcon.error, _mainform.Icon);
-                    Messageform.Owner = _mainform;
-                }
+                Utility.MessageForm Messageform = new Utility.MessageForm(UIString.getString("POPUP_FILE_NOT_FOUND"), Utility.MessageForm.MessageIcon.error, _mainform.Icon);
+                Messageform.Owner = _mainform;
                 // Centres the pop-up on the main form. For example, a form at X=100 and 800 wide
                 // with a pop-up 300 wide gives X = 100 + 250 = 350.
                 Messageform.Location = new System.Drawing.Point(_mainform.Location.X + (_mainform.Width - Messageform.Width) / 2, _mainform.Location.Y + (_mainform.Height - Messageform.Height) / 2);
                 Messageform.ShowDialog();
-                Messageform = null;
+                Messageform.Dispose();
                 IsExist = false;
             }
             return IsExist;
@@ -48,14 +44,11 @@ namespace com.briveria.player
             if (_mainform.WindowState == FormWindowState.Minimized)
                 return;
                 
-            if (Messageform == null)
-            {
-                Messageform = new Utility.MessageForm(errorMsg, Utility.MessageForm.MessageIcon.error, _mainform.Icon);
-                Messageform.Owner = _mainform;
-            }
+            Utility.MessageForm Messageform = new Utility.MessageForm(errorMsg, Utility.MessageForm.MessageIcon.error, _mainform.Icon);
+            Messageform.Owner = _mainform;
             Messageform.Location = new System.Drawing.Point(_mainform.Location.X + (_mainform.Width - Messageform.Width) / 2, _mainform.Location.Y + (_mainform.Height - Messageform.Height) / 2);
             Messageform.ShowDialog();
-            Messageform = null;
+            Messageform.Dispose();
         }
     }
 }

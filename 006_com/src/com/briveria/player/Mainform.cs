@@ -896,7 +896,7 @@ namespace com.briveria.player
                 else if ((File.Exists(filepath) || checkSoundBookExist(filepath)))
                 {
                     currentPlayingFilePath = filepath;
-                    if (type.Equals(MovieType)||type.Equals(AviType) && Program.MOVIE)
+                    if ((type.Equals(MovieType)||type.Equals(AviType)) && Program.MOVIE)
                     {
                         if (CheckIsGSICover(filepath) != true)
                             return;
@@ -928,7 +928,7 @@ namespace com.briveria.player
                         com.briveria.MovieDisplayPanel.IDisplayControl displayControl = (com.briveria.MovieDisplayPanel.IDisplayControl)movieControl;
                         displayControl.Play(filepath, listtypelist, playindex);
                     }
-                    if (type.Equals(SwfType)||type.Equals(GflType) && Program.FLASH)
+                    if ((type.Equals(SwfType)||type.Equals(GflType)) && Program.FLASH)
                     {
                         if (CheckIsGSICover(filepath) != true)
                             return;
@@ -940,7 +940,7 @@ namespace com.briveria.player
                         com.briveria.FlashDisplayPanel.IDisplayControl displayControl = (com.briveria.FlashDisplayPanel.IDisplayControl)flashControl;
                         displayControl.Play(filepath);
                     }
-                    if (type.Equals(PdfType)||type.Equals(GebType) && Program.PDF)
+                    if ((type.Equals(PdfType)||type.Equals(GebType)) && Program.PDF)
                     {
                         if (CheckIsGSICover(filepath) != true)
                             return;
@@ -975,7 +975,7 @@ namespace com.briveria.player
                             + System.Windows.Forms.Application.ProductName + "\\", this.SoundbookBgplaying);
                         }
                     }
-                    if (type.Equals(EpubType)||type.Equals(GepType) && Program.EPUB)
+                    if ((type.Equals(EpubType)||type.Equals(GepType)) && Program.EPUB)
                     {
                         if (CheckIsGSICover(filepath) != true)
                             return;
@@ -1021,7 +1021,7 @@ namespace com.briveria.player
                         LogPrint.PrintLog("epubcontrol", "EPUBSTART");
                         epubcontrol.Play(filepath, this.epubmusicplaying);
                     }
-                    if (type.Equals(GauType)||type.Equals(Mp3Type) && Program.MUSIC)
+                    if ((type.Equals(GauType)||type.Equals(Mp3Type)) && Program.MUSIC)
                     {
                         if (CheckIsGSICover(filepath) != true)
                             return;
@@ -1342,31 +1342,32 @@ namespace com.briveria.player
         }
 
         /// <summary>
-        /// True for any of the five media names, so every saved filter name restores as checked,
-        /// whatever its saved state.
+        /// True when the saved selection holds the media name's extensions. checkcombobox saves
+        /// both of a name's extensions; the protected one is looked for, because the saved ".epub"
+        /// is not read back.
         /// </summary>
         private bool checkFilterName(string nameOnUI)
         {
             bool result = false;
             if (nameOnUI.CompareTo(MOVIE) == 0)
             {
-                result = true;
+                result = selectarray.Contains(gvi);
             }
             else if (nameOnUI.CompareTo(PDF) == 0)
             {
-                result = true;
+                result = selectarray.Contains(geb);
             }
             else if (nameOnUI.CompareTo(MUSIC) == 0)
             {
-                result = true;
+                result = selectarray.Contains(gau);
             }
             else if (nameOnUI.CompareTo(EPUB) == 0)
             {
-                result = true;
+                result = selectarray.Contains(gep);
             }
             else if (nameOnUI.CompareTo(FLASH) == 0)
             {
-                result = true;
+                result = selectarray.Contains(gfl);
             }
 
             return result;
@@ -2554,7 +2555,6 @@ namespace com.briveria.player
         {
             string onlineurl = currentPlayingFilePath;
             currentPlayingFilePath = catchMedia.filepath;
-            currentPlayingFilePath = onlineurl;
             inblue = false;
             this.bluepanel.Visible = false;
             this.ControlPanel.Visible = true;
@@ -2575,6 +2575,9 @@ namespace com.briveria.player
             {
                 UpdateFilePositionOnMainScreen();
             }
+            // The book's path finds the book among the covers; the played item's path is put back
+            // for the checks that follow in BackToMain.
+            currentPlayingFilePath = onlineurl;
             if (MusicPlayingTimer != null)
                 MusicPlayingTimer.Enabled = false;
         }
