@@ -1,6 +1,6 @@
 /* Stand-in for user32.dll (Windows): the window calls the code makes (FindWindow, ShowWindow,
-   PostMessage, mouse_event, GetScrollPos, SetScrollPos). They cannot reach the windows of Mono's
-   WinForms, so each answers as the call does when it finds no window (0 / FALSE) and does nothing. */
+   PostMessage, SendMessage, mouse_event, GetScrollPos, SetScrollPos). They cannot reach the windows
+   of Mono's WinForms, so each answers as the call does when it finds no window (0 / FALSE) and does nothing. */
 #include <stdint.h>
 
 int FindWindow(const void *lpClassName, const void *lpWindowName)
@@ -14,6 +14,11 @@ int ShowWindow(intptr_t hWnd, int nCmdShow)
 }
 
 intptr_t PostMessage(intptr_t hWnd, unsigned int Msg, intptr_t wParam, intptr_t lParam)
+{
+    return 0;
+}
+
+intptr_t SendMessage(intptr_t hWnd, unsigned int Msg, intptr_t wParam, intptr_t lParam)
 {
     return 0;
 }

@@ -74,7 +74,9 @@ namespace com.briveria.player
                 this.Cursor = System.Windows.Forms.Cursors.WaitCursor;
             }
 
-            ToolTip toolTip = new ToolTip();
+            // Held in components, so the tile's Dispose releases it.
+            components = new System.ComponentModel.Container();
+            ToolTip toolTip = new ToolTip(components);
             // Music tiles show the album name. Other tiles prefer filenameM, then the album name
             // when filepath is empty, then the file name without its extension.
             if (myfile.type.Equals(Mp3Type) || myfile.type.Equals(GauType))
@@ -116,7 +118,9 @@ namespace com.briveria.player
             {
                 ext = myfile.name.Substring(myfile.name.LastIndexOf('.'));
             }
-            Image fartImage = Resources.pdf;
+            // Each resource property returns a new image, so the two drawn here are disposed after
+            // drawing.
+            Image fartImage = null;
             Rectangle fart = new Rectangle(20, 0, 33, 16);
 
             if(ext.Equals(".pdf")||ext.Equals(".geb"))
@@ -138,6 +142,10 @@ namespace com.briveria.player
             else if(ext.Equals(".swf")||ext.Equals(".gfl"))
             {
                 fartImage = Resources.flash;
+            }
+            else
+            {
+                fartImage = Resources.pdf;
             }
 
             Image albumimage = myfile.bitmap;
@@ -169,6 +177,8 @@ namespace com.briveria.player
             e.Graphics.DrawImage(albumimage, albumRec);
             // Drawn last, so this strip (y 137 to 167) covers the lowest 15 px of the cover.
             e.Graphics.DrawImage(btype, btyperec);
+            fartImage.Dispose();
+            btype.Dispose();
 
         }
 

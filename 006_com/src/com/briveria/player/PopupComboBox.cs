@@ -82,9 +82,11 @@ namespace com.briveria.player
         protected override void WndProc(ref Message m)
         {
             // A reflected command whose high word is 7 is taken over, and all other messages go to
-            // the base class. dropDown must already be set or this throws.
+            // the base class. Before DropDownControl is set there is no popup to show.
             if (m.Msg == WM_REFLECT_COMMAND && NativeMethods.HIWORD(m.WParam) == 7)
             {
+                if (dropDown == null)
+                    return;
                 TimeSpan sp = DateTime.Now.Subtract(dropDown.LastClosedTimeStamp);
                 // A 500 ms guard stops a click that has just closed the popup from reopening it
                 // straight away.

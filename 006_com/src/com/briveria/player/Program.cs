@@ -24,6 +24,12 @@ namespace com.briveria.player
         const String LIBRARY_FORDER = @"\library";
 
         /// <summary>
+        /// Waits until the window has handled the message, unlike WindowHandler.PostMessage.
+        /// </summary>
+        [DllImport("User32.dll", EntryPoint = "SendMessage", CharSet = CharSet.Unicode)]
+        static extern IntPtr SendMessage(int hWnd, int wMsg, int wParam, string lParam);
+
+        /// <summary>
         /// 應用程式的主要進入點。
         /// </summary>
         /// 
@@ -97,9 +103,9 @@ namespace com.briveria.player
                     // terminator. Copying counts UTF-16 characters, and the mapping holds 1024
                     // bytes, so a longer path overruns it.
                     Marshal.Copy(test.ToCharArray(), 0, ShareMemory.mapAddress, test.Length);
-                    // Posting is asynchronous. Several arguments rewrite the same memory one after
-                    // another, so the receiver may read only the last path.
-                    WindowHandler.PostMessage(int.Parse(handle), WindowHandler.WM_MYDATA, 0, null);
+                    // Sent, not posted: the running copy reads the path and writes its handle back
+                    // before the next argument rewrites the same memory.
+                    SendMessage(int.Parse(handle), WindowHandler.WM_MYDATA, 0, null);
                 }
             }
             catch (Exception e)

@@ -174,7 +174,10 @@ namespace com.briveria.player
 
         public static bool IsGSICard(string driverPath)
         {
-            return SAIsGSICard(Marshal.StringToBSTR(driverPath));
+            IntPtr driverBSTR = Marshal.StringToBSTR(driverPath);
+            bool result = SAIsGSICard(driverBSTR);
+            Marshal.FreeBSTR(driverBSTR);
+            return result;
         }
 
         [DllImport(SA_LIBRARY_PATH, CharSet = CharSet.Unicode)]
@@ -222,13 +225,18 @@ namespace com.briveria.player
                 System.Runtime.InteropServices.Marshal.Copy(retByteArray, bytes, 0, iLength);//將未處理圖片檔的資料寫入byte矩陣中
                 using (MemoryStream ms = new MemoryStream(bytes))
                 {
-                    albumImage = Image.FromStream(ms);
+                    // A copy, because an image read from a stream needs the stream open for its
+                    // lifetime.
+                    using (Image image = Image.FromStream(ms))
+                    {
+                        albumImage = new Bitmap(image);
+                    }
                     ms.Close();
                 }
                 SADeletePicMetaData(ref retByteArray);
-                // Error code 1 equals ERRORS.need_verify_pin. isNeedPin is only ever set true, and
-                // only when image data came back.
-                if (errorCode == 1)
+                // The error code is a set of ERRORS bits, so need_verify_pin may come with others.
+                // isNeedPin is only ever set true, and only when image data came back.
+                if ((errorCode & (int)ERRORS.need_verify_pin) != 0)
                     isNeedPin = true;
             }
 
@@ -264,7 +272,10 @@ namespace com.briveria.player
                 System.Runtime.InteropServices.Marshal.Copy(retByteArray, bytes, 0, iLength);//將未處理圖片檔的資料寫入byte矩陣中
                 using (MemoryStream ms = new MemoryStream(bytes))
                 {
-                    albumImage = Image.FromStream(ms);
+                    using (Image image = Image.FromStream(ms))
+                    {
+                        albumImage = new Bitmap(image);
+                    }
                     ms.Close();
                 }
                 SADeletePicMetaData(ref retByteArray);
@@ -298,7 +309,12 @@ namespace com.briveria.player
 
             if (ms != null)
             {
-                albumImage = Image.FromStream(ms);
+                // Extract leaves the stream at its end, so it must be rewound before decoding.
+                ms.Position = 0;
+                using (Image image = Image.FromStream(ms))
+                {
+                    albumImage = new Bitmap(image);
+                }
                 ms.Close();
             }
 

@@ -49,7 +49,12 @@ namespace com.briveria.player
                     {
                         try
                         {
-                            image = Image.FromStream(mStream);
+                            // A copy, because the stream is disposed below and an image read
+                            // from a stream needs it open for its lifetime.
+                            using (Image picture = Image.FromStream(mStream))
+                            {
+                                image = new Bitmap(picture);
+                            }
                         }
                         catch (Exception)
                         {
