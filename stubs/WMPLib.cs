@@ -181,14 +181,14 @@ namespace WMPLib
             }
 
             /// <summary>
-            /// "Duration" is in seconds, e.g. "215.7"; an unknown or empty attribute gives "".
+            /// "Duration" is in seconds with a dot in any locale, e.g. "215.7"; an unknown or empty attribute gives "".
             /// </summary>
             public string getItemInfo(string bstrItemName)
             {
                 switch (bstrItemName)
                 {
                     case "Title": return title ?? "";
-                    case "Duration": return duration.TotalSeconds.ToString();
+                    case "Duration": return duration.TotalSeconds.ToString(System.Globalization.CultureInfo.InvariantCulture);
                     case "Author": return author ?? "";
                     case "WM/AlbumTitle": return album ?? "";
                     case "WM/Genre": return genre ?? "";

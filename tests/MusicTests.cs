@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -367,7 +368,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Metadata_OfATaggedAnUntaggedAndABrokenMp3()
+        public void Metadata_OfATaggedAnUntaggedAndABrokenMp3_InAnyLocale()
         {
             string tagged = Mp3("tagged.mp3", 3, "Title");
             string untagged = Mp3("untagged.mp3", 3);
@@ -377,6 +378,18 @@ namespace Tests
             Assert.Equal(new[] { "Title", "3", "Artist Title", "Album Title", "Test Genre", tagged }, got[tagged]);
             Assert.Equal(new[] { "untagged.mp3", "3", "UNKNOWN", "UNKNOWN", "UNKNOWN", untagged }, got[untagged]);
             Assert.Equal(new[] { "broken.mp3", "UNKNOWN", "UNKNOWN", "UNKNOWN", "UNKNOWN", broken }, got[broken]);
+
+            // Where a comma is the decimal separator the player's "3.068" is still about 3 seconds.
+            CultureInfo culture = null;
+            UiThread.Run(() => { culture = Thread.CurrentThread.CurrentCulture; Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE"); });
+            try
+            {
+                Assert.Equal("3", Metadata(tagged)[tagged][1]);
+            }
+            finally
+            {
+                UiThread.Run(() => Thread.CurrentThread.CurrentCulture = culture);
+            }
         }
 
         #endregion
@@ -444,7 +457,7 @@ namespace Tests
         }
 
         [Fact]
-        public void NextAndPrevious_WrapRoundTheAlbum()
+        public void NextAndPrevious_WrapRoundTheAlbum_AndASecondClickWithin800msIsSwallowed()
         {
             List<string> songs = Album(10, 3);
             UiThread.Run(() =>
@@ -455,6 +468,10 @@ namespace Tests
                 Assert.Equal(songs[2], playing.Last());
                 Click(BarItem(c, "Musicnext"));
                 Assert.Equal(songs[0], playing.Last());
+                MouseEventArgs e = new MouseEventArgs(MouseButtons.Left, 1, 5, 5, 0);
+                Raise(BarItem(c, "Musicnext"), "OnMouseDown", e);
+                Raise(BarItem(c, "Musicnext"), "OnMouseUp", e);
+                Assert.Equal(2, playing.Count);
                 c.UpdatePlayingPath = null;
             });
         }

@@ -565,7 +565,8 @@ namespace com.briveria.MusicDisplayPanel
             /// <summary>
             /// Debounce for previous/next: a press within 800 ms of the last one restarts the timer
             /// and is swallowed, so base.OnMouseDown never runs and the MouseDown handler does not
-            /// fire; only a press after a quiet 800 ms gets through.
+            /// fire, nor does the MouseUp handler on its release; only a press after a quiet 800 ms
+            /// gets through.
             /// </summary>
             protected override void OnMouseDown(MouseEventArgs e)
             {
@@ -590,6 +591,12 @@ namespace com.briveria.MusicDisplayPanel
 
                 if (pass)
                     base.OnMouseDown(e);
+            }
+
+            protected override void OnMouseUp(MouseEventArgs e)
+            {
+                if (pass)
+                    base.OnMouseUp(e);
             }
 
             /// <summary>

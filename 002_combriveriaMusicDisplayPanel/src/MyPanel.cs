@@ -58,6 +58,7 @@ namespace com.briveria.MusicDisplayPanel
                 g.DrawImage(((this.Parent as Panel).Parent as Panel).Parent.BackgroundImage, ((this.Parent as Panel).Parent as Panel).Parent.ClientRectangle);
             }
             graphics.DrawImage(parentImage, s, bgRect, GraphicsUnit.Pixel);
+            parentImage.Dispose();
             SetCellsTransparent();
 
         }

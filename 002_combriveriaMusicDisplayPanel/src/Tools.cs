@@ -90,16 +90,15 @@ namespace com.briveria.MusicDisplayPanel
             {
                 if (frame.Length > 0 && frame.FrameID == "APIC")
                 {
-                    using (MemoryStream stream = frame.Data) 
+                    // The stream stays open: the image reads from it for as long as it lives.
+                    MemoryStream stream = frame.Data;
+                    try
                     {
-                        try
-                        {
-                            cover = System.Drawing.Image.FromStream(stream);
-                        }
-                        catch (Exception)
-                        {
-                            Console.WriteLine("GetMP3Cover Fail!");
-                        }
+                        cover = System.Drawing.Image.FromStream(stream);
+                    }
+                    catch (Exception)
+                    {
+                        Console.WriteLine("GetMP3Cover Fail!");
                     }
                 }
             }
@@ -147,9 +146,9 @@ namespace com.briveria.MusicDisplayPanel
                 if (!string.IsNullOrEmpty(player.controls.currentItem.durationString))
                 {
                     title = player.currentMedia.getItemInfo("Title");
-                    // The reported duration is parsed as a double and cut to whole seconds, so
-                    // "215.7" becomes "215".
-                    duration = ((int)Double.Parse(player.currentMedia.getItemInfo("Duration"))).ToString();
+                    // The reported duration is parsed as a double with a dot in any locale and cut
+                    // to whole seconds, so "215.7" becomes "215".
+                    duration = ((int)Double.Parse(player.currentMedia.getItemInfo("Duration"), System.Globalization.CultureInfo.InvariantCulture)).ToString();
                     artist = player.currentMedia.getItemInfo("Author");
                     album = player.currentMedia.getItemInfo("WM/AlbumTitle");
                     gener = player.currentMedia.getItemInfo("WM/Genre");
