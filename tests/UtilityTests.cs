@@ -157,14 +157,16 @@ namespace Tests
 
                 ShowDialog(popup, delegate
                 {
-                    // The user clicks the text of the third row.
+                    // The user clicks the text of the third row, then the blank end of the second.
                     Rectangle cell = popup.Deletegrid.GetCellDisplayRectangle(0, 2, false);
                     Click(popup.Deletegrid, cell.X + 4, cell.Y + cell.Height / 2);
+                    cell = popup.Deletegrid.GetCellDisplayRectangle(0, 1, false);
+                    Click(popup.Deletegrid, cell.Right - 4, cell.Y + cell.Height / 2);
                     Click(popup.Confirmbtn);
                 });
 
-                Assert.Equal(2, picked);
-                Assert.True(popup.Deletegrid.Rows[2].Selected);
+                Assert.Equal(1, picked);
+                Assert.True(popup.Deletegrid.Rows[1].Cells[0].Selected);
                 Assert.Equal("CONTENT", popup.Deletegrid.Columns[0].HeaderText);
             });
         }

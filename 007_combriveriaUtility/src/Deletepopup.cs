@@ -77,6 +77,6 @@ namespace com.briveria.Utility
 
 
         public int Selectidx
-        { get { return _selectidx; } }
+        { get { return Deletegrid.CurrentCell != null ? Deletegrid.CurrentCell.RowIndex : _selectidx; } }
     }
 }

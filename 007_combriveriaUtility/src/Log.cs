@@ -34,7 +34,7 @@ namespace com.briveria.Utility
         /// <summary>
         /// Every call shows the window. The type is matched case-insensitively against the four
         /// constants, and an unknown type returns before anything is stored. A null or empty type
-        /// gets through but is never written while the log is not frozen.
+        /// gets through but is never written, frozen or not.
         /// </summary>
         public static void Print(String debug_type, Object obj)
         {
@@ -67,9 +67,8 @@ namespace com.briveria.Utility
                     return;
                 }
             }
-            // Buffering happens before the type and string checks. While frozen, entries with an
-            // empty type are kept too, and non-string objects are kept as null.
-            if (isFreezed == true)
+            // While frozen, only the entries that would be written now are kept.
+            if (isFreezed == true && isAllow && obj is String)
             {
                 bufferLog.Add(obj as String);
                 return;//若已凍結，則將資訊存入緩衝區，直到取消凍結為止.

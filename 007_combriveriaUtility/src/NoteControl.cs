@@ -70,7 +70,9 @@ namespace com.briveria.Utility
             }
             catch
             {
-                Opacity = int.Parse(OldOpacity);
+                int old;
+                if (int.TryParse(OldOpacity, out old))
+                    Opacity = old;
             }
 
             return Opacity;

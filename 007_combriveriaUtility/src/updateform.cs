@@ -223,6 +223,7 @@ namespace com.briveria.Utility
                 // pt is relative to the text box, so its location is added. A quote at (0,0) in
                 // the box at (54,86) gives an icon at (63,86).
                 e.Graphics.DrawImage(img, new Rectangle(pt.X + temptb.Left + 9, pt.Y + temptb.Top, 14, 17));
+                img.Dispose();
             }
             base.OnPaint(e);
         }
