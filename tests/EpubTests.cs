@@ -389,6 +389,10 @@ namespace Tests
                 Raise(note.ConfirmBt, "OnMouseUp", left);
                 display.SaveFromMain();
                 Assert.Contains("kept by host", File.ReadAllText(Gba(book)));
+                // A highlight after the host's save: the stop gathers the highlights once more.
+                WhenShown<ColorPickerControl>(p => Raise(Swatch(p, 0), "OnMouseUp", left));
+                Click("BtnHighLight");
+                ReaderMessage(displaypanelMessages.MouseUp);
 
                 Click("BtnZoomIn");
                 Click("Exit");
@@ -507,6 +511,21 @@ namespace Tests
             Assert.Contains("changed note", saved);
             Assert.DoesNotContain("saved note", saved);
             Assert.Contains("marked words", saved);
+        }
+
+        [Fact]
+        public void Notes_TextWithCommasIsKeptOnReload()
+        {
+            string book = MakeBook("commas.epub", 100);
+            File.WriteAllText(Gba(book), "<properties><NT>2,one, two</NT><HL>7,True,1,0,0,True,3,5,0,red, green</HL></properties>");
+            UiThread.Run(() =>
+            {
+                Play(book);
+                Click("Exit");
+            });
+            string saved = File.ReadAllText(Gba(book));
+            Assert.Contains("2,one, two<", saved);
+            Assert.Contains(",red, green<", saved);
         }
 
         [Fact]

@@ -1083,6 +1083,7 @@ namespace com.briveria.EpubDisplayPanel
                     displayPanel = null;
                     displayPanel = new EPUBDisplayPanel(this);
                     displayPanel.EPUBpanel.isdlControl = this;
+                    displayPanel.EPUBpanel.PreviewKeyDown += new PreviewKeyDownEventHandler(EPUBpanel_PreviewKeyDown);
                 }
                 return displayPanel;
             }
@@ -2283,10 +2284,9 @@ namespace com.briveria.EpubDisplayPanel
                 List<string> l = new List<string>();
                 l.Add(data);
                 
-                // Keys are the prefix plus the loop position i, not the highlight index. NoteTable
-                // was cleared in LoadNotetable, and Add throws if a key from this session already
-                // exists, for example when SaveFromMain and SetEpubDefult both run.
-                NoteTable.Add(NoteSaver.hightlight + i, l);
+                // Keys are the prefix plus the loop position i, not the highlight index. A key from
+                // an earlier save of this session (SaveFromMain, then SetEpubDefult) is replaced.
+                NoteTable[NoteSaver.hightlight + i] = l;
             }
         }
 
@@ -2301,10 +2301,9 @@ namespace com.briveria.EpubDisplayPanel
                 if (V.ToString().StartsWith(NoteSaver.hightlight))
                 {
                     List<string> l = NoteTable[V] as List<string>;
-                    // A stored record is one comma-joined line. A highlight's Content that itself
-                    // contains a comma splits into extra fields, and only A[Content] is kept, so
-                    // text after the first comma is lost on reload.
-                    string[] A = l[0].ToString().Split(",".ToCharArray());
+                    // A stored record is one comma-joined line. Content is the last column, so
+                    // the split stops there and commas in the highlighted text are kept.
+                    string[] A = l[0].ToString().Split(",".ToCharArray(), Enum.GetValues(typeof(HighlightColumn)).Length);
                     EPUBPLAYER.Pair p = new EPUBPLAYER.Pair();
                     p.First.Exists = bool.Parse(A[(int)HighlightColumn.FristExits]);
                     p.First.ParagraphIndex = int.Parse(A[(int)HighlightColumn.FristParagraphIndex]);
@@ -2337,7 +2336,7 @@ namespace com.briveria.EpubDisplayPanel
                 if (V.ToString().StartsWith(NoteSaver.note))
                 {
                     List<string> l = NoteTable[V] as List<string>;
-                    string[] A = l[0].ToString().Split(",".ToCharArray());
+                    string[] A = l[0].ToString().Split(",".ToCharArray(), Enum.GetValues(typeof(NoteColumn)).Length);
                     NoteObjectTable.Add(A[(int)NoteColumn.INDEX], A[(int)NoteColumn.TEXT]);
                 }
             }
@@ -2499,7 +2498,7 @@ namespace com.briveria.EpubDisplayPanel
             if (resultVertices != null)
             {
                 EPUBPLAYER.RangeWithIndex[] myrange = resultVertices.ToArray();
-                EPUBPLAYER.InstallMyHighlights(ref myrange, resultVertices.Count);
+                EPUBPLAYER.InstallMyHighlights(myrange, resultVertices.Count);
             }
         }
 

@@ -35,6 +35,8 @@ namespace com.briveria.EpubDisplayPanel
             if (!string.IsNullOrEmpty(XMLPath))
             {
                 XmlTextReader reader = null;
+                // Each load fills a table of its own, so a table handed out earlier is left as it is.
+                table = new Hashtable();
                 try
                 {
                     reader = new XmlTextReader(XMLPath);
@@ -117,8 +119,8 @@ namespace com.briveria.EpubDisplayPanel
                 write.WriteEndDocument();
                 write.Close();
                 write = null;
-                // After a save the path and cached table are cleared, so the next Load must pass a
-                // file path.
+                // After a save the path is cleared and the cached table dropped, so the next Load
+                // must pass a file path.
                 ResetParements();
             }
             catch (Exception e)
@@ -151,7 +153,7 @@ namespace com.briveria.EpubDisplayPanel
         private static void ResetParements()
         {
             XMLPath = string.Empty;
-            table.Clear();
+            table = new Hashtable();
         }
     }
 }

@@ -94,7 +94,7 @@ namespace com.briveria.EpubDisplayPanel
             {
                 // Stored in screen coordinates so the drag offset stays correct even if the
                 // picture box moves while scrolling.
-                mouseDownLoc = PointToScreen(e.Location);
+                mouseDownLoc = pictureBox1.PointToScreen(e.Location);
             }
         }
 
@@ -109,7 +109,7 @@ namespace com.briveria.EpubDisplayPanel
 
         private void ScrollPage(object sender, MouseEventArgs e)
         {
-            Point mouseMoveLoc = PointToScreen(e.Location);
+            Point mouseMoveLoc = pictureBox1.PointToScreen(e.Location);
 
             // Offsets are measured from the press point, not the previous move, so each call
             // passes the total drag so far. Dragging right by 20 pixels gives offsetX = -20.

@@ -18,7 +18,7 @@ namespace com.briveria.EpubDisplayPanel
         private const string FBReaderPath = "FBReader.dll";
 
         [DllImport(FBReaderPath, EntryPoint = "Start")]
-        public static extern int Start(int argc, [MarshalAs(UnmanagedType.LPArray, ArraySubType = UnmanagedType.LPStr)] System.IntPtr[] argv, System.IntPtr filepath, System.IntPtr hwnd);
+        public static extern int Start(int argc, System.IntPtr[] argv, System.IntPtr filepath, System.IntPtr hwnd);
 
         [DllImport(FBReaderPath, EntryPoint = "Resize")]
         public static extern int Resize(int width, int height);
@@ -75,7 +75,7 @@ namespace com.briveria.EpubDisplayPanel
         public static extern bool GetAllHighlights(out System.IntPtr highlights, ref int length);
 
         [DllImport(FBReaderPath, EntryPoint = "InstallMyHighlights")]
-        public static extern void InstallMyHighlights(ref RangeWithIndex[] highlights, int length);
+        public static extern void InstallMyHighlights(RangeWithIndex[] highlights, int length);
 
         [DllImport(FBReaderPath, EntryPoint = "GetCurrentCursorInfo")]
         public static extern IntPtr GetCurrentCursorInfo(int x, int y, ref int length);

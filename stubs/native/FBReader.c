@@ -567,12 +567,12 @@ void HighlightOnOff(int on)
     highlighting = on;
 }
 
-void InstallMyHighlights(RangeWithIndex **ranges, int length)
+void InstallMyHighlights(RangeWithIndex *ranges, int length)
 {
     pthread_mutex_lock(&lock);
     highlightcount = 0;
-    for (int i = 0; ranges != NULL && *ranges != NULL && i < length && i < MAX_HIGHLIGHTS; i++)
-        highlights[highlightcount++] = (*ranges)[i];
+    for (int i = 0; ranges != NULL && i < length && i < MAX_HIGHLIGHTS; i++)
+        highlights[highlightcount++] = ranges[i];
     pthread_mutex_unlock(&lock);
 }
 
