@@ -351,6 +351,91 @@ namespace Tests
             });
         }
 
+        [Fact]
+        public void Control_bar_toggles_full_screen_ends_a_drag_and_lets_go_of_the_volume_while_playing()
+        {
+            string swf = Swf("i.swf");
+            UiThread.Run(() =>
+            {
+                IDisplayControl c = Setup();
+                c.Play(swf);
+                Form bar = (Form)Field(c, "controlform");
+                MouseEventArgs up = new MouseEventArgs(MouseButtons.Left, 1, 5, 5, 0);
+                Raise(bar.Controls.Find("pbFStoMain", true)[0], "OnMouseUp", up);
+                Assert.True(FullForm(c).Visible);
+                Raise(bar.Controls.Find("tbFSProgress", true)[0], "OnMouseUp", up);
+                Raise(bar.Controls.Find("pbFStoMain", true)[0], "OnMouseUp", up);
+                Assert.False(FullForm(c).Visible);
+                Raise(bar.Controls.Find("pbFSMute", true)[0], "OnMouseLeave", EventArgs.Empty);
+                Pump(1200);
+                Assert.Empty(logged);
+                Assert.Equal(0, finished);
+            });
+        }
+
+        [Fact]
+        public void Play_right_after_Stop_keeps_its_new_player_and_a_later_second_Stop_ends_quietly()
+        {
+            string swf = Swf("j.swf");
+            UiThread.Run(() =>
+            {
+                IDisplayControl c = Setup();
+                c.Play(swf);
+                Control first = Player(c);
+                c.Stop();
+                Setup().Play(swf);
+                Control second = Player(c);
+                Pump(500);
+                Assert.True(first.IsDisposed);
+                Assert.False(second.IsDisposed);
+                Assert.Contains(second, c.FlashDisplayPanel.Controls.List());
+
+                c.Stop();
+                Pump(500);
+                c.Stop();
+                Pump(500);
+                Assert.True(second.IsDisposed);
+                Assert.Equal(3, finished);
+            });
+        }
+
+        [Fact]
+        public void Pointer_over_a_panel_before_any_play_shows_its_bar_and_the_volume_popup_follows_the_pointer()
+        {
+            UiThread.Run(() =>
+            {
+                // A panel control as the launcher makes one, before any file has played.
+                IDisplayControl c = (IDisplayControl)Activator.CreateInstance(typeof(FlashDisplayPanelLauncher).Assembly.GetType("com.briveria.FlashDisplayPanel.displayPanelControl"), true);
+                host.MediaDisplayPanel.Controls.Add(c.FlashDisplayPanel);
+                c.mainform = host;
+                Form bar = (Form)Field(c, "controlform");
+                Form vol = (Form)Field(c, "volform");
+                MouseEventArgs move = new MouseEventArgs(MouseButtons.None, 0, 0, 0, 0);
+                try
+                {
+                    Cursor.Position = host.PointToScreen(new System.Drawing.Point(300, 300));
+                    Raise(bar, "OnMouseMove", move);
+                    Assert.True(WaitFor(() => ((Control)Field(bar, "controlpanel")).Visible, 2000));
+
+                    // The pop-up shows above the mute button; the pointer in its column above it keeps it, below it not.
+                    bar.Location = new System.Drawing.Point(-450, 300);
+                    Raise(bar.Controls.Find("pbFSMute", true)[0], "OnMouseHover", EventArgs.Empty);
+                    Cursor.Position = new System.Drawing.Point(vol.Left + vol.Width / 2, vol.Top - 5);
+                    Raise(bar, "OnMouseMove", move);
+                    Assert.True(vol.Visible);
+                    Cursor.Position = new System.Drawing.Point(vol.Left + vol.Width / 2, vol.Bottom + 20);
+                    Raise(bar, "OnMouseMove", move);
+                    Assert.False(vol.Visible);
+                }
+                finally
+                {
+                    host.MediaDisplayPanel.Controls.Clear();
+                    foreach (string f in new[] { "volform", "controlform", "flashtoolbar", "videoFrom", "flashDisplayPanel", "player" })
+                        ((IDisposable)Field(c, f)).Dispose();
+                }
+            });
+        }
+
         #endregion
     }
 

@@ -41,6 +41,8 @@ namespace com.briveria.FlashDisplayPanel
 
             if (length == 0)
             {
+                if (fd != IntPtr.Zero)
+                    SA.SAClose(fd);
                 return null;
             }
 
@@ -62,6 +64,10 @@ namespace com.briveria.FlashDisplayPanel
             }
 
             SA.SAClose(fd);
+
+            // A failed or short read gives no content rather than a zero-padded buffer.
+            if (readLen != length)
+                return null;
 
             return input_buf;
         }

@@ -60,7 +60,8 @@ namespace com.briveria.FlashDisplayPanel
 
 
         /// <summary>
-        /// Set to null a short time after each Stop. Play creates a new instance when it is null.
+        /// Set to null at each Stop, which leaves the stopped one to be disposed a short time
+        /// after. Play creates a new instance when it is null.
         /// </summary>
         private AxShockwaveFlashObjects.AxShockwaveFlash player = new AxShockwaveFlashObjects.AxShockwaveFlash();
 
@@ -85,6 +86,9 @@ namespace com.briveria.FlashDisplayPanel
                 this.volform.Owner = this.controlform;
             }
 
+            // The timers are made once, with the panel, so the pointer over the panel finds them
+            // before any file has played.
+            SetTimer();
         }
 
 
@@ -135,10 +139,6 @@ namespace com.briveria.FlashDisplayPanel
 
             try
             {
-                // Creates the delayTimer enabled below, which places the toolbar 2 seconds after
-                // playback starts.
-                SetTimer();
-
                 // Files ending in .gfl, in any letter case, are read through the SA library. All
                 // other files are read straight from disk.
                 if (_filepath.ToLower().EndsWith(".gfl"))
@@ -153,7 +153,10 @@ namespace com.briveria.FlashDisplayPanel
 
                 player.Visible = true;
                 player.Play();
+                // delayTimer places the toolbar 2 seconds after playback starts; timerProgress
+                // runs while the movie plays.
                 delayTimer.Enabled = true;
+                timerProgress.Enabled = true;
             }
             catch (Exception ex)
             {
@@ -251,8 +254,8 @@ namespace com.briveria.FlashDisplayPanel
             int mainformheight = isFullScreen ? Screen.FromControl(mainform).Bounds.Height : this.mainform.Height;
             
             // The volume popup closes once the cursor leaves its horizontal span or moves to or
-            // below its top edge.
-            if (position.X <= this.volform.Left || position.X >= this.volform.Right || position.Y >= this.volform.Top)
+            // below its top edge. The popup is a form of its own, so it is compared on the screen.
+            if (Cursor.Position.X <= this.volform.Left || Cursor.Position.X >= this.volform.Right || Cursor.Position.Y >= this.volform.Top)
                 if (volform.Visible)
                     volform.Visible = false;
 
@@ -476,7 +479,7 @@ namespace com.briveria.FlashDisplayPanel
 
 
         #region FlashDisplayPanel 功能實作
-        private bool isCursorShow;
+        private bool isCursorShow = true;
         /// <summary>
         /// Flash 狀態
         /// </summary>
@@ -519,6 +522,12 @@ namespace com.briveria.FlashDisplayPanel
             this.delayTimer = new Timer();
             this.delayTimer.Interval = 2000;
             this.delayTimer.Tick += new EventHandler(this.delayTimer_Tick);
+            this.timerProgress = new Timer();
+            this.timerProgress.Interval = 500;
+            this.timerProgress.Tick += new EventHandler(this.timerProgress_Tick);
+            this.volTimer = new Timer();
+            this.volTimer.Interval = 1000;
+            this.volTimer.Tick += new EventHandler(this.volTimer_Tick);
         }
         
         /// <summary>
@@ -621,6 +630,7 @@ namespace com.briveria.FlashDisplayPanel
             try
             {
                 delayTimer.Enabled = false;
+                timerProgress.Enabled = false;
                 this.player.Stop();
                 this.player.Visible = false;
             }
@@ -648,6 +658,11 @@ namespace com.briveria.FlashDisplayPanel
                     playerDisposeTimer.Tick += new EventHandler(playerDisposeTimer_Tick);
                 }
 
+                // The timer takes the stopped player and the field is cleared now, so a Play within
+                // the 200 ms makes a new player rather than taking up the one to be disposed.
+                if (player != null)
+                    playerDisposeTimer.Tag = player;
+                player = null;
                 playerDisposeTimer.Enabled = true;
                 // The finish callback fires here only when UserPress is false.
                 setDefaultValue();
@@ -656,10 +671,9 @@ namespace com.briveria.FlashDisplayPanel
 
         void playerDisposeTimer_Tick(object sender, EventArgs e)
         {
-            // Clearing the field lets the next Play create a new player.
+            // Stop has cleared the field already, so the next Play creates a new player.
             playerDisposeTimer.Enabled = false;
-            player.Dispose();
-            player = null;
+            ((Control)playerDisposeTimer.Tag).Dispose();
         }
 
         /// <summary>

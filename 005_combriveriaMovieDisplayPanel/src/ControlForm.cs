@@ -53,7 +53,8 @@ namespace com.briveria.MovieDisplayPanel
 			}
 			// BackColor is also WhiteSmoke, so any area left uncovered shows through.
 			TransparencyKey = Color.WhiteSmoke;
-			lbFSProgressCurrent.PreviewKeyDown += lbFSProgressCurrent_PreviewKeyDown;
+			// On Timelb, where every control sends the focus.
+			Timelb.PreviewKeyDown += lbFSProgressCurrent_PreviewKeyDown;
 		}
 
 		private void lbFSProgressCurrent_PreviewKeyDown(object sender, PreviewKeyDownEventArgs e)

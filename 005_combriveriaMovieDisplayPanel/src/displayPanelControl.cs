@@ -185,8 +185,9 @@ namespace com.briveria.MovieDisplayPanel
             int width = isFullScreen ? Screen.FromControl(mainform).Bounds.Width : mainform.Width;
             int height = isFullScreen ? Screen.FromControl(mainform).Bounds.Height : mainform.Height;
             // The popup stays while the cursor is within its horizontal span and above its top.
-            // Anywhere else it is hidden.
-            if (mousePost.X > volform.Left && mousePost.X < volform.Right && mousePost.Y < volform.Top)
+            // Anywhere else it is hidden. The popup is a form of its own, so it is compared on the
+            // screen.
+            if (Cursor.Position.X > volform.Left && Cursor.Position.X < volform.Right && Cursor.Position.Y < volform.Top)
             {
             }
             else
@@ -592,7 +593,7 @@ namespace com.briveria.MovieDisplayPanel
         FFQlay.PlayState state;
         bool isFullScreen;
         bool isVolumeMute;
-        bool isCursorShow;
+        bool isCursorShow = true;
         int volume;
         int pending_count;
 
