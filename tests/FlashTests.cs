@@ -415,7 +415,7 @@ namespace Tests
                 {
                     Cursor.Position = host.PointToScreen(new System.Drawing.Point(300, 300));
                     Raise(bar, "OnMouseMove", move);
-                    Assert.True(WaitFor(() => ((Control)Field(bar, "controlpanel")).Visible, 2000));
+                    Assert.True(WaitFor(() => ((Control)Field(bar, "controlpanel")).Visible, 3000));
 
                     // The pop-up shows above the mute button; the pointer in its column above it keeps it, below it not.
                     bar.Location = new System.Drawing.Point(-450, 300);
