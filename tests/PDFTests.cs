@@ -364,6 +364,79 @@ namespace Tests
         }
 
         [Fact]
+        public void SavedNoteKeepsItsCommasAndADamagedSidecarIsNotOverwritten()
+        {
+            string path = Book();
+            string gba = Path.ChangeExtension(path, ".gba");
+            UiThread.Run(() =>
+            {
+                Open(path);
+                Toolbar.BtnNote.PerformClick();
+                Raise(Page1, "OnMouseUp", M(MouseButtons.Left, 150, 150));
+                Editor().Notetb.Text = "one, two, three";
+                Raise(Editor().ConfirmBt, "OnMouseUp", M(MouseButtons.Left, 2, 2));
+                Pdf.Stop();
+                Open(path);
+                Assert.Equal("one, two, three", ((Note)NoteIcons().Single().Tag).NoteContent.Text);
+                Pdf.Stop();
+            });
+            // A repeated plain tag ahead of the note: the note cannot be read, and stays on disk.
+            File.WriteAllText(gba, File.ReadAllText(gba).Replace("<properties>", "<properties><RT>1</RT><RT>2</RT>"));
+            UiThread.Run(() =>
+            {
+                Open(path);
+                Pdf.Stop();
+            });
+            Assert.Contains("one, two, three", File.ReadAllText(gba));
+        }
+
+        [Fact]
+        public void EditorFollowsItsNoteAsOthersAreDeletedAndADraggedIconStaysOnTheScrolledPage()
+        {
+            string path = Book();
+            UiThread.Run(() =>
+            {
+                Open(path);
+                for (int i = 0; i < 4; i++)
+                {
+                    Toolbar.BtnNote.PerformClick();
+                    Raise(Page1, "OnMouseUp", M(MouseButtons.Left, 60 + 60 * i, 100));
+                    Editor().Notetb.Text = "note " + i;
+                    Raise(Editor().ConfirmBt, "OnMouseUp", M(MouseButtons.Left, 2, 2));
+                }
+                List<Note> notes = NoteIcons().Select(p => (Note)p.Tag).OrderBy(n => (int)n.Tag).ToList();
+                // The editor is open on the last note while two notes are deleted from their icons ...
+                Raise(notes[3].Notebmp, "OnMouseEnter", EventArgs.Empty);
+                Raise(notes[3].Notebmp, "OnMouseDoubleClick", M(MouseButtons.Left, 5, 40, 2));
+                for (int i = 0; i < 2; i++)
+                {
+                    WhenShown<MessageForm>(f => { f.result = true; f.Close(); });
+                    Raise(notes[i].NoteIcon, "OnMouseUp", M(MouseButtons.Right, 3, 3));
+                }
+                Assert.Equal(notes[3].Tag, Editor().Tag);
+                // ... and one more from the manager.
+                Raise(Editor().ManageBt, "OnMouseUp", M(MouseButtons.Left, 2, 2));
+                NoteManageControl manager = Application.OpenForms.OfType<NoteManageControl>().Single();
+                object first = Find<DataGridView>(manager, "notetable").Rows[0].DataBoundItem;
+                first.GetType().GetProperty("IsSelected").SetValue(first, true);
+                Raise(manager.DeleteBt, "OnMouseUp", M(MouseButtons.Left, 2, 2));
+                manager.Close();
+                Assert.Equal(0, notes[3].Tag);
+                Assert.Equal(notes[3].Tag, Editor().Tag);
+                Raise(Editor().ConfirmBt, "OnMouseUp", M(MouseButtons.Left, 2, 2));
+
+                // Scrolled down, the icon dragged above the page's top edge stays 10 pixels inside it.
+                PDFpanel.AutoScrollPosition = new Point(0, 150);
+                Assert.True(PDFpanel.AutoScrollPosition.Y < -100);
+                PictureBox icon = notes[3].NoteIcon;
+                Raise(icon, "OnMouseDown", M(MouseButtons.Left, 5, 5));
+                Raise(icon, "OnMouseMove", M(MouseButtons.Left, 5, -125, 0));
+                Raise(icon, "OnMouseUp", M(MouseButtons.Left, 5, -125));
+                Assert.Equal(10, icon.Top);
+            });
+        }
+
+        [Fact]
         public void PagesTurnByButtonsTypedNumberKeysAndEdgeClicks()
         {
             string path = Book();

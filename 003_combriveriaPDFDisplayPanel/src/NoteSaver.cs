@@ -32,16 +32,16 @@ namespace com.briveria.PDFDisplayPanel
                 if (!System.IO.File.Exists(filepath))
                 {
                     // Returns null only when the document is missing. An unreadable sidecar yields
-                    // an empty or partial table instead.
+                    // an empty or partial table instead, and Write leaves it as it is.
                     return null;
                 }
                 string path = (string)filepath.Clone();
-                // Example: "book.pdf" becomes "book.gba". The path must contain a dot.
-                XMLPath = path.Substring(0, path.LastIndexOf(".")) + ".gba";
+                // Example: "book.pdf" becomes "book.gba"; a name without an extension gets ".gba".
+                XMLPath = System.IO.Path.ChangeExtension(path, ".gba");
             }
           
             // With an empty filepath, the last sidecar path is reused. It stays set until a
-            // successful Write clears it.
+            // successful Write, or a failed read of an existing sidecar, clears it.
             if (!string.IsNullOrEmpty(XMLPath))
             {
 
@@ -73,14 +73,23 @@ namespace com.briveria.PDFDisplayPanel
                             {
                                 // Other tags are stored once each. A repeated plain tag throws
                                 // here, and the catch keeps whatever was loaded up to that point.
+                                // The catch then clears the path, so Write does not replace the
+                                // sidecar with that partial table.
                                 table.Add(tblName, reader.Value);
                             }
                         }
                     }
                 }
-                catch
+                catch (Exception ex)
                 {
-
+                    if (System.IO.File.Exists(XMLPath))
+                    {
+                        XMLPath = string.Empty;
+                    }
+                    if (PDFDisplayPanelControl.log != null)
+                    {
+                        PDFDisplayPanelControl.log(ex);
+                    }
                 }
                 finally
                 {
@@ -105,9 +114,10 @@ namespace com.briveria.PDFDisplayPanel
             if (string.IsNullOrEmpty(XMLPath)) return;
             // Iterates a snapshot so the caller's table can change during the write.
             Hashtable copydata = (Hashtable)data.Clone();
+            XmlTextWriter writer = null;
             try
             {
-                XmlTextWriter writer = new XmlTextWriter(XMLPath, null);
+                writer = new XmlTextWriter(XMLPath, null);
                 writer.Formatting = Formatting.Indented;
                 writer.WriteStartDocument(false);
                 writer.WriteStartElement("properties");
@@ -118,9 +128,12 @@ namespace com.briveria.PDFDisplayPanel
                     if (de.Key.ToString().StartsWith(note))
                     {
                         System.Collections.Generic.List<string> temp = de.Value as System.Collections.Generic.List<string>;
-                        foreach (string str in temp)
+                        if (temp != null)
                         {
-                            writer.WriteElementString(note , str.ToString());
+                            foreach (string str in temp)
+                            {
+                                writer.WriteElementString(note , str.ToString());
+                            }
                         }
                     }
                     else if (de.Key.ToString().StartsWith(hightlight))
@@ -154,6 +167,13 @@ namespace com.briveria.PDFDisplayPanel
                 {
                     PDFDisplayPanelControl.log(ex);
                 }               
+            }
+            finally
+            {
+                if (writer != null)
+                {
+                    writer.Close();
+                }
             }
         }
 

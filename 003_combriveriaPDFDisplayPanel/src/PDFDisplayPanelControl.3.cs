@@ -290,7 +290,7 @@ namespace com.briveria.PDFDisplayPanel
         /// <summary>
         /// Each stored note is a comma-separated record: field 1 tag, 2 and 3 X/Y position, 4 and 5
         /// width/height, 6 title with a suffix after its last dot, and fields 7 on the note text.
-        /// The note text is rejoined without its commas.
+        /// The note text is rejoined with its commas.
         /// </summary>
         private void loadNoteFromNotetable(string pagenumber){
             List<string> removenote = NoteTable[NoteSaver.note + pagenumber] as List<string>;
@@ -306,7 +306,7 @@ namespace com.briveria.PDFDisplayPanel
                     {
                         for (int i = 7; i < textlist.Length; i++)
                         {
-                            text += textlist[i];
+                            text += (i > 7 ? "," : "") + textlist[i];
                         }
                     }
 
@@ -411,9 +411,9 @@ namespace com.briveria.PDFDisplayPanel
                             int lasttag = tag++;
                             if (NEC != null)
                             {
-                                // This compares the boxed Tag objects by reference, so it only
-                                // matches when both hold the same boxed object.
-                                if (note.Tag == NEC.Tag)
+                                // The boxed Tag objects are compared by value, as a renumbering
+                                // gives the note and the editor separate boxes.
+                                if (note.Tag.Equals(NEC.Tag))
                                 {
                                     NEC.Tag = lasttag;
                                 }
@@ -520,6 +520,7 @@ namespace com.briveria.PDFDisplayPanel
             catch (Exception ex)
             {
                 error = PDFDisplayControlLauncher.eBookErrorCode.errOpenFile;
+                retVal = PDFDisplayControlLauncher.eBookErrorCode.errOpenFile;
                 ((IPDFControl)this).Stop();
                 return retVal;
             }
@@ -616,9 +617,9 @@ namespace com.briveria.PDFDisplayPanel
             }
             finally
             {
-                // The stream is closed once the Image is built. GDI+ expects the stream of an
-                // Image made with FromStream to stay open while the image is in use.
-                if (ms != null)
+                // The stream is closed only when no Image was built: GDI+ expects the stream of
+                // an Image made with FromStream to stay open while the image is in use.
+                if (ms != null && img == null)
                 {
                     ms.Close();
                 }

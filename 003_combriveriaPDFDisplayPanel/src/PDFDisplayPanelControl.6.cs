@@ -379,7 +379,7 @@ namespace com.briveria.PDFDisplayPanel
                             int v = i++;
                             if (NEC != null)
                             {
-                                if (item.Tag == NEC.Tag)
+                                if (item.Tag.Equals(NEC.Tag))
                                 {
                                     NEC.Tag = v;
                                 }
@@ -505,7 +505,7 @@ namespace com.briveria.PDFDisplayPanel
                 int right_ifondisplay = e.X - pos.X + (sender as Control).Location.X + (sender as Control).Width;
 
                 // Keeps the dropped icon 10 pixels inside the page edges. The left and top tests
-                // subtract the scroll offset so they work on a scrolled panel.
+                // take the scroll offset off both sides, so it does not move the page edge.
                 if (left_ifondisplay < 10 - displayPanel.PDFpanel.AutoScrollPosition.X)
                 {
                     iconmove_X = 10;//加一點限制
@@ -519,7 +519,7 @@ namespace com.briveria.PDFDisplayPanel
                     iconmove_X = left;
                 }
 
-                if (top_ifondisplay < 10)
+                if (top_ifondisplay < 10 - displayPanel.PDFpanel.AutoScrollPosition.Y)
                 {
                     iconmove_Y = 10;//加一點限制
                 }
@@ -628,6 +628,7 @@ namespace com.briveria.PDFDisplayPanel
 
             nt.DrawToBitmap(pic, rs);
             TempPic = pic;
+            GraphicsObj.Dispose();
 
             modifyImage(200); //繪圖配色晴天到 opt=147 是較佳設定
 

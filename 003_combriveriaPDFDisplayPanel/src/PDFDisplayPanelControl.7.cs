@@ -119,12 +119,12 @@ namespace com.briveria.PDFDisplayPanel
                             temptext = string.Empty;
                             string[] tokens = tokenstr.ToString().Split(",".ToCharArray());
                             // Commas inside the text split it into extra tokens. They are joined
-                            // back without the commas, so "a,b" comes back as "ab".
+                            // back with their commas, so "a,b" comes back as "a,b".
                             if (tokens.Length > 7)
                             {
                                 for (int j = 7; j < tokens.Length; j++)
                                 {
-                                    temptext = temptext + tokens[j];
+                                    temptext = temptext + (j > 7 ? "," : "") + tokens[j];
                                 }
                             }
 
