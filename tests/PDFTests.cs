@@ -644,9 +644,9 @@ namespace Tests
                 Raise(note.Notebmp, "OnMouseEnter", EventArgs.Empty);
                 Raise(note.Notebmp, "OnMouseDoubleClick", M(MouseButtons.Left, 5, 40, 2));
                 Assert.Equal("first words", Editor().Notetb.Text);
-                Editor().Notetb.Text = "edited words";
+                Editor().Notetb.Text = "edited, words";
                 Raise(Editor().ConfirmBt, "OnMouseUp", M(MouseButtons.Left, 2, 2));
-                Assert.Equal("edited words", note.NoteContent.Text);
+                Assert.Equal("edited, words", note.NoteContent.Text);
 
                 Point before = icon.Location;
                 Raise(icon, "OnMouseDown", M(MouseButtons.Left, 5, 5));
@@ -663,22 +663,22 @@ namespace Tests
                 Assert.Single(grid.Rows.Cast<DataGridViewRow>());
                 Assert.Matches(@"^\d\d:\d\d$", grid.Rows[0].Cells[1].Value.ToString());
                 Assert.Equal("1", grid.Rows[0].Cells[2].Value);
-                Assert.Equal("edited words", grid.Rows[0].Cells[3].Value);
+                Assert.Equal("edited, words", grid.Rows[0].Cells[3].Value);
                 manager.Close();
                 Raise(Editor().ConfirmBt, "OnMouseUp", M(MouseButtons.Left, 2, 2));
                 Pdf.Stop();
-                Assert.Contains("edited words", File.ReadAllText(gba));
+                Assert.Contains("edited, words", File.ReadAllText(gba));
 
                 Open(path);
                 icon = NoteIcons().Single();
-                Assert.Equal("edited words", ((Note)icon.Tag).NoteContent.Text);
+                Assert.Equal("edited, words", ((Note)icon.Tag).NoteContent.Text);
                 Assert.InRange(icon.Left, before.X + 55, before.X + 65);
                 WhenShown<MessageForm>(f => { f.result = true; f.Close(); });
                 Raise(icon, "OnMouseUp", M(MouseButtons.Right, 3, 3));
                 Assert.Empty(NoteIcons());
                 Pdf.Stop();
             });
-            Assert.DoesNotContain("edited words", File.ReadAllText(gba));
+            Assert.DoesNotContain("edited, words", File.ReadAllText(gba));
         }
 
         [Fact]

@@ -97,7 +97,10 @@ namespace com.briveria.MusicDisplayPanel
         private static extern IntPtr SAGetLyric(IntPtr path, string language);
         public static bool IsGSICard(string driverPath)
         {                                  
-            return  SAIsGSICard(Marshal.StringToBSTR(driverPath));
+            IntPtr driverBSTR = Marshal.StringToBSTR(driverPath);
+            bool result = SAIsGSICard(driverBSTR);
+            Marshal.FreeBSTR(driverBSTR);
+            return result;
            
         }
         /// <summary>

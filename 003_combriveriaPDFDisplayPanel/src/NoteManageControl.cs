@@ -40,10 +40,9 @@ namespace com.briveria.PDFDisplayPanel
                 {
                     foreach (string str in nid)
                     {
-                        string[] tokens = str.ToString().Split(",".ToCharArray());
+                        string[] tokens = str.ToString().Split(",".ToCharArray(), 8);
                         // The time and page are split at the last dot in field 6. Field 7 holds
-                        // only the first part of the note text, because later comma-separated
-                        // parts are not joined.
+                        // the whole note text, commas and all.
                         int index = tokens[6].ToString().LastIndexOf(".");
                         NoteManager nm = new NoteManager(tokens[1], tokens[6].ToString().Substring(0, index), tokens[6].ToString().Substring(index + 1), tokens[7].ToString(), false);
                          Notes.Add(nm);
