@@ -683,5 +683,92 @@ namespace Tests
         }
 
         #endregion
+
+        #region mended faults
+
+        [Fact]
+        public void ZoomOutFromARateBetweenStepsGoesToTheNextLowerStep()
+        {
+            string path = Book();
+            UiThread.Run(() =>
+            {
+                Open(path);
+                foreach (string[] step in new[] { new[] { "75", "50.0%" }, new[] { "125", "100.0%" }, new[] { "175", "150.0%" } })
+                {
+                    Key(Toolbar.tbRate, step[0]);
+                    Press("BtnZoomOut");
+                    Assert.Equal(step[1], Toolbar.tbRate.Text);
+                }
+            });
+        }
+
+        [Fact]
+        public void PlayByPathAloneAfterStopShowsThePage()
+        {
+            string path = Book();
+            UiThread.Run(() =>
+            {
+                Open(path);
+                Pdf.Stop();
+                Assert.Null(Page1.Image);
+                Control.Play(path);
+                Assert.True(Page1.Image != null && InkPixels(Page1.Image) > 50, "the page is shown");
+                Pdf.Stop();
+            });
+        }
+
+        [Fact]
+        public void ContentsTreeFindsAChapterAfterTheSectionsOfTheFirstOne()
+        {
+            // Chapter 1 is given a section, the one on page 2 (same-length edit keeps the offsets).
+            string path = Book();
+            File.WriteAllText(path, File.ReadAllText(path).Replace("(Chapter 1) /Parent 12 0 R", "(Chapter 1) /First 17 0 R "), Encoding.ASCII);
+            UiThread.Run(() =>
+            {
+                Open(path);
+                Press("BtnNextPage");
+                Press("BtnNextPage");
+                TabControl tabs = Find<TabControl>(Pdf.PDFDisplayPanel, "tabControl1");
+                tabs.SelectedIndex = 1;
+                Press("BtnThumbnail");
+                TreeView tree = Find<TreeView>(Pdf.PDFDisplayPanel, "contentsView");
+                Assert.Equal("Section 2.1", tree.Nodes[0].Nodes[0].Text);
+                Assert.Same(tree.Nodes[2], tree.SelectedNode);
+                Press("BtnNextPage");
+                Assert.Same(tree.Nodes[3], tree.SelectedNode);
+                tabs.SelectedIndex = 0;
+                Assert.True(WaitFor(() => Find<FlowLayoutPanel>(Pdf.PDFDisplayPanel, "thumbPanel").Controls.Count == 4 && ThumbsSettled(), 20000));
+                Press("BtnThumbnail");
+            });
+        }
+
+        [Fact]
+        public void ThumbnailsRenderUnderCrossThreadChecksAndCloseWithTheBook()
+        {
+            // A debugger turns the check on; the worker must not touch a viewer from its own thread.
+            string path = Book();
+            UiThread.Run(() =>
+            {
+                System.Windows.Forms.Control.CheckForIllegalCrossThreadCalls = true;
+                try
+                {
+                    Open(path);
+                    Press("BtnThumbnail");
+                    FlowLayoutPanel thumbs = Find<FlowLayoutPanel>(Pdf.PDFDisplayPanel, "thumbPanel");
+                    Assert.True(WaitFor(() => thumbs.Controls.Count == 4 && ThumbsSettled(), 20000), "one thumbnail per page");
+                    List<ImageViewer> viewers = thumbs.Controls.Cast<ImageViewer>().ToList();
+                    Assert.True(WaitFor(() => viewers.All(v => v.Image != null && InkPixels(v.Image) > 5), 20000), "the thumbnails are rendered");
+                    Pump(300);
+                    Pdf.Stop();
+                    Assert.All(viewers, v => Assert.True(v.IsDisposed));
+                }
+                finally
+                {
+                    System.Windows.Forms.Control.CheckForIllegalCrossThreadCalls = false;
+                }
+            });
+        }
+
+        #endregion
     }
 }

@@ -19,10 +19,11 @@ namespace com.briveria.PDFDisplayPanel
         /// </summary>
         private static readonly ManualResetEvent manualEvent = new ManualResetEvent(false);
         private static bool NeedCheckingStack = false;
-        private static bool ThumbProcessing = false;
+        private static volatile bool ThumbProcessing = false;
         /// <summary>
         /// Every paint pushes its viewer here, so one viewer can sit on the stack many times. The
-        /// Isgetpageed check in CheckThumb skips the repeats.
+        /// Isgetpageed check in CheckThumb skips the repeats. Paints push on the UI thread and
+        /// the worker pops, each under a lock on the stack.
         /// </summary>
         private static readonly Stack<ImageViewer> stack = new Stack<ImageViewer>();
         private System.ComponentModel.IContainer components;
@@ -48,6 +49,11 @@ namespace com.briveria.PDFDisplayPanel
             if (disposing && (components != null))
             {
                 components.Dispose();
+            }
+            // Only a rendered thumbnail is the viewer's own; the default picture is shared.
+            if (disposing && Isgetpageed)
+            {
+                m_Image.Dispose();
             }
             base.Dispose(disposing);
         }
@@ -144,7 +150,11 @@ namespace com.briveria.PDFDisplayPanel
         {
             // Runs on the worker thread. Only CheckStack calls this, and only after seeing a
             // non-empty stack.
-            ImageViewer imageviewer = stack.Pop();
+            ImageViewer imageviewer;
+            lock (stack)
+            {
+                imageviewer = stack.Pop();
+            }
 
 
 
@@ -174,12 +184,16 @@ namespace com.briveria.PDFDisplayPanel
                 double time = xtime <= ytimes ? xtime : ytimes;
                 PicWidth = (int)(PicWidth * time);
                 PicHeight = (int)(PicHeight * time);
-                imageviewer.m_Image = new Bitmap(PicWidth, PicHeight);
-                Graphics gra = Graphics.FromImage(imageviewer.m_Image);
+                // Drawn in full before m_Image takes it, so a paint never uses a bitmap that the
+                // worker is still drawing into.
+                Bitmap thumb = new Bitmap(PicWidth, PicHeight);
+                Graphics gra = Graphics.FromImage(thumb);
                 gra.InterpolationMode = System.Drawing.Drawing2D.InterpolationMode.HighQualityBicubic;
 
           
                 gra.DrawImage(image, 0, 0, PicWidth, PicHeight);
+                gra.Dispose();
+                imageviewer.m_Image = thumb;
 
                 // Set only after m_Image holds the finished bitmap, so a repeated pop never
                 // renders the same page twice.
@@ -188,8 +202,8 @@ namespace com.briveria.PDFDisplayPanel
 
 
 
-
-                imageviewer.Invalidate();
+                // The repaint is posted to the viewer's UI thread.
+                imageviewer.BeginInvoke(new CheckMyThumb(imageviewer.Invalidate));
             }
 
 
@@ -281,10 +295,15 @@ namespace com.briveria.PDFDisplayPanel
                 if (stack.Count > 0)
                 {
                     // Checked after the stack count and before the pop. A pause therefore takes
-                    // effect between thumbnails, never in the middle of one.
+                    // effect between thumbnails, never in the middle of one. The event is checked
+                    // again once the flag is up: a pause that came between the wait and the flag
+                    // has returned, and this thumbnail waits for the resume.
                     manualEvent.WaitOne();
                     ThumbProcessing = true;
-                    CheckThumb();
+                    if (manualEvent.WaitOne(0))
+                    {
+                        CheckThumb();
+                    }
                 }
             }
             ThumbProcessing = false;
@@ -356,7 +375,10 @@ namespace com.briveria.PDFDisplayPanel
 
             // Every paint re-queues this viewer. Until it is rendered, each repaint gives the
             // worker another chance to pick it up.
-            stack.Push(this);
+            lock (stack)
+            {
+                stack.Push(this);
+            }
 
         }
 
@@ -417,7 +439,12 @@ namespace com.briveria.PDFDisplayPanel
                 if (dataBuffer != null)
                 {
                     ms = new MemoryStream(dataBuffer, 0, dataBuffer.Length);
-                    originalImage = Image.FromStream(ms);
+                    // A copy: an image read from a stream needs that stream open while it is
+                    // used, and the stream is closed below.
+                    using (Image streamed = Image.FromStream(ms))
+                    {
+                        originalImage = new Bitmap(streamed);
+                    }
 
 
                 }

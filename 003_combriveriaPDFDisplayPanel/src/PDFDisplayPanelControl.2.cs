@@ -144,7 +144,7 @@ namespace com.briveria.PDFDisplayPanel
                 // on.
                 displayPanel.Drawpanel.Size = new Size(1, 1);
 								panel.Controls.Add(displayPanel.Drawpanel);
-                displayPanel.Drawpanel.Location = MouseStartPoint;
+                displayPanel.Drawpanel.Location = e.Location;
                 displayPanel.Drawpanel.Visible = true;
                 MouseStartPoint = e.Location;
                 
@@ -507,8 +507,9 @@ namespace com.briveria.PDFDisplayPanel
         /// <summary>
         /// Finds the deepest node whose page (the Tag parsed as int) is at or before CurrentPage.
         /// For example, with children at pages 1, 5 and 9 and CurrentPage 7, it descends into the
-        /// page-5 child if that child has children, and otherwise stops there. A Tag that is not a
-        /// number throws FormatException.
+        /// page-5 child if that child has children, and otherwise stops there. With CurrentPage after
+        /// every child (say 12), the node itself is kept, and getNodeFromTag walks on from it to
+        /// the sibling that holds the page. A Tag that is not a number throws FormatException.
         /// </summary>
         private void getnode(TreeNode node)
         {
@@ -538,6 +539,7 @@ namespace com.briveria.PDFDisplayPanel
 					}
         		}
         	}
+        	node1 = node;
         }
         
         /// <summary>

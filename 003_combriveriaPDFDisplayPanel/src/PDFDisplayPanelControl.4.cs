@@ -42,8 +42,9 @@ namespace com.briveria.PDFDisplayPanel
             {
                 GetFitWidthRate(IsTwoPage);
                 var t = string.Format("{0:N2}", _FitOnePageWidthRate);
-                // This measures the left page at the plain fit-width rate. Its height decides
-                // below whether a vertical scrollbar will appear.
+                // This measures the left page at the plain fit-width rate. Its height, or in
+                // two-page mode the right page's (size1), decides below whether a vertical
+                // scrollbar will appear.
                 var size = getPreviewSize(page1, float.Parse(t));
                 Size size1 = new Size(0, 0);
                 if (IsTwoPage)
@@ -67,10 +68,10 @@ namespace com.briveria.PDFDisplayPanel
                         size1 = getPreviewSize(page2, float.Parse(twopageLRate));
                     }
                 }
-                // If the fitted page is taller than the panel, a vertical scrollbar will take
+                // If a fitted page is taller than the panel, a vertical scrollbar will take
                 // width away. The rates are then recomputed with that bar allowed for, and the
                 // two-page rates are refreshed afterwards for that reason.
-                if (size.Height > this.displayPanel.PDFpanel.Height)
+                if (size.Height > this.displayPanel.PDFpanel.Height || size1.Height > this.displayPanel.PDFpanel.Height)
                 {
                     GetFitWidthWithBar(IsTwoPage);
                 }
@@ -169,9 +170,10 @@ namespace com.briveria.PDFDisplayPanel
                     }
                 }
                 // The product is negative only when page1 is -1 and page2 is positive. That early
-                // return skips the final PauseThumb = false, so LockCount stays raised.
+                // return clears PauseThumb first, so LockCount stays balanced.
                 if (page1 * page2 < 0)
                 {
+                    PauseThumb = false;
                     return;
                 }
                 if (Isfullscreen)

@@ -173,8 +173,9 @@ namespace com.briveria.PDFDisplayPanel {
 					TreeNode nextnode = node1.NextNode;
 					TreeNode currentnode = getNodeFromTag(node1, nextnode, CurrentPage);
 					// If the node to select is already selected, AfterSelect is not raised, so
-					// updatepage stays true for the next reader click.
-					if (oldnode.Equals(currentnode)) {
+					// updatepage stays true for the next reader click. oldnode is null until a
+					// first node has been selected.
+					if (oldnode != null && oldnode.Equals(currentnode)) {
 						updatepage = true;
 					}
 					else {
@@ -384,6 +385,10 @@ namespace com.briveria.PDFDisplayPanel {
 				treeView1.Nodes.Clear();
 			}
 			this.displayPanel.splitContainer1.SplitterDistance = 0;
+			// Disposing a thumbnail also takes it out of the panel.
+			while (this.displayPanel.Thumbpanel.Controls.Count > 0) {
+				this.displayPanel.Thumbpanel.Controls[0].Dispose();
+			}
 			this.displayPanel.Thumbpanel.Controls.Clear();
 			thumboffset = THUMB_OFFSET;
 			this.displayPanel.pictureBox1.SizeMode = PictureBoxSizeMode.AutoSize;
@@ -647,6 +652,7 @@ namespace com.briveria.PDFDisplayPanel {
 				Messageform.result = false;
 				Messageform.ShowDialog();
 				bool isOK = Messageform.result;
+				Messageform.Dispose();
 				Messageform = null;
 				if (isOK) {
 					string pagenumber = "";
@@ -754,6 +760,8 @@ namespace com.briveria.PDFDisplayPanel {
 				for (int index = 0; index < currentpagenumber.Count; index++) {
 					IntPtr bufferP = EBookPlayer.LoadLinePosition(currentpagenumber[index]);
 					int linespositionsize = 5120;
+					// A page without lines leaves no entries of the page shown before.
+					(index == 0 ? Bookmark1 : Bookmark2).Clear();
 					if (bufferP != IntPtr.Zero) {
 						byte[] buffer = new byte[linespositionsize + 4];
 						Marshal.Copy(bufferP, buffer, 0, linespositionsize);

@@ -554,9 +554,10 @@ namespace com.briveria.PDFDisplayPanel
                 CurrentPage = StartPage;
                 totalPage = (int)EBookPlayer.GetTotalPageNumber();
                 SetDisplayPage(StartPage.ToString(), totalPage.ToString());
-                // The old page image is disposed before it is replaced, which assumes a page image
-                // already exists at this point.
-                this.displayPanel.DisplayImage.Dispose();
+                // The old page image, if any (none after Stop or at the first open), is disposed
+                // before it is replaced.
+                if (this.displayPanel.DisplayImage != null)
+                    this.displayPanel.DisplayImage.Dispose();
                 this.displayPanel.DisplayImage = GetPage(CurrentPage, 100);
             }
             catch (Exception ex)
@@ -900,8 +901,9 @@ namespace com.briveria.PDFDisplayPanel
             {
                 i = 4;
             }
-            else
+            else if (j == 0)
             {
+                // A rate between two steps (75%, 125%, 175%) falls to the step below it, index i.
                 i--;
             }
 
