@@ -903,7 +903,8 @@ namespace com.briveria.PDFDisplayPanel
             }
             else if (j == 0)
             {
-                // A rate between two steps (75%, 125%, 175%) falls to the step below it, index i.
+                // Only a rate on a step goes down an index; one between two steps (75%, 125%,
+                // 175%) keeps i, which is already the step below it.
                 i--;
             }
 
