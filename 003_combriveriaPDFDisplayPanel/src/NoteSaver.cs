@@ -85,10 +85,10 @@ namespace com.briveria.PDFDisplayPanel
                     if (System.IO.File.Exists(XMLPath))
                     {
                         XMLPath = string.Empty;
-                    }
-                    if (PDFDisplayPanelControl.log != null)
-                    {
-                        PDFDisplayPanelControl.log(ex);
+                        if (PDFDisplayPanelControl.log != null)
+                        {
+                            PDFDisplayPanelControl.log(ex);
+                        }
                     }
                 }
                 finally
