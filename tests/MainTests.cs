@@ -336,11 +336,11 @@ namespace Tests
             LogPrint.USERDEBUG = on;
         }
 
-        /// <summary>What Program.Main finds beside the exe: every panel's dll in library/.</summary>
-        static void PanelsFound()
+        /// <summary>What Program.Main finds beside the exe: every panel's dll in library/, or none.</summary>
+        static void PanelsFound(bool found = true)
         {
             foreach (string kind in new[] { "MOVIE", "PDF", "MUSIC", "EPUB", "FLASH" })
-                Program.GetField(kind).SetValue(null, true);
+                Program.GetField(kind).SetValue(null, found);
         }
 
         #endregion
@@ -394,8 +394,7 @@ namespace Tests
         {
             UiThread.Run(() =>
             {
-                foreach (string kind in new[] { "MOVIE", "PDF", "MUSIC", "EPUB", "FLASH" })
-                    Program.GetField(kind).SetValue(null, false);
+                PanelsFound(false);
                 string gvi = Path.Combine(dir, "film.gvi");
                 File.WriteAllText(gvi, "protected");
                 string[] files = { Pdf("book.pdf"), Epub("story.epub"), Swf("anim.swf"), gvi };

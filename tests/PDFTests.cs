@@ -281,6 +281,15 @@ namespace Tests
             return PDFpanel.Controls.OfType<NoteControl>().SingleOrDefault(n => n.Visible);
         }
 
+        /// <summary>A note as a user adds one: the Note button, a click on the page, the text, Confirm.</summary>
+        static void AddNote(int x, int y, string text)
+        {
+            Toolbar.BtnNote.PerformClick();
+            Raise(Page1, "OnMouseUp", M(MouseButtons.Left, x, y));
+            Editor().Notetb.Text = text;
+            Raise(Editor().ConfirmBt, "OnMouseUp", M(MouseButtons.Left, 2, 2));
+        }
+
         /// <summary>
         /// A small PDF: pages of Helvetica text lines (24 pt, 40 pt apart, from 72,720 down) on US-letter pages,
         /// with one outline entry per page when outline is set ("Chapter n"; from chapter 2 on with a child
@@ -371,10 +380,7 @@ namespace Tests
             UiThread.Run(() =>
             {
                 Open(path);
-                Toolbar.BtnNote.PerformClick();
-                Raise(Page1, "OnMouseUp", M(MouseButtons.Left, 150, 150));
-                Editor().Notetb.Text = "one, two, three";
-                Raise(Editor().ConfirmBt, "OnMouseUp", M(MouseButtons.Left, 2, 2));
+                AddNote(150, 150, "one, two, three");
                 Pdf.Stop();
                 Open(path);
                 Assert.Equal("one, two, three", ((Note)NoteIcons().Single().Tag).NoteContent.Text);
@@ -398,12 +404,7 @@ namespace Tests
             {
                 Open(path);
                 for (int i = 0; i < 4; i++)
-                {
-                    Toolbar.BtnNote.PerformClick();
-                    Raise(Page1, "OnMouseUp", M(MouseButtons.Left, 60 + 60 * i, 100));
-                    Editor().Notetb.Text = "note " + i;
-                    Raise(Editor().ConfirmBt, "OnMouseUp", M(MouseButtons.Left, 2, 2));
-                }
+                    AddNote(60 + 60 * i, 100, "note " + i);
                 List<Note> notes = NoteIcons().Select(p => (Note)p.Tag).OrderBy(n => (int)n.Tag).ToList();
                 // The editor is open on the last note while two notes are deleted from their icons ...
                 Raise(notes[3].Notebmp, "OnMouseEnter", EventArgs.Empty);
@@ -631,10 +632,7 @@ namespace Tests
             UiThread.Run(() =>
             {
                 Open(path);
-                Toolbar.BtnNote.PerformClick();
-                Raise(Page1, "OnMouseUp", M(MouseButtons.Left, 150, 150));
-                Editor().Notetb.Text = "first words";
-                Raise(Editor().ConfirmBt, "OnMouseUp", M(MouseButtons.Left, 2, 2));
+                AddNote(150, 150, "first words");
                 Assert.Null(Editor());
                 PictureBox icon = NoteIcons().Single();
                 Note note = (Note)icon.Tag;
