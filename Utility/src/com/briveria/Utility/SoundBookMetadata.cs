@@ -22,13 +22,11 @@ namespace com.briveria.Utility
         {
             // Null when no resource with this exact manifest name is embedded; callers must check
             // before reading the stream.
-            System.IO.Stream _sound = Assembly.GetExecutingAssembly().GetManifestResourceStream("com.briveria.Utility.Provence - Rosee Du Matin.wav");
-            return _sound;
+            return Assembly.GetExecutingAssembly().GetManifestResourceStream("com.briveria.Utility.Provence - Rosee Du Matin.wav");
         }
         public static System.IO.Stream GetFlipSound()
         {
-            System.IO.Stream _sound = Assembly.GetExecutingAssembly().GetManifestResourceStream("com.briveria.Utility.page_flip_1.wav");
-            return _sound;
+            return Assembly.GetExecutingAssembly().GetManifestResourceStream("com.briveria.Utility.page_flip_1.wav");
         }
         /// <summary>
         /// Creates one shared player on first call and reuses it, so later calls only clear the
