@@ -41,7 +41,7 @@ namespace com.briveria.Utility
         /// <summary>
         /// The constructor sets this; it decides whether OnPaint draws the hint icon.
         /// </summary>
-        private bool paintSD;
+        private bool paintHintIcon;
 
         #endregion
 
@@ -160,7 +160,7 @@ namespace com.briveria.Utility
         /// </summary>
         public updateform(Form _mainform, string warning, string title)
         {
-            paintSD = false;
+            paintHintIcon = false;
 
             InitializeComponent();
            
@@ -176,7 +176,7 @@ namespace com.briveria.Utility
 
         public updateform(Form _mainform, string warning,string Hint1, string title)
         {
-            paintSD = true;
+            paintHintIcon = true;
 
             InitializeComponent();
             
@@ -191,11 +191,11 @@ namespace com.briveria.Utility
             string ss = WordWrap(Hint1, temptb.Width);
             temptb.Text = ss;
 
-            // The hidden text box is used only to find where the first double quote falls; ww is
+            // The hidden text box is used only to find where the first double quote falls; quoteIndex is
             // -1 when there is none, and pt then stays empty.
-            int ww = temptb.Text.IndexOf('"');
-            if (ww >= 0)
-                pt = temptb.GetPositionFromCharIndex(ww);
+            int quoteIndex = temptb.Text.IndexOf('"');
+            if (quoteIndex >= 0)
+                pt = temptb.GetPositionFromCharIndex(quoteIndex);
             
             this.hintlb.Text = ss;
             // The visible hint label shows the wrapped text.
@@ -217,7 +217,7 @@ namespace com.briveria.Utility
 
         protected override void OnPaint(PaintEventArgs e)
         {
-            if (paintSD)
+            if (paintHintIcon)
             {
                 Image img = Properties.Resources.hinticon;
                 // pt is relative to the text box, so its location is added. A quote at (0,0) in
