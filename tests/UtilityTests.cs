@@ -13,7 +13,7 @@ using static Tests.UiThread;
 namespace Tests
 {
     /// <summary>
-    /// The utility library (007) driven as the panels and Mainform drive it: its dialogs shown with
+    /// The utility library driven as the panels and Mainform drive it: its dialogs shown with
     /// ShowDialog and answered through their own buttons, the note editor, the track bar under the
     /// mouse and the background sound.
     /// </summary>
