@@ -659,19 +659,19 @@ namespace Presenter
                         // Music is grouped by album name with a case-sensitive match. The first
                         // file of an album creates the entry and loads the cover. Later files are
                         // only appended to that entry's song list.
-                        bool ReadDataHaven = true;
+                        bool isNewAlbum = true;
 
                         foreach (Data.Mylistfile item in musicarray)
                         {
                             if (item.albumname.Equals(albumname))
                             {
-                                ReadDataHaven = false;
+                                isNewAlbum = false;
                                 item.songlist.Add(filesInfo[i].FullName);
                                 break;
                             }
                         }
 
-                        if (ReadDataHaven)
+                        if (isNewAlbum)
                         {
                             System.Drawing.Image cover = getCoverPic(filesInfo[i].FullName, GauType, SA.COVER_TYPE.ALBUM_COVER);
                             Data.Mylistfile myfile = new Data.Mylistfile(albumname, filesInfo[i].FullName, new Bitmap(cover) { Tag = cover.Tag }, filesInfo[i].Name, GauType, (string)cover.Tag);
@@ -691,19 +691,19 @@ namespace Presenter
                             albumname = UNKNOWN;
                         }
 
-                        bool ReadDataHaven = true;
+                        bool isNewAlbum = true;
 
                         foreach (Data.Mylistfile item in musicarray)
                         {
                             if (item.albumname.Equals(albumname))
                             {
-                                ReadDataHaven = false;
+                                isNewAlbum = false;
                                 item.songlist.Add(filesInfo[i].FullName);
                                 break;
                             }
                         }
 
-                        if (ReadDataHaven)
+                        if (isNewAlbum)
                         {
                             var cover = com.briveria.player.Tools.GetMP3Cover(filesInfo[i].FullName);
 
@@ -1145,10 +1145,10 @@ namespace Presenter
             return list;
         }
 
-        public List<Data.Mylistfile> temprarray(ArrayList slary)
+        public List<Data.Mylistfile> temprarray(ArrayList selectarray)
         {
             List<Data.Mylistfile> list = new List<Data.Mylistfile>();
-            foreach (string item in slary)
+            foreach (string item in selectarray)
             {
                 foreach (Data.Mylistfile file in Tempmatch)
                 {

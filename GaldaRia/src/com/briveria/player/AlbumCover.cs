@@ -120,32 +120,32 @@ namespace com.briveria.player
             }
             // Each resource property returns a new image, so the two drawn here are disposed after
             // drawing.
-            Image fartImage = null;
-            Rectangle fart = new Rectangle(20, 0, 33, 16);
+            Image typeImage = null;
+            Rectangle typeRect = new Rectangle(20, 0, 33, 16);
 
             if(ext.Equals(".pdf")||ext.Equals(".geb"))
             {
-                fartImage = Resources.pdf;
+                typeImage = Resources.pdf;
             }
             else if( ext.Equals(".gvi")||ext.Equals(".avi"))
             {
-                fartImage = Resources.movie;
+                typeImage = Resources.movie;
             }
             else if(ext.Equals(".epub")||ext.Equals(".gep"))
             {
-                fartImage = Resources.epub;
+                typeImage = Resources.epub;
             }
             else if(ext.Equals(".gau")|| ext.Equals(".mp3"))
             {
-                fartImage = Resources.music;
+                typeImage = Resources.music;
             }
             else if(ext.Equals(".swf")||ext.Equals(".gfl"))
             {
-                fartImage = Resources.flash;
+                typeImage = Resources.flash;
             }
             else
             {
-                fartImage = Resources.pdf;
+                typeImage = Resources.pdf;
             }
 
             Image albumimage = myfile.bitmap;
@@ -154,30 +154,30 @@ namespace com.briveria.player
             // Each scale factor is the image size over the box size, cut to 4 decimals by integer
             // division. Example: a 300x200 image gives 1.4925 and 2.7027. The larger factor wins,
             // giving 111x74 so both sides fit 111x134 with aspect kept.
-            double maxOK = albumimage.Height * cutrate / Album_height * 0.0001;
-            double maxOK2 = albumimage.Width * cutrate / Album_width * 0.0001;
-            double theOK;
-            if (maxOK > maxOK2)
+            double heightRatio = albumimage.Height * cutrate / Album_height * 0.0001;
+            double widthRatio = albumimage.Width * cutrate / Album_width * 0.0001;
+            double ratio;
+            if (heightRatio > widthRatio)
             {
-                theOK = maxOK;
+                ratio = heightRatio;
             }
             else
             {
-                theOK = maxOK2;
+                ratio = widthRatio;
             }
-            double albumimage_width = (double)((double)albumimage.Width / (double)theOK);
-            double albumimage_height = (double)((double)albumimage.Height / (double)theOK);
+            double albumimage_width = (double)((double)albumimage.Width / (double)ratio);
+            double albumimage_height = (double)((double)albumimage.Height / (double)ratio);
             // Centred in the 111 px column that starts at x=20, with the bottom at y=152. Example:
             // width 74 gives x=38.
             Rectangle albumRec = new Rectangle((20 + (Album_width - (int)albumimage_width) / 2), (152 - (int)albumimage_height), (int)albumimage_width, (int)albumimage_height);
             Image btype = Resources.btype;
             Rectangle btyperec = new Rectangle(0, 137, 150, 30);
             e.Graphics.SmoothingMode = SmoothingMode.AntiAlias;
-            e.Graphics.DrawImage(fartImage, fart);
+            e.Graphics.DrawImage(typeImage, typeRect);
             e.Graphics.DrawImage(albumimage, albumRec);
             // Drawn last, so this strip (y 137 to 167) covers the lowest 15 px of the cover.
             e.Graphics.DrawImage(btype, btyperec);
-            fartImage.Dispose();
+            typeImage.Dispose();
             btype.Dispose();
 
         }

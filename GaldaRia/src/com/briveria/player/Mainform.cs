@@ -420,14 +420,14 @@ namespace com.briveria.player
             MediaDisplayPanel.Controls.Clear();
             if (inblue == true)
             {
-                string blueback = currentPlayingFilePath;
+                string bookPath = currentPlayingFilePath;
                 if (currentPlayingFilePath != null && !currentPlayingFilePath.EndsWith(geb)) {
                     // When the item played from the sound-book panel was not the .geb book, this
                     // builds its .geb sibling. Example: "a.gvi" becomes "a.geb". If that book has
                     // gone from the card, the panel is closed instead of shown again.
-                    blueback = currentPlayingFilePath.Substring(0, currentPlayingFilePath.LastIndexOf(".")) + geb;
+                    bookPath = currentPlayingFilePath.Substring(0, currentPlayingFilePath.LastIndexOf(".")) + geb;
                 }
-                if (blueback != null &&!System.IO.File.Exists(blueback)) {
+                if (bookPath != null &&!System.IO.File.Exists(bookPath)) {
                     Blueback_Click(null, null);
                 }else if (!hasmedia)
                 {
@@ -1257,20 +1257,20 @@ namespace com.briveria.player
         {
             if (e.Button == MouseButtons.Left)
             {
-                TextBox pt = (TextBox)sender;
+                TextBox textbox = (TextBox)sender;
                 // Records the drag source index in currentfileList for the drop handlers. The
                 // value is -1 if the item is not listed.
                 sourceidx = currentfileList.IndexOf((sender as TextBox).Tag as Data.Mylistfile); ;
-                DoDragDrop(pt.Tag, DragDropEffects.Move);
+                DoDragDrop(textbox.Tag, DragDropEffects.Move);
             }
         }
         private void albumpic_MouseMove(object sender, MouseEventArgs e)
         {
             if (e.Button == MouseButtons.Left)
             {
-                Control pt = (Control)sender;
+                Control control = (Control)sender;
                 sourceidx = currentfileList.IndexOf((sender as Control).Tag as Data.Mylistfile); ;
-                DoDragDrop(pt.Tag, DragDropEffects.Move);
+                DoDragDrop(control.Tag, DragDropEffects.Move);
             }
         }
 
@@ -2339,21 +2339,21 @@ namespace com.briveria.player
             var file = (Mylistfile)((sender as Control).Parent.Tag);
             // The confirmation names an album or folder by its album name, and a file by its name
             // without the last extension.
-            string type = " ";
+            string displayName = " ";
             if (file.type.Equals(Mp3Type) || file.type.Equals(GauType))
             {
-                type = file.albumname;
+                displayName = file.albumname;
             }
             else if (string.IsNullOrEmpty(file.filepath)) {
-                type = file.albumname;
+                displayName = file.albumname;
             }
             else 
             {
-                type = file.name.Substring(0, file.name.LastIndexOf('.'));     
+                displayName = file.name.Substring(0, file.name.LastIndexOf('.'));     
             }
             if (Messageform == null)
             {
-                Messageform = new MessageForm(string.Format(getString("POPUP_DELETE_FILE"), type), MessageForm.MessageIcon.Delete, this.Icon);
+                Messageform = new MessageForm(string.Format(getString("POPUP_DELETE_FILE"), displayName), MessageForm.MessageIcon.Delete, this.Icon);
                 Messageform.Owner = this;
             }
             Messageform.Location = new Point(this.Location.X + ((this.Width - (Messageform).Width) / 2), this.Location.Y + (this.Height - (Messageform).Height) / 2);
@@ -2553,7 +2553,7 @@ namespace com.briveria.player
         /// </summary>
         private void Blueback_Click(object sender, EventArgs e)
         {
-            string onlineurl = currentPlayingFilePath;
+            string playedPath = currentPlayingFilePath;
             currentPlayingFilePath = catchMedia.filepath;
             inblue = false;
             this.bluepanel.Visible = false;
@@ -2577,7 +2577,7 @@ namespace com.briveria.player
             }
             // The book's path finds the book among the covers; the played item's path is put back
             // for the checks that follow in BackToMain.
-            currentPlayingFilePath = onlineurl;
+            currentPlayingFilePath = playedPath;
             if (MusicPlayingTimer != null)
                 MusicPlayingTimer.Enabled = false;
         }

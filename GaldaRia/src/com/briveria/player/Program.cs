@@ -98,11 +98,11 @@ namespace com.briveria.player
                     // "##BriveRiaHandle&&" marker. If the marker is missing, IndexOf returns -1
                     // and Substring throws, which ends the forwarding quietly.
                     string handle = GetData.Substring(0, GetData.IndexOf("##BriveRiaHandle&&"));
-                    string test = arguments[i]+"##BriveRia&&";
+                    string message = arguments[i]+"##BriveRia&&";
                     // Overwrites the start of the mapping with the path and a "##BriveRia&&"
                     // terminator. Copying counts UTF-16 characters, and the mapping holds 1024
                     // bytes, so a longer path overruns it.
-                    Marshal.Copy(test.ToCharArray(), 0, ShareMemory.mapAddress, test.Length);
+                    Marshal.Copy(message.ToCharArray(), 0, ShareMemory.mapAddress, message.Length);
                     // Sent, not posted: the running copy reads the path and writes its handle back
                     // before the next argument rewrites the same memory.
                     SendMessage(int.Parse(handle), WindowHandler.WM_MYDATA, 0, null);

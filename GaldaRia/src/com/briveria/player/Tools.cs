@@ -98,12 +98,12 @@ namespace com.briveria.player
         private static String TrimString(string str)
         {
             // Removes each NUL followed by T, C or A. Other NUL characters are left in place.
-            String[] z = { "\0T", "\0C", "\0A" };
+            String[] markers = { "\0T", "\0C", "\0A" };
 
-            foreach (String y in z)
+            foreach (String marker in markers)
             {
 
-                str = str.Replace(y, "");
+                str = str.Replace(marker, "");
             }
             return str;
         }
