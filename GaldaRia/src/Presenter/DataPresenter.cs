@@ -648,7 +648,7 @@ namespace Presenter
                         string albumname = "";
                         if (metaData != null)
                         {
-                            albumname = metaData[3] as string;
+                            albumname = metaData[3];
                         }
                         // A missing album tag groups the file under "Unknown".
                         if (albumname == null)
@@ -774,11 +774,11 @@ namespace Presenter
                     {
                         if (type.Equals(DataPresenter.MovieType))
                         { 
-                            item.fileslist[index - 1] = new Data.Mylistfile(filesInfo[_i].FullName, (Bitmap)null, filesInfo[_i].Name, type, null, _filename, IsNeedPin, albumname);
+                            item.fileslist[index - 1] = new Data.Mylistfile(filesInfo[_i].FullName, null, filesInfo[_i].Name, type, null, _filename, IsNeedPin, albumname);
                         }
                         else if (type.Equals(DataPresenter.GebType) || type.Equals(DataPresenter.GflType))
                         {
-                            item.fileslist[index - 1] = new Data.Mylistfile(filesInfo[_i].FullName, (Bitmap)null, filesInfo[_i].Name, type, null, _filename, albumname);
+                            item.fileslist[index - 1] = new Data.Mylistfile(filesInfo[_i].FullName, null, filesInfo[_i].Name, type, null, _filename, albumname);
                         }
                     }
                     else
@@ -802,11 +802,11 @@ namespace Presenter
 
                 if (type.Equals(DataPresenter.MovieType))
                 { 
-                    myfile.fileslist[index - 1] = new Data.Mylistfile(filesInfo[_i].FullName, (Bitmap)null, filesInfo[_i].Name, type, null, _filename, IsNeedPin, albumname);
+                    myfile.fileslist[index - 1] = new Data.Mylistfile(filesInfo[_i].FullName, null, filesInfo[_i].Name, type, null, _filename, IsNeedPin, albumname);
                 }
                 else if (type.Equals(DataPresenter.GebType) || type.Equals(DataPresenter.GepType) || type.Equals(DataPresenter.GflType))
                 {
-                    myfile.fileslist[index - 1] = new Data.Mylistfile(filesInfo[_i].FullName, (Bitmap)null, filesInfo[_i].Name, type, null, _filename, albumname);
+                    myfile.fileslist[index - 1] = new Data.Mylistfile(filesInfo[_i].FullName, null, filesInfo[_i].Name, type, null, _filename, albumname);
                 }
                 
                 matchFiles.Add(myfile);
@@ -1260,8 +1260,8 @@ namespace Presenter
             }
             else
             {
-                Bitmap tempbitmap = com.briveria.player.Properties.Resources.allmedia as Bitmap;
-                string album = ALLMedia as string;
+                Bitmap tempbitmap = com.briveria.player.Properties.Resources.allmedia;
+                string album = ALLMedia;
 
                 Allmedia = new Data.Mylistfile(album, new Bitmap(tempbitmap) { Tag = tempbitmap.Tag }, DataPresenter.GauType, (string)tempbitmap.Tag);
 
@@ -1430,7 +1430,7 @@ namespace Presenter
             // the shared instance.
             if (defultImg == null)
             {
-                Image img = com.briveria.player.Properties.Resources.defaultPic as Bitmap;
+                Image img = com.briveria.player.Properties.Resources.defaultPic;
                 defultImg = fitsize(img);
                 img.Dispose();
             }

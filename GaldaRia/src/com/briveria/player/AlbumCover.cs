@@ -165,8 +165,8 @@ namespace com.briveria.player
             {
                 ratio = widthRatio;
             }
-            double albumimage_width = (double)((double)albumimage.Width / (double)ratio);
-            double albumimage_height = (double)((double)albumimage.Height / (double)ratio);
+            double albumimage_width = albumimage.Width / ratio;
+            double albumimage_height = albumimage.Height / ratio;
             // Centred in the 111 px column that starts at x=20, with the bottom at y=152. Example:
             // width 74 gives x=38.
             Rectangle albumRec = new Rectangle((20 + (Album_width - (int)albumimage_width) / 2), (152 - (int)albumimage_height), (int)albumimage_width, (int)albumimage_height);

@@ -890,7 +890,7 @@ namespace com.briveria.player
                 if (IsSoundBook && inblue == false)
                 {
                     Image image = SA.GetPicMetaDataWithContainerIndex(filepath, 9);
-                    ShowBluePanel((Data.Mylistfile)((sender as Control).Tag as Mylistfile), image, soundBookMeta);
+                    ShowBluePanel((sender as Control).Tag as Mylistfile, image, soundBookMeta);
                     this.Cursor = Cursors.Default;
                 }
                 else if ((File.Exists(filepath) || checkSoundBookExist(filepath)))
@@ -1614,7 +1614,7 @@ namespace com.briveria.player
             FontsStyle = presenter.GetFontsStyle();
             FontColor = presenter.GetFontColor();
             FontbackColor = presenter.GetFontbackcolor();
-            MovieVolume = (int)presenter.GetMovieVolume();
+            MovieVolume = presenter.GetMovieVolume();
             this.SoundbookBgplaying = presenter.GetPdfBgplaying();
             epubmusicplaying = presenter.GetEpubBgplaying();
             int w = SystemInformation.VerticalScrollBarWidth;
@@ -2321,7 +2321,7 @@ namespace com.briveria.player
         {
             foreach (AlbumCover control in fileFlowlayout.Controls)
             {
-                if (((Data.Mylistfile)(control as Control).Tag).albumname == null || !((Data.Mylistfile)(control as Control).Tag).albumname.Equals(ALLMedia))
+                if (((Data.Mylistfile)control.Tag).albumname == null || !((Data.Mylistfile)control.Tag).albumname.Equals(ALLMedia))
                     control.DeleteBtn.Visible = IsDelete;
             }
         }
