@@ -79,9 +79,7 @@ namespace Data
                 using (MemoryStream stream = new MemoryStream())
                 {
                     BinaryFormatter bin = new BinaryFormatter();
-                    List<Mylistfile> writefiles = _currentfilearray;
-
-                    bin.Serialize(stream, writefiles);
+                    bin.Serialize(stream, _currentfilearray);
                     File.WriteAllBytes(DATA_BIN_PATH, stream.ToArray());
                 }
             }
@@ -179,8 +177,7 @@ namespace Data
         /// <returns></returns>
         public System.Drawing.Size GetFormsize()
         {
-            System.Drawing.Size Userset = com.briveria.player.Properties.Settings.Default.FormSize;
-            return Userset;
+            return com.briveria.player.Properties.Settings.Default.FormSize;
         }
 
         /// <summary>
@@ -189,8 +186,7 @@ namespace Data
         /// <returns></returns>
         public System.Drawing.Size GetformbeforeLarge()
         {
-            System.Drawing.Size Userset = com.briveria.player.Properties.Settings.Default.formbeforeLarge;
-            return Userset;
+            return com.briveria.player.Properties.Settings.Default.formbeforeLarge;
         }
 
 
@@ -200,68 +196,57 @@ namespace Data
         /// <returns></returns>
         public System.Drawing.Point GetFormPosition()
         {
-            System.Drawing.Point Userset = com.briveria.player.Properties.Settings.Default.FormPosition;
-            return Userset;
+            return com.briveria.player.Properties.Settings.Default.FormPosition;
         }
 
         public bool GetMusicRandom()
         {
-            bool Userset = com.briveria.player.Properties.Settings.Default.isRandom;
-            return Userset;
+            return com.briveria.player.Properties.Settings.Default.isRandom;
         }
 
         public int GetMusicLoopmode()
         {
-            int Userset = com.briveria.player.Properties.Settings.Default.Loopmode;
-            return Userset;
+            return com.briveria.player.Properties.Settings.Default.Loopmode;
         }
 
         public int GetMusicVolume()
         {
-            int Userset = com.briveria.player.Properties.Settings.Default.Volume;
-            return Userset;
+            return com.briveria.player.Properties.Settings.Default.Volume;
         }
 
         public int GetFontsSize()
         {
-            int Userset = com.briveria.player.Properties.Settings.Default.Fontsize;
-            return Userset;
+            return com.briveria.player.Properties.Settings.Default.Fontsize;
         }
 
         public string GetFontsStyle()
         {
-            string Userset = com.briveria.player.Properties.Settings.Default.FontStyle;
-            return Userset;
+            return com.briveria.player.Properties.Settings.Default.FontStyle;
         }
 
         public System.Drawing.Color GetFontColor()
         {
-            System.Drawing.Color Userset = com.briveria.player.Properties.Settings.Default.FontColor;
-            return Userset;
+            return com.briveria.player.Properties.Settings.Default.FontColor;
         }
 
         public System.Drawing.Color GetFontbackColor()
         {
-            System.Drawing.Color Userset = com.briveria.player.Properties.Settings.Default.FontbackColor;
-            return Userset;
+            return com.briveria.player.Properties.Settings.Default.FontbackColor;
         }
 
         public int GetMovieVolume()
         {
-            int Userset = com.briveria.player.Properties.Settings.Default.MovieVolume;
-            return Userset;
+            return com.briveria.player.Properties.Settings.Default.MovieVolume;
         }
 
         public bool GetPdfBgplaying()
         {
-            bool Userset = com.briveria.player.Properties.Settings.Default.PdfBgplaying;
-            return Userset;
+            return com.briveria.player.Properties.Settings.Default.PdfBgplaying;
         }
 
         public bool GetEpubBgplaying()
         {
-            bool Userset = com.briveria.player.Properties.Settings.Default.EpubBgplaying;
-            return Userset;
+            return com.briveria.player.Properties.Settings.Default.EpubBgplaying;
         }
         /// <summary>
         /// 移除檔案

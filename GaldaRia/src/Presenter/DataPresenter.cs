@@ -458,8 +458,7 @@ namespace Presenter
 
         private void LoadingPic_ProgressChanged(object sender, ProgressChangedEventArgs e)
         {
-            Data.Mylistfile myfile = (Data.Mylistfile)e.UserState;
-            ViewList.Loadfiles = myfile;
+            ViewList.Loadfiles = (Data.Mylistfile)e.UserState;
         }
 
         private void LoadingPic_DoWork(object sender, DoWorkEventArgs e)
@@ -853,8 +852,7 @@ namespace Presenter
 
         private void SubBW_ProgressChanged(object sender, ProgressChangedEventArgs e)
         {
-            Data.Mylistfile myfile = (Data.Mylistfile)e.UserState;
-            ViewList.LoadSubfiles = myfile;
+            ViewList.LoadSubfiles = (Data.Mylistfile)e.UserState;
         }
 
         private void SubBW_DoWork(object sender, DoWorkEventArgs e)
@@ -1261,9 +1259,7 @@ namespace Presenter
             else
             {
                 Bitmap tempbitmap = com.briveria.player.Properties.Resources.allmedia;
-                string album = ALLMedia;
-
-                Allmedia = new Data.Mylistfile(album, new Bitmap(tempbitmap) { Tag = tempbitmap.Tag }, DataPresenter.GauType, (string)tempbitmap.Tag);
+                Allmedia = new Data.Mylistfile(ALLMedia, new Bitmap(tempbitmap) { Tag = tempbitmap.Tag }, DataPresenter.GauType, (string)tempbitmap.Tag);
 
                 foreach (Data.Mylistfile file in media)
                 {

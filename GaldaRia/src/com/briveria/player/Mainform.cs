@@ -1853,8 +1853,7 @@ namespace com.briveria.player
                 {
                     return;
                 }
-                Data.Mylistfile filelist = value;
-                SetFile(filelist,false);
+                SetFile(value,false);
             }
         }
         /// <summary>
@@ -1873,8 +1872,7 @@ namespace com.briveria.player
                 {
                     return;
                 }
-                Data.Mylistfile filelist = value;
-                SetFile(filelist, true);
+                SetFile(value, true);
             }
         }
         public bool SubLoading
