@@ -509,10 +509,10 @@ namespace Presenter
                                 // For these formats the metadata fields used are slot 0 for the
                                 // display name, slot 3 for the album, slot 6 for this part's
                                 // position and slot 7 for the part count.
-                                FileName = Metadata[0];
-                                albumname = Metadata[3];
-                                indecestring = Metadata[6];
-                                totalstring = Metadata[7];
+                                FileName = Metadata[(int)SA.METADATA.GVI_TITLE];
+                                albumname = Metadata[(int)SA.METADATA.GVI_ALBUM];
+                                indecestring = Metadata[(int)SA.METADATA.GVI_INDEX];
+                                totalstring = Metadata[(int)SA.METADATA.GVI_TOTAL];
                             }
 
                             // A count of zero means a standalone file. When Metadata is null
@@ -600,10 +600,10 @@ namespace Presenter
                         {
                             if (Metadata != null)
                             {
-                                FileName = Metadata[0];
-                                albumname = Metadata[3];
-                                indecestring = Metadata[6];
-                                totalstring = Metadata[7];
+                                FileName = Metadata[(int)SA.METADATA.GEB_TITLE];
+                                albumname = Metadata[(int)SA.METADATA.GEB_ALBUM];
+                                indecestring = Metadata[(int)SA.METADATA.GEB_INDEX];
+                                totalstring = Metadata[(int)SA.METADATA.GEB_TOTAL];
                             }
 
                             if (int.Parse(totalstring) == 0)
@@ -647,7 +647,7 @@ namespace Presenter
                         string albumname = "";
                         if (metaData != null)
                         {
-                            albumname = metaData[3];
+                            albumname = metaData[(int)SA.METADATA.GAU_ALBUM];
                         }
                         // A missing album tag groups the file under "Unknown".
                         if (albumname == null)

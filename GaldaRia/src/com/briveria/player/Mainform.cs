@@ -2465,8 +2465,7 @@ namespace com.briveria.player
         }
 
         /// <summary>
-        /// States 4 and 5 (Stopped, Error, as in PlayState) start playback. State 1 (Playing) stops
-        /// it. Any other state is ignored.
+        /// Stopped and Error start playback. Playing stops it. Any other state is ignored.
         /// </summary>
         private void musicbt_Click(object sender, EventArgs e)
         {
@@ -2474,14 +2473,14 @@ namespace com.briveria.player
             if (checkSoundBookExist(bookpath))
             {
                 int state = SoundbookLauncher.GetplayerState();
-                if (state == 4 || state == 5)
+                if (state == (int)PlayState.Stopped || state == (int)PlayState.Error)
                 {
                     SA.SetContainerIndex(Mp3containerindex);
                     SoundbookLauncher.Play(bookpath, handlepanel, this.Size);
                     musicbt.Image = Properties.Resources.bookcover_music_play_ico_2;
                     StartMusicUI();
                 }
-                else if (state == 1)
+                else if (state == (int)PlayState.Playing)
                 {
                     MusicStop();
                 }
@@ -2560,7 +2559,7 @@ namespace com.briveria.player
             SA.ResetSoundBook();
             IsSoundBook = false;
             int state = SoundbookLauncher.GetplayerState();
-            if (state == 1)
+            if (state == (int)PlayState.Playing)
             {
                 MusicStop();
             }            
@@ -2586,7 +2585,7 @@ namespace com.briveria.player
         private void Checkmusicstate()
         {
             int state = SoundbookLauncher.GetplayerState();
-            if (state == 1 || state == 2)
+            if (state == (int)PlayState.Playing || state == (int)PlayState.Paused)
             {
                 MusicStop();
                 Thread.Sleep(700);
