@@ -27,7 +27,7 @@ using MovieControl = com.briveria.MovieDisplayPanel.IDisplayControl;
 namespace Tests
 {
     /// <summary>
-    /// The main program (006) driven as a user drives it: a saved library (data.bin written with the program's
+    /// The main program (GaldaRia) driven as a user drives it: a saved library (data.bin written with the program's
     /// own Datainfo where the program keeps it), the Mainform shown on the tests' one UI thread, its covers and
     /// buttons clicked, its modal questions answered by a timer. The card check stays refused, so every run starts behind it.
     /// </summary>
