@@ -458,8 +458,7 @@ namespace Presenter
 
         private void LoadingPic_ProgressChanged(object sender, ProgressChangedEventArgs e)
         {
-            Data.Mylistfile myfile = (Data.Mylistfile)e.UserState;
-            ViewList.Loadfiles = myfile;
+            ViewList.Loadfiles = (Data.Mylistfile)e.UserState;
         }
 
         private void LoadingPic_DoWork(object sender, DoWorkEventArgs e)
@@ -510,10 +509,10 @@ namespace Presenter
                                 // For these formats the metadata fields used are slot 0 for the
                                 // display name, slot 3 for the album, slot 6 for this part's
                                 // position and slot 7 for the part count.
-                                FileName = Metadata[0];
-                                albumname = Metadata[3];
-                                indecestring = Metadata[6];
-                                totalstring = Metadata[7];
+                                FileName = Metadata[(int)SA.METADATA.GVI_TITLE];
+                                albumname = Metadata[(int)SA.METADATA.GVI_ALBUM];
+                                indecestring = Metadata[(int)SA.METADATA.GVI_INDEX];
+                                totalstring = Metadata[(int)SA.METADATA.GVI_TOTAL];
                             }
 
                             // A count of zero means a standalone file. When Metadata is null
@@ -601,10 +600,10 @@ namespace Presenter
                         {
                             if (Metadata != null)
                             {
-                                FileName = Metadata[0];
-                                albumname = Metadata[3];
-                                indecestring = Metadata[6];
-                                totalstring = Metadata[7];
+                                FileName = Metadata[(int)SA.METADATA.GEB_TITLE];
+                                albumname = Metadata[(int)SA.METADATA.GEB_ALBUM];
+                                indecestring = Metadata[(int)SA.METADATA.GEB_INDEX];
+                                totalstring = Metadata[(int)SA.METADATA.GEB_TOTAL];
                             }
 
                             if (int.Parse(totalstring) == 0)
@@ -648,7 +647,7 @@ namespace Presenter
                         string albumname = "";
                         if (metaData != null)
                         {
-                            albumname = metaData[3] as string;
+                            albumname = metaData[(int)SA.METADATA.GAU_ALBUM];
                         }
                         // A missing album tag groups the file under "Unknown".
                         if (albumname == null)
@@ -659,19 +658,19 @@ namespace Presenter
                         // Music is grouped by album name with a case-sensitive match. The first
                         // file of an album creates the entry and loads the cover. Later files are
                         // only appended to that entry's song list.
-                        bool ReadDataHaven = true;
+                        bool isNewAlbum = true;
 
                         foreach (Data.Mylistfile item in musicarray)
                         {
                             if (item.albumname.Equals(albumname))
                             {
-                                ReadDataHaven = false;
+                                isNewAlbum = false;
                                 item.songlist.Add(filesInfo[i].FullName);
                                 break;
                             }
                         }
 
-                        if (ReadDataHaven)
+                        if (isNewAlbum)
                         {
                             System.Drawing.Image cover = getCoverPic(filesInfo[i].FullName, GauType, SA.COVER_TYPE.ALBUM_COVER);
                             Data.Mylistfile myfile = new Data.Mylistfile(albumname, filesInfo[i].FullName, new Bitmap(cover) { Tag = cover.Tag }, filesInfo[i].Name, GauType, (string)cover.Tag);
@@ -691,19 +690,19 @@ namespace Presenter
                             albumname = UNKNOWN;
                         }
 
-                        bool ReadDataHaven = true;
+                        bool isNewAlbum = true;
 
                         foreach (Data.Mylistfile item in musicarray)
                         {
                             if (item.albumname.Equals(albumname))
                             {
-                                ReadDataHaven = false;
+                                isNewAlbum = false;
                                 item.songlist.Add(filesInfo[i].FullName);
                                 break;
                             }
                         }
 
-                        if (ReadDataHaven)
+                        if (isNewAlbum)
                         {
                             var cover = com.briveria.player.Tools.GetMP3Cover(filesInfo[i].FullName);
 
@@ -774,11 +773,11 @@ namespace Presenter
                     {
                         if (type.Equals(DataPresenter.MovieType))
                         { 
-                            item.fileslist[index - 1] = new Data.Mylistfile(filesInfo[_i].FullName, (Bitmap)null, filesInfo[_i].Name, type, null, _filename, IsNeedPin, albumname);
+                            item.fileslist[index - 1] = new Data.Mylistfile(filesInfo[_i].FullName, null, filesInfo[_i].Name, type, null, _filename, IsNeedPin, albumname);
                         }
                         else if (type.Equals(DataPresenter.GebType) || type.Equals(DataPresenter.GflType))
                         {
-                            item.fileslist[index - 1] = new Data.Mylistfile(filesInfo[_i].FullName, (Bitmap)null, filesInfo[_i].Name, type, null, _filename, albumname);
+                            item.fileslist[index - 1] = new Data.Mylistfile(filesInfo[_i].FullName, null, filesInfo[_i].Name, type, null, _filename, albumname);
                         }
                     }
                     else
@@ -802,11 +801,11 @@ namespace Presenter
 
                 if (type.Equals(DataPresenter.MovieType))
                 { 
-                    myfile.fileslist[index - 1] = new Data.Mylistfile(filesInfo[_i].FullName, (Bitmap)null, filesInfo[_i].Name, type, null, _filename, IsNeedPin, albumname);
+                    myfile.fileslist[index - 1] = new Data.Mylistfile(filesInfo[_i].FullName, null, filesInfo[_i].Name, type, null, _filename, IsNeedPin, albumname);
                 }
                 else if (type.Equals(DataPresenter.GebType) || type.Equals(DataPresenter.GepType) || type.Equals(DataPresenter.GflType))
                 {
-                    myfile.fileslist[index - 1] = new Data.Mylistfile(filesInfo[_i].FullName, (Bitmap)null, filesInfo[_i].Name, type, null, _filename, albumname);
+                    myfile.fileslist[index - 1] = new Data.Mylistfile(filesInfo[_i].FullName, null, filesInfo[_i].Name, type, null, _filename, albumname);
                 }
                 
                 matchFiles.Add(myfile);
@@ -853,8 +852,7 @@ namespace Presenter
 
         private void SubBW_ProgressChanged(object sender, ProgressChangedEventArgs e)
         {
-            Data.Mylistfile myfile = (Data.Mylistfile)e.UserState;
-            ViewList.LoadSubfiles = myfile;
+            ViewList.LoadSubfiles = (Data.Mylistfile)e.UserState;
         }
 
         private void SubBW_DoWork(object sender, DoWorkEventArgs e)
@@ -1145,10 +1143,10 @@ namespace Presenter
             return list;
         }
 
-        public List<Data.Mylistfile> temprarray(ArrayList slary)
+        public List<Data.Mylistfile> temprarray(ArrayList selectarray)
         {
             List<Data.Mylistfile> list = new List<Data.Mylistfile>();
-            foreach (string item in slary)
+            foreach (string item in selectarray)
             {
                 foreach (Data.Mylistfile file in Tempmatch)
                 {
@@ -1260,10 +1258,8 @@ namespace Presenter
             }
             else
             {
-                Bitmap tempbitmap = com.briveria.player.Properties.Resources.allmedia as Bitmap;
-                string album = ALLMedia as string;
-
-                Allmedia = new Data.Mylistfile(album, new Bitmap(tempbitmap) { Tag = tempbitmap.Tag }, DataPresenter.GauType, (string)tempbitmap.Tag);
+                Bitmap tempbitmap = com.briveria.player.Properties.Resources.allmedia;
+                Allmedia = new Data.Mylistfile(ALLMedia, new Bitmap(tempbitmap) { Tag = tempbitmap.Tag }, DataPresenter.GauType, (string)tempbitmap.Tag);
 
                 foreach (Data.Mylistfile file in media)
                 {
@@ -1430,7 +1426,7 @@ namespace Presenter
             // the shared instance.
             if (defultImg == null)
             {
-                Image img = com.briveria.player.Properties.Resources.defaultPic as Bitmap;
+                Image img = com.briveria.player.Properties.Resources.defaultPic;
                 defultImg = fitsize(img);
                 img.Dispose();
             }

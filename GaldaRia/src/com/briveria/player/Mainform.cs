@@ -420,14 +420,14 @@ namespace com.briveria.player
             MediaDisplayPanel.Controls.Clear();
             if (inblue == true)
             {
-                string blueback = currentPlayingFilePath;
+                string bookPath = currentPlayingFilePath;
                 if (currentPlayingFilePath != null && !currentPlayingFilePath.EndsWith(geb)) {
                     // When the item played from the sound-book panel was not the .geb book, this
                     // builds its .geb sibling. Example: "a.gvi" becomes "a.geb". If that book has
                     // gone from the card, the panel is closed instead of shown again.
-                    blueback = currentPlayingFilePath.Substring(0, currentPlayingFilePath.LastIndexOf(".")) + geb;
+                    bookPath = currentPlayingFilePath.Substring(0, currentPlayingFilePath.LastIndexOf(".")) + geb;
                 }
-                if (blueback != null &&!System.IO.File.Exists(blueback)) {
+                if (bookPath != null &&!System.IO.File.Exists(bookPath)) {
                     Blueback_Click(null, null);
                 }else if (!hasmedia)
                 {
@@ -890,7 +890,7 @@ namespace com.briveria.player
                 if (IsSoundBook && inblue == false)
                 {
                     Image image = SA.GetPicMetaDataWithContainerIndex(filepath, 9);
-                    ShowBluePanel((Data.Mylistfile)((sender as Control).Tag as Mylistfile), image, soundBookMeta);
+                    ShowBluePanel((sender as Control).Tag as Mylistfile, image, soundBookMeta);
                     this.Cursor = Cursors.Default;
                 }
                 else if ((File.Exists(filepath) || checkSoundBookExist(filepath)))
@@ -1257,20 +1257,20 @@ namespace com.briveria.player
         {
             if (e.Button == MouseButtons.Left)
             {
-                TextBox pt = (TextBox)sender;
+                TextBox textbox = (TextBox)sender;
                 // Records the drag source index in currentfileList for the drop handlers. The
                 // value is -1 if the item is not listed.
                 sourceidx = currentfileList.IndexOf((sender as TextBox).Tag as Data.Mylistfile); ;
-                DoDragDrop(pt.Tag, DragDropEffects.Move);
+                DoDragDrop(textbox.Tag, DragDropEffects.Move);
             }
         }
         private void albumpic_MouseMove(object sender, MouseEventArgs e)
         {
             if (e.Button == MouseButtons.Left)
             {
-                Control pt = (Control)sender;
+                Control control = (Control)sender;
                 sourceidx = currentfileList.IndexOf((sender as Control).Tag as Data.Mylistfile); ;
-                DoDragDrop(pt.Tag, DragDropEffects.Move);
+                DoDragDrop(control.Tag, DragDropEffects.Move);
             }
         }
 
@@ -1614,7 +1614,7 @@ namespace com.briveria.player
             FontsStyle = presenter.GetFontsStyle();
             FontColor = presenter.GetFontColor();
             FontbackColor = presenter.GetFontbackcolor();
-            MovieVolume = (int)presenter.GetMovieVolume();
+            MovieVolume = presenter.GetMovieVolume();
             this.SoundbookBgplaying = presenter.GetPdfBgplaying();
             epubmusicplaying = presenter.GetEpubBgplaying();
             int w = SystemInformation.VerticalScrollBarWidth;
@@ -1853,8 +1853,7 @@ namespace com.briveria.player
                 {
                     return;
                 }
-                Data.Mylistfile filelist = value;
-                SetFile(filelist,false);
+                SetFile(value,false);
             }
         }
         /// <summary>
@@ -1873,8 +1872,7 @@ namespace com.briveria.player
                 {
                     return;
                 }
-                Data.Mylistfile filelist = value;
-                SetFile(filelist, true);
+                SetFile(value, true);
             }
         }
         public bool SubLoading
@@ -2321,7 +2319,7 @@ namespace com.briveria.player
         {
             foreach (AlbumCover control in fileFlowlayout.Controls)
             {
-                if (((Data.Mylistfile)(control as Control).Tag).albumname == null || !((Data.Mylistfile)(control as Control).Tag).albumname.Equals(ALLMedia))
+                if (((Data.Mylistfile)control.Tag).albumname == null || !((Data.Mylistfile)control.Tag).albumname.Equals(ALLMedia))
                     control.DeleteBtn.Visible = IsDelete;
             }
         }
@@ -2339,21 +2337,21 @@ namespace com.briveria.player
             var file = (Mylistfile)((sender as Control).Parent.Tag);
             // The confirmation names an album or folder by its album name, and a file by its name
             // without the last extension.
-            string type = " ";
+            string displayName = " ";
             if (file.type.Equals(Mp3Type) || file.type.Equals(GauType))
             {
-                type = file.albumname;
+                displayName = file.albumname;
             }
             else if (string.IsNullOrEmpty(file.filepath)) {
-                type = file.albumname;
+                displayName = file.albumname;
             }
             else 
             {
-                type = file.name.Substring(0, file.name.LastIndexOf('.'));     
+                displayName = file.name.Substring(0, file.name.LastIndexOf('.'));     
             }
             if (Messageform == null)
             {
-                Messageform = new MessageForm(string.Format(getString("POPUP_DELETE_FILE"), type), MessageForm.MessageIcon.Delete, this.Icon);
+                Messageform = new MessageForm(string.Format(getString("POPUP_DELETE_FILE"), displayName), MessageForm.MessageIcon.Delete, this.Icon);
                 Messageform.Owner = this;
             }
             Messageform.Location = new Point(this.Location.X + ((this.Width - (Messageform).Width) / 2), this.Location.Y + (this.Height - (Messageform).Height) / 2);
@@ -2467,8 +2465,7 @@ namespace com.briveria.player
         }
 
         /// <summary>
-        /// States 4 and 5 (Stopped, Error, as in PlayState) start playback. State 1 (Playing) stops
-        /// it. Any other state is ignored.
+        /// Stopped and Error start playback. Playing stops it. Any other state is ignored.
         /// </summary>
         private void musicbt_Click(object sender, EventArgs e)
         {
@@ -2476,14 +2473,14 @@ namespace com.briveria.player
             if (checkSoundBookExist(bookpath))
             {
                 int state = SoundbookLauncher.GetplayerState();
-                if (state == 4 || state == 5)
+                if (state == (int)PlayState.Stopped || state == (int)PlayState.Error)
                 {
                     SA.SetContainerIndex(Mp3containerindex);
                     SoundbookLauncher.Play(bookpath, handlepanel, this.Size);
                     musicbt.Image = Properties.Resources.bookcover_music_play_ico_2;
                     StartMusicUI();
                 }
-                else if (state == 1)
+                else if (state == (int)PlayState.Playing)
                 {
                     MusicStop();
                 }
@@ -2553,7 +2550,7 @@ namespace com.briveria.player
         /// </summary>
         private void Blueback_Click(object sender, EventArgs e)
         {
-            string onlineurl = currentPlayingFilePath;
+            string playedPath = currentPlayingFilePath;
             currentPlayingFilePath = catchMedia.filepath;
             inblue = false;
             this.bluepanel.Visible = false;
@@ -2562,7 +2559,7 @@ namespace com.briveria.player
             SA.ResetSoundBook();
             IsSoundBook = false;
             int state = SoundbookLauncher.GetplayerState();
-            if (state == 1)
+            if (state == (int)PlayState.Playing)
             {
                 MusicStop();
             }            
@@ -2577,7 +2574,7 @@ namespace com.briveria.player
             }
             // The book's path finds the book among the covers; the played item's path is put back
             // for the checks that follow in BackToMain.
-            currentPlayingFilePath = onlineurl;
+            currentPlayingFilePath = playedPath;
             if (MusicPlayingTimer != null)
                 MusicPlayingTimer.Enabled = false;
         }
@@ -2588,7 +2585,7 @@ namespace com.briveria.player
         private void Checkmusicstate()
         {
             int state = SoundbookLauncher.GetplayerState();
-            if (state == 1 || state == 2)
+            if (state == (int)PlayState.Playing || state == (int)PlayState.Paused)
             {
                 MusicStop();
                 Thread.Sleep(700);
