@@ -46,7 +46,7 @@ namespace com.briveria.FlashDisplayPanel
 
         private void pbFSPre_Click(object sender, EventArgs e)
         {
-            this.control.Preview();
+            this.control.Previous();
         }
 
         protected override bool ProcessCmdKey(ref System.Windows.Forms.Message msg, Keys keyData)

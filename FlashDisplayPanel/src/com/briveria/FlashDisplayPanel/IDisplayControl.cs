@@ -62,7 +62,7 @@ namespace com.briveria.FlashDisplayPanel
 
         void Next();
 
-        void Preview();
+        void Previous();
 
         void volFormvisable();
 

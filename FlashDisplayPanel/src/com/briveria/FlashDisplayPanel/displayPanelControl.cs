@@ -250,7 +250,7 @@ namespace com.briveria.FlashDisplayPanel
                 return;
 
             Point position = isFullScreen ? flashDisplayPanel.pbVideo.Parent.PointToClient(Cursor.Position) : this.mainform.PointToClient(Cursor.Position);
-            int controlformwidth = isFullScreen ? Screen.FromControl(mainform).Bounds.Width : this.mainform.Width;
+            int mainformwidth = isFullScreen ? Screen.FromControl(mainform).Bounds.Width : this.mainform.Width;
             int mainformheight = isFullScreen ? Screen.FromControl(mainform).Bounds.Height : this.mainform.Height;
             
             // The volume popup closes once the cursor leaves its horizontal span or moves to or
@@ -262,7 +262,7 @@ namespace com.briveria.FlashDisplayPanel
             // Example: with an 800-pixel width, the control form shows only for X from 50 to 750.
             if (position.X < this.mousebuffer)
             { return; }
-            if (position.X > controlformwidth - this.mousebuffer) { return; }
+            if (position.X > mainformwidth - this.mousebuffer) { return; }
             if (position.Y < this.mousebuffer) { return; }
             if (position.Y > mainformheight - this.mousebuffer) { return; }
             
@@ -846,7 +846,7 @@ namespace com.briveria.FlashDisplayPanel
         #endregion 
 
 
-        #region Next_Preview
+        #region Next_Previous
 
 
         /// <summary>
@@ -873,7 +873,7 @@ namespace com.briveria.FlashDisplayPanel
         }
 
 
-        public void Preview()
+        public void Previous()
         {
         }
 
