@@ -54,10 +54,10 @@ namespace com.briveria.MovieDisplayPanel
 			// BackColor is also WhiteSmoke, so any area left uncovered shows through.
 			TransparencyKey = Color.WhiteSmoke;
 			// On Timelb, where every control sends the focus.
-			Timelb.PreviewKeyDown += lbFSProgressCurrent_PreviewKeyDown;
+			Timelb.PreviewKeyDown += Timelb_PreviewKeyDown;
 		}
 
-		private void lbFSProgressCurrent_PreviewKeyDown(object sender, PreviewKeyDownEventArgs e)
+		private void Timelb_PreviewKeyDown(object sender, PreviewKeyDownEventArgs e)
 		{
 			// Application.Exit ends the whole program, not just this form.
 			if (e.Alt && e.KeyCode == Keys.F4)

@@ -57,7 +57,7 @@ namespace com.briveria.MovieDisplayPanel
             void Stop();
             void Pause();
             void Next();
-            void Preview();
+            void Previous();
             void volFormvisable();
             void volFormhide();
             void Fillscreen();

@@ -361,7 +361,7 @@ namespace com.briveria.MovieDisplayPanel
             }
         }
         /// <summary>
-        /// Playback starts before the list and index are stored. Next and Preview depend on both.
+        /// Playback starts before the list and index are stored. Next and Previous depend on both.
         /// </summary>
         public void Play(string _filepath, List<string> _MovieList, int _CurrentIndex)
         {
@@ -421,8 +421,8 @@ namespace com.briveria.MovieDisplayPanel
                     // The title is the text after the last backslash or slash. For example,
                     // "C:\v\a.mp4" or "/v/a.mp4" gives "a.mp4". With neither, LastIndexOfAny
                     // returns -1 and the whole path is used.
-                    int length = filepath.LastIndexOfAny(new char[] { '\\', '/' });
-                    string name = filepath.Substring(length + 1);
+                    int lastSeparator = filepath.LastIndexOfAny(new char[] { '\\', '/' });
+                    string name = filepath.Substring(lastSeparator + 1);
                     controlform.lbFSCurrentPlaying.Text = name;
                 }
                 timerProgress.Start();
@@ -746,14 +746,14 @@ namespace com.briveria.MovieDisplayPanel
                     }
                     // The slider moves in 1% steps. For example, 59 s of 120 gives 49%, and
                     // 49*120/100 = 58.
-                    int duration = currentPercent * controlform.tbFSProgress.Maximum / 100;
-                    if (duration > controlform.tbFSProgress.Maximum)
+                    int sliderValue = currentPercent * controlform.tbFSProgress.Maximum / 100;
+                    if (sliderValue > controlform.tbFSProgress.Maximum)
                     {
                         controlform.tbFSProgress.Value = controlform.tbFSProgress.Maximum;
                     }
                     else
                     {
-                        controlform.tbFSProgress.Value = duration;
+                        controlform.tbFSProgress.Value = sliderValue;
                     }
                 }
                 if (isTheSameTime)
@@ -845,7 +845,7 @@ namespace com.briveria.MovieDisplayPanel
             controlform.tbFSProgress.Enabled = true;
             controlform.Refresh();
             controlform.Visible = false;
-            // UserPress is true only in the gap between Next or Preview stopping the player and
+            // UserPress is true only in the gap between Next or Previous stopping the player and
             // the delayed Play. That keeps a track change from leaving fullscreen or raising
             // playfinish.
             if (!UserPress)
@@ -909,13 +909,13 @@ namespace com.briveria.MovieDisplayPanel
         {
             try
             {
-                int splvalue = 2;
+                int pullBack = 2;
                 timerProgress.Enabled = false;
                 // Seeking to the maximum is pulled back 2 s. For example, a maximum of 120 seeks
                 // to 118.
                 if (value == controlform.tbFSProgress.Maximum)
                 {
-                    value = value - splvalue;
+                    value = value - pullBack;
                 }
                 // Uses the state cached by the last Play or playclick, not a fresh query. While
                 // paused, the seek waits for resume and only the label changes.
@@ -938,8 +938,8 @@ namespace com.briveria.MovieDisplayPanel
         }
         private void PauseSeektime(int value)
         {
-            double i = (double)value / (double)clipDuration;
-            PauseSeekSec = (int)(i * clipDuration);
+            double fraction = (double)value / (double)clipDuration;
+            PauseSeekSec = (int)(fraction * clipDuration);
             string str = ConvertDurationString(PauseSeekSec);
             controlform.Timelb.Text = str + " / " + ConvertDurationString(clipDuration);
             Console.WriteLine(str);
@@ -959,7 +959,7 @@ namespace com.briveria.MovieDisplayPanel
         public double clipDuration = 0.0;
         bool isTheSameTime;
         public bool isMouseMoveDrag = false;
-        #region play next and preview Next
+        #region play next and previous
         List<string> MovieList;
         int CurrentIndex;
         bool UserPress = false;
@@ -1007,7 +1007,7 @@ namespace com.briveria.MovieDisplayPanel
         /// At the first entry this stops instead of wrapping around. The previous file plays 500 ms
         /// later.
         /// </summary>
-        public void Preview()
+        public void Previous()
         {
             try
             {
