@@ -456,12 +456,12 @@ namespace com.briveria.FlashDisplayPanel
                 using (BinaryWriter writer = new BinaryWriter(stream))
                 {
                     writer.Write((8 + swfFile.Length));
-                    writer.Write((int)0x55665566);
+                    writer.Write(0x55665566);
                     writer.Write(swfFile.Length);
                     writer.Write(swfFile);
                     // The stream is rewound so AxHost.State reads the header from its start.
                     stream.Seek(0, SeekOrigin.Begin);
-                    flashObj.OcxState = new AxHost.State(stream, (int)1, false, null);
+                    flashObj.OcxState = new AxHost.State(stream, 1, false, null);
                     writer.Close();
                 }
                 stream.Close();
