@@ -132,14 +132,14 @@ namespace com.briveria.MovieDisplayPanel
 
 		private void ExitBtn_MouseDown(object sender, MouseEventArgs e)
 		{
-			ExitBtn.Image = (Image)Properties.Resources.FSCP_Btn_STOP_Pressed;
+			ExitBtn.Image = Properties.Resources.FSCP_Btn_STOP_Pressed;
 		}
 
 		private void ExitBtn_MouseUp(object sender, MouseEventArgs e)
 		{
 			// Stopping always returns the play button to its play image.
-			Playbtn.Image = (Image)Properties.Resources.FSCP_Btn_Play_Normal;
-			ExitBtn.Image = (Image)Properties.Resources.FSCP_Btn_STOP_Normal;
+			Playbtn.Image = Properties.Resources.FSCP_Btn_Play_Normal;
+			ExitBtn.Image = Properties.Resources.FSCP_Btn_STOP_Normal;
 			control.Stop();
 		}
 
@@ -148,11 +148,11 @@ namespace com.briveria.MovieDisplayPanel
 			// Only state 1 shows the pressed pause image; any other state shows pressed play.
 			if (control.GetplayerState() == 1)
 			{
-				Playbtn.Image = (Image)Properties.Resources.FSCP_Btn_Pause_Pressed;
+				Playbtn.Image = Properties.Resources.FSCP_Btn_Pause_Pressed;
 			}
 			else
 			{
-				Playbtn.Image = (Image)Properties.Resources.FSCP_Btn_Play_Pressed;
+				Playbtn.Image = Properties.Resources.FSCP_Btn_Play_Pressed;
 			}
 		}
 
@@ -174,11 +174,11 @@ namespace com.briveria.MovieDisplayPanel
 		{
 			if (control.GetIsfullScreen())
 			{
-				pbFStoMain.Image = (Image)Properties.Resources.NormalScreen_Pressed;
+				pbFStoMain.Image = Properties.Resources.NormalScreen_Pressed;
 			}
 			else
 			{
-				pbFStoMain.Image = (Image)Properties.Resources.Fullscreen_Pressed;
+				pbFStoMain.Image = Properties.Resources.Fullscreen_Pressed;
 			}
 		}
 

@@ -938,7 +938,7 @@ namespace com.briveria.MovieDisplayPanel
         }
         private void PauseSeektime(int value)
         {
-            double fraction = (double)value / (double)clipDuration;
+            double fraction = (double)value / clipDuration;
             PauseSeekSec = (int)(fraction * clipDuration);
             string str = ConvertDurationString(PauseSeekSec);
             controlform.Timelb.Text = str + " / " + ConvertDurationString(clipDuration);
