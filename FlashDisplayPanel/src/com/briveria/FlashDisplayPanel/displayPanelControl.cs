@@ -699,8 +699,7 @@ namespace com.briveria.FlashDisplayPanel
         /// <returns></returns>
         Bitmap MuteClick()
         {
-            Bitmap bitmapimage = null;
-            return bitmapimage;
+            return null;
         }
 
         #endregion 
