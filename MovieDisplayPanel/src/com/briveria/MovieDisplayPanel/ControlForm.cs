@@ -74,8 +74,7 @@ namespace com.briveria.MovieDisplayPanel
 			{
 				return;
 			}
-			Image image = control.Mute();
-			pbFSMute.Image = image;
+			pbFSMute.Image = control.Mute();
 		}
 
 		/// <summary>
@@ -119,10 +118,9 @@ namespace com.briveria.MovieDisplayPanel
 
 		protected override bool ProcessCmdKey(ref Message msg, Keys keyData)
 		{
-			Keys keys = keyData;
 			// Handled here so Escape works whichever child has focus; returning true consumes the
 			// key.
-			if (keys == Keys.Escape)
+			if (keyData == Keys.Escape)
 			{
 				control.Fillscreen();
 				return true;
