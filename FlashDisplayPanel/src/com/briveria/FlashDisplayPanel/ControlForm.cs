@@ -54,10 +54,10 @@ namespace com.briveria.FlashDisplayPanel
 			// BackColor is also WhiteSmoke, so any area left uncovered shows through.
 			TransparencyKey = Color.WhiteSmoke;
 			// On Timelb, where every control sends the focus.
-			Timelb.PreviewKeyDown += lbFSProgressCurrent_PreviewKeyDown;
+			Timelb.PreviewKeyDown += Timelb_PreviewKeyDown;
 		}
 
-		private void lbFSProgressCurrent_PreviewKeyDown(object sender, PreviewKeyDownEventArgs e)
+		private void Timelb_PreviewKeyDown(object sender, PreviewKeyDownEventArgs e)
 		{
 			// Application.Exit ends the whole program, not just this form.
 			if (e.Alt && e.KeyCode == Keys.F4)
@@ -74,8 +74,7 @@ namespace com.briveria.FlashDisplayPanel
 			{
 				return;
 			}
-			Image image = control.Mute();
-			pbFSMute.Image = image;
+			pbFSMute.Image = control.Mute();
 		}
 
 		/// <summary>
@@ -119,10 +118,9 @@ namespace com.briveria.FlashDisplayPanel
 
 		protected override bool ProcessCmdKey(ref Message msg, Keys keyData)
 		{
-			Keys keys = keyData;
 			// Handled here so Escape works whichever child has focus; returning true consumes the
 			// key.
-			if (keys == Keys.Escape)
+			if (keyData == Keys.Escape)
 			{
 				control.Fillscreen();
 				return true;
@@ -132,14 +130,14 @@ namespace com.briveria.FlashDisplayPanel
 
 		private void ExitBtn_MouseDown(object sender, MouseEventArgs e)
 		{
-			ExitBtn.Image = (Image)Properties.Resources.FSCP_Btn_STOP_Pressed;
+			ExitBtn.Image = Properties.Resources.FSCP_Btn_STOP_Pressed;
 		}
 
 		private void ExitBtn_MouseUp(object sender, MouseEventArgs e)
 		{
 			// Stopping always returns the play button to its play image.
-			Playbtn.Image = (Image)Properties.Resources.FSCP_Btn_Play_Normal;
-			ExitBtn.Image = (Image)Properties.Resources.FSCP_Btn_STOP_Normal;
+			Playbtn.Image = Properties.Resources.FSCP_Btn_Play_Normal;
+			ExitBtn.Image = Properties.Resources.FSCP_Btn_STOP_Normal;
 			control.Stop();
 		}
 
@@ -148,11 +146,11 @@ namespace com.briveria.FlashDisplayPanel
 			// Only state 1 shows the pressed pause image; any other state shows pressed play.
 			if (control.GetplayerState() == 1)
 			{
-				Playbtn.Image = (Image)Properties.Resources.FSCP_Btn_Pause_Pressed;
+				Playbtn.Image = Properties.Resources.FSCP_Btn_Pause_Pressed;
 			}
 			else
 			{
-				Playbtn.Image = (Image)Properties.Resources.FSCP_Btn_Play_Pressed;
+				Playbtn.Image = Properties.Resources.FSCP_Btn_Play_Pressed;
 			}
 		}
 
@@ -174,11 +172,11 @@ namespace com.briveria.FlashDisplayPanel
 		{
 			if (control.GetIsfullScreen())
 			{
-				pbFStoMain.Image = (Image)Properties.Resources.NormalScreen_Pressed;
+				pbFStoMain.Image = Properties.Resources.NormalScreen_Pressed;
 			}
 			else
 			{
-				pbFStoMain.Image = (Image)Properties.Resources.Fullscreen_Pressed;
+				pbFStoMain.Image = Properties.Resources.Fullscreen_Pressed;
 			}
 		}
 

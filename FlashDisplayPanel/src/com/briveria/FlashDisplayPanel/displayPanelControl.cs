@@ -250,7 +250,7 @@ namespace com.briveria.FlashDisplayPanel
                 return;
 
             Point position = isFullScreen ? flashDisplayPanel.pbVideo.Parent.PointToClient(Cursor.Position) : this.mainform.PointToClient(Cursor.Position);
-            int controlformwidth = isFullScreen ? Screen.FromControl(mainform).Bounds.Width : this.mainform.Width;
+            int mainformwidth = isFullScreen ? Screen.FromControl(mainform).Bounds.Width : this.mainform.Width;
             int mainformheight = isFullScreen ? Screen.FromControl(mainform).Bounds.Height : this.mainform.Height;
             
             // The volume popup closes once the cursor leaves its horizontal span or moves to or
@@ -262,7 +262,7 @@ namespace com.briveria.FlashDisplayPanel
             // Example: with an 800-pixel width, the control form shows only for X from 50 to 750.
             if (position.X < this.mousebuffer)
             { return; }
-            if (position.X > controlformwidth - this.mousebuffer) { return; }
+            if (position.X > mainformwidth - this.mousebuffer) { return; }
             if (position.Y < this.mousebuffer) { return; }
             if (position.Y > mainformheight - this.mousebuffer) { return; }
             
@@ -456,12 +456,12 @@ namespace com.briveria.FlashDisplayPanel
                 using (BinaryWriter writer = new BinaryWriter(stream))
                 {
                     writer.Write((8 + swfFile.Length));
-                    writer.Write((int)0x55665566);
+                    writer.Write(0x55665566);
                     writer.Write(swfFile.Length);
                     writer.Write(swfFile);
                     // The stream is rewound so AxHost.State reads the header from its start.
                     stream.Seek(0, SeekOrigin.Begin);
-                    flashObj.OcxState = new AxHost.State(stream, (int)1, false, null);
+                    flashObj.OcxState = new AxHost.State(stream, 1, false, null);
                     writer.Close();
                 }
                 stream.Close();
@@ -699,8 +699,7 @@ namespace com.briveria.FlashDisplayPanel
         /// <returns></returns>
         Bitmap MuteClick()
         {
-            Bitmap bitmapimage = null;
-            return bitmapimage;
+            return null;
         }
 
         #endregion 
@@ -846,7 +845,7 @@ namespace com.briveria.FlashDisplayPanel
         #endregion 
 
 
-        #region Next_Preview
+        #region Next_Previous
 
 
         /// <summary>
@@ -873,7 +872,7 @@ namespace com.briveria.FlashDisplayPanel
         }
 
 
-        public void Preview()
+        public void Previous()
         {
         }
 
