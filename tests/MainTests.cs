@@ -277,7 +277,7 @@ namespace Tests
         /// </summary>
         static void ForgetHandlers()
         {
-            MusicDisplayPanelLauncher.MovieDisplayControl.musicError = MusicDisplayPanelLauncher.MusicErrorCode.errNone;
+            MusicDisplayPanelLauncher.MusicDisplayControl.musicError = MusicDisplayPanelLauncher.MusicErrorCode.errNone;
             new MovieDisplayPanelLauncher().MovieDisplayControl.MovieError = MovieDisplayPanelLauncher.MovieErrorCode.errNone;
             PDFDisplayControlLauncher.getPDFDisplayControl().PDFError = PDFDisplayControlLauncher.eBookErrorCode.errNone;
             EPUBDisplayControlLauncher.getEPUBDisplayControl().EPUBError = EPUBDisplayControlLauncher.eBookErrorCode.errNone;
@@ -285,7 +285,7 @@ namespace Tests
             object[] shared =
             {
                 FlashDisplayPanelLauncher.FlashDisplayControl,
-                MusicDisplayPanelLauncher.MovieDisplayControl,
+                MusicDisplayPanelLauncher.MusicDisplayControl,
                 PDFDisplayControlLauncher.getPDFDisplayControl(),
                 EPUBDisplayControlLauncher.getEPUBDisplayControl(),
                 new MovieDisplayPanelLauncher().MovieDisplayControl,
@@ -500,7 +500,7 @@ namespace Tests
                 {
                     Click(CoverOf(form, kind.Item1));
                     Pump(500);      // the reader reads its page 300 ms after it opens; leaving sooner breaks it
-                    Assert.True(media.Visible, kind.Item1 + " " + string.Join(";", dialogs.Seen) + " music error " + MusicDisplayPanelLauncher.MovieDisplayControl.musicError + ", movie error " + new MovieDisplayPanelLauncher().MovieDisplayControl.MovieError);
+                    Assert.True(media.Visible, kind.Item1 + " " + string.Join(";", dialogs.Seen) + " music error " + MusicDisplayPanelLauncher.MusicDisplayControl.musicError + ", movie error " + new MovieDisplayPanelLauncher().MovieDisplayControl.MovieError);
                     Assert.Same(kind.Item2(), media.Controls[0]);
 
                     kind.Item3();

@@ -49,7 +49,7 @@ namespace Tests
         static void MusicBackToMain(bool _isRandom, int _Loopmode, List<string> nameList, List<string> timeList, List<string> albumList, int _Volume)
         {
             finished++;
-            errorOnFinish = MusicDisplayPanelLauncher.MovieDisplayControl.musicError;
+            errorOnFinish = MusicDisplayPanelLauncher.MusicDisplayControl.musicError;
             isRandom = _isRandom;
             loopmode = _Loopmode;
             volume = _Volume;
@@ -87,7 +87,7 @@ namespace Tests
         {
             UiThread.Run(() =>
             {
-                IMusicControl c = MusicDisplayPanelLauncher.MovieDisplayControl;
+                IMusicControl c = MusicDisplayPanelLauncher.MusicDisplayControl;
                 if (Bar(c).Visible)
                     c.Stop();
                 // Metadata still queued for this album would open files that are about to go.
@@ -104,7 +104,7 @@ namespace Tests
         // Mainform.setupMusicComponent, then Mainform.cs:1024-1040 for an album cover.
         static IMusicControl Open(List<string> songs)
         {
-            IMusicControl c = MusicDisplayPanelLauncher.MovieDisplayControl;
+            IMusicControl c = MusicDisplayPanelLauncher.MusicDisplayControl;
             host.MediaDisplayPanel.Controls.Add(c.MusicDisplayPanel);
             c.MusicDisplayPanel.Dock = DockStyle.Fill;
             if (c.PlayFinish == null)

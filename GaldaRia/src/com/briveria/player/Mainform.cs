@@ -299,7 +299,7 @@ namespace com.briveria.player
             {
                 if (musicControl == null)
                 {
-                    musicControl = MusicDisplayPanelLauncher.MovieDisplayControl;
+                    musicControl = MusicDisplayPanelLauncher.MusicDisplayControl;
                 }
                 IMusicControl displayControl = (IMusicControl)musicControl;
                 this.MediaDisplayPanel.Controls.Add(displayControl.MusicDisplayPanel);

@@ -35,7 +35,7 @@ namespace com.briveria.MusicDisplayPanel
         /// <summary>
         /// Every call returns the same MusicDisplayPanelControl instance.
         /// </summary>
-        public static IMusicControl MovieDisplayControl
+        public static IMusicControl MusicDisplayControl
         {
             get { return musicDisplayPanelControl; }
         }
