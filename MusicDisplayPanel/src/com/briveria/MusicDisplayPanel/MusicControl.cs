@@ -406,7 +406,7 @@ namespace com.briveria.MusicDisplayPanel
                 // The image resets and the host is called only in states 1 or 2, matching
                 // MouseDown, so no pressed image is left behind in other states.
                 Musicpre.Image = Properties.Resources.FSCP_Btn_Pre_Normal;
-                control.Preview();
+                control.Previous();
             }
         }
 

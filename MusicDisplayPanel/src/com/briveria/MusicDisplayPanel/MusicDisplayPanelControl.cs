@@ -30,7 +30,7 @@ namespace com.briveria.MusicDisplayPanel
         void Stop();        
         void Pause();
         void Next();
-        void Preview();
+        void Previous();
         /// <summary>
         /// Called on slider hover; volFormhide is called on mouse leave.
         /// </summary>
@@ -492,7 +492,7 @@ namespace com.briveria.MusicDisplayPanel
             }
         }
 
-        public void Preview()
+        public void Previous()
         {
             if (songList.Count > 0)
             {
