@@ -505,9 +505,8 @@ namespace com.briveria.MusicDisplayPanel
         // 歌詞開啟按鈕
         private void lyricbtn_MouseDown(object sender, MouseEventArgs e)
         {
-            // Reads the lyric state from the host on each press; the host is not asked to change
-            // it here.
-            isLyricOpen = control.GetLyricState();
+            // The host toggles the lyric view on each press and returns whether it is now open.
+            isLyricOpen = control.ToggleLyricState();
             if (isLyricOpen)
                 lyricbtn.Image = Properties.Resources.Lryic_Btn_Pressed;
             else

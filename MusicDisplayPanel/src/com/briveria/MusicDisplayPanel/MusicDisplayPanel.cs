@@ -30,8 +30,8 @@ namespace com.briveria.MusicDisplayPanel
         private void lyricbtn_MouseDown(object sender, MouseEventArgs e)
         {
 
-           // The lyrics state is read from the host on press.
-           isLyricOpen=control.GetLyricState();
+           // The host toggles the lyrics on press.
+           isLyricOpen=control.ToggleLyricState();
            
             
         }

@@ -20,7 +20,7 @@ namespace com.briveria.MusicDisplayPanel
         void Mute();
         bool UpdateRandomState();
         int GetLoopState();
-        bool GetLyricState();
+        bool ToggleLyricState();
         /// <summary>
         /// Receives the VolumeControl slider value, 0–100.
         /// </summary>
@@ -360,7 +360,7 @@ namespace com.briveria.MusicDisplayPanel
                 musiccontrol.Visible = false;
                 if (isLyricOpen)
                 {
-                    GetLyricState();
+                    ToggleLyricState();
                 }
             }
             catch (Exception ex)
@@ -551,7 +551,7 @@ namespace com.briveria.MusicDisplayPanel
         /// Toggles the lyric view over the playlist, filled from the playing song's lyrics, and
         /// returns whether it is open.
         /// </summary>
-        public bool GetLyricState()
+        public bool ToggleLyricState()
         {
             isLyricOpen = !isLyricOpen;
             if (isLyricOpen)
