@@ -120,8 +120,7 @@ namespace com.briveria.MusicDisplayPanel
             waitingForMP3Metadata.Add(filepath);
             if (count == 0)
             {
-                string localfilepath = waitingForMP3Metadata[0];
-                StartGetMP3Metadata(localfilepath);
+                StartGetMP3Metadata(waitingForMP3Metadata[0]);
             }
         }
 
@@ -272,8 +271,7 @@ namespace com.briveria.MusicDisplayPanel
                 waitingForMP3Metadata.RemoveAt(0);
                 if (waitingForMP3Metadata.Count > 0)
                 {
-                    string filepath2 = waitingForMP3Metadata[0];
-                    StartGetMP3Metadata(filepath2);
+                    StartGetMP3Metadata(waitingForMP3Metadata[0]);
                 }
             }
         }
