@@ -320,11 +320,11 @@ namespace com.briveria.MusicDisplayPanel
             if (e.Button == MouseButtons.Right || e.Button == MouseButtons.Middle)
                 return;
 
-            // State 1 shows the pause image while pressed and state 5 leaves the image unchanged;
+            // Playing shows the pause image while pressed and Error leaves the image unchanged;
             // any other state shows the play image.
-            if (control.GetplayerState() == 1)
+            if (control.GetplayerState() == (int)FFQlay.PlayState.Playing)
                 Musicplay.Image = Properties.Resources.FSCP_Btn_Pause_Pressed;
-            else if (control.GetplayerState() == 5)
+            else if (control.GetplayerState() == (int)FFQlay.PlayState.Error)
                 return;
             else
                 Musicplay.Image = Properties.Resources.FSCP_Btn_Play_Pressed;
@@ -388,7 +388,7 @@ namespace com.briveria.MusicDisplayPanel
                 return;
 
             // 正在播放歌時
-            if (control.GetplayerState() == 1 || control.GetplayerState() == 2)
+            if (control.GetplayerState() == (int)FFQlay.PlayState.Playing || control.GetplayerState() == (int)FFQlay.PlayState.Paused)
                 Musicpre.Image = Properties.Resources.FSCP_Btn_Pre_Pressed;
         }
 
@@ -401,9 +401,9 @@ namespace com.briveria.MusicDisplayPanel
                 return;
 
             // 正在播放歌時
-            if (control.GetplayerState() == 1 || control.GetplayerState() == 2)
+            if (control.GetplayerState() == (int)FFQlay.PlayState.Playing || control.GetplayerState() == (int)FFQlay.PlayState.Paused)
             {
-                // The image resets and the host is called only in states 1 or 2, matching
+                // The image resets and the host is called only while playing or paused, matching
                 // MouseDown, so no pressed image is left behind in other states.
                 Musicpre.Image = Properties.Resources.FSCP_Btn_Pre_Normal;
                 control.Previous();
@@ -419,7 +419,7 @@ namespace com.briveria.MusicDisplayPanel
                 return;
 
             // 正在播放歌時
-            if (control.GetplayerState() == 1 || control.GetplayerState() == 2)
+            if (control.GetplayerState() == (int)FFQlay.PlayState.Playing || control.GetplayerState() == (int)FFQlay.PlayState.Paused)
                 Musicnext.Image = Properties.Resources.FSCP_Btn_Next_Pressed;
         }
 
@@ -432,7 +432,7 @@ namespace com.briveria.MusicDisplayPanel
                 return;
 
             // 正在播放歌時
-            if (control.GetplayerState() == 1 || control.GetplayerState() == 2)
+            if (control.GetplayerState() == (int)FFQlay.PlayState.Playing || control.GetplayerState() == (int)FFQlay.PlayState.Paused)
             {
                 // Same state check as MouseDown so the pressed image is always cleared when it was
                 // set.
