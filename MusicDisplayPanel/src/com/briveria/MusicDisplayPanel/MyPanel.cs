@@ -16,7 +16,7 @@ namespace com.briveria.MusicDisplayPanel
     }
     class mydatagridview : DataGridView
     {
-        Point ppt = new Point();
+        Point bgOffset = new Point();
         
         public mydatagridview()
         {
@@ -43,12 +43,12 @@ namespace com.briveria.MusicDisplayPanel
             base.PaintBackground(graphics, clipBounds, gridBounds);
             // The offset is computed once from the parent and grid Locations: parent at (10,20)
             // and grid at (5,5) give (15,25). A real offset of (0,0) is recomputed on every paint.
-            if (ppt == new Point(0, 0))
+            if (bgOffset == new Point(0, 0))
             {
-                ppt = new Point(this.Parent.Location.X + this.Location.X, this.Parent.Location.Y + this.Location.Y);
+                bgOffset = new Point(this.Parent.Location.X + this.Location.X, this.Parent.Location.Y + this.Location.Y);
             }
-            Rectangle bgRect = new Rectangle(ppt.X, ppt.Y, this.Width,this.Height );
-            Rectangle s = new Rectangle(0, 0, bgRect.Width, bgRect.Height);
+            Rectangle bgRect = new Rectangle(bgOffset.X, bgOffset.Y, this.Width,this.Height );
+            Rectangle destRect = new Rectangle(0, 0, bgRect.Width, bgRect.Height);
             Rectangle parentRect = ((this.Parent as Panel).Parent as Panel).Parent.ClientRectangle;
             // The background is scaled to the ancestor's full client size, and then the grid-sized
             // rectangle at the offset is copied.
@@ -57,7 +57,7 @@ namespace com.briveria.MusicDisplayPanel
             {
                 g.DrawImage(((this.Parent as Panel).Parent as Panel).Parent.BackgroundImage, ((this.Parent as Panel).Parent as Panel).Parent.ClientRectangle);
             }
-            graphics.DrawImage(parentImage, s, bgRect, GraphicsUnit.Pixel);
+            graphics.DrawImage(parentImage, destRect, bgRect, GraphicsUnit.Pixel);
             parentImage.Dispose();
             SetCellsTransparent();
 
