@@ -27,7 +27,7 @@ namespace com.briveria.MusicDisplayPanel
             FILEPATH,
         }
         private static WindowsMediaPlayer player = null;
-        public delegate void SimpleDelegate(Object str);
+        public delegate void SimpleDelegate(Object metadata);
         private static SimpleDelegate MP3MetadataCallBack = null;
         private static string currentFilepath = null;
         private static System.Windows.Forms.Timer launchCallbackTimer = null;        
