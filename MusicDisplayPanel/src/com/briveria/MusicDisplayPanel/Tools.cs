@@ -27,7 +27,7 @@ namespace com.briveria.MusicDisplayPanel
             FILEPATH,
         }
         private static WindowsMediaPlayer player = null;
-        public delegate void SimpleDelegate(Object str);
+        public delegate void SimpleDelegate(Object metadata);
         private static SimpleDelegate MP3MetadataCallBack = null;
         private static string currentFilepath = null;
         private static System.Windows.Forms.Timer launchCallbackTimer = null;        
@@ -120,8 +120,7 @@ namespace com.briveria.MusicDisplayPanel
             waitingForMP3Metadata.Add(filepath);
             if (count == 0)
             {
-                string localfilepath = waitingForMP3Metadata[0];
-                StartGetMP3Metadata(localfilepath);
+                StartGetMP3Metadata(waitingForMP3Metadata[0]);
             }
         }
 
@@ -272,8 +271,7 @@ namespace com.briveria.MusicDisplayPanel
                 waitingForMP3Metadata.RemoveAt(0);
                 if (waitingForMP3Metadata.Count > 0)
                 {
-                    string filepath2 = waitingForMP3Metadata[0];
-                    StartGetMP3Metadata(filepath2);
+                    StartGetMP3Metadata(waitingForMP3Metadata[0]);
                 }
             }
         }
