@@ -1,4 +1,4 @@
-/* Stand-in for FBReader.dll, the EPUB renderer that the EPUB panel (004, _EPUBPLAYER.cs) drives.
+/* Stand-in for FBReader.dll, the EPUB renderer that the EPUB panel (EpubDisplayPanel, EPUBPLAYER.cs) drives.
    A plain reader: Start opens the book (a zip with META-INF/container.xml) only to count the
    paragraphs of its content documents; the calls set the position, font, size, colours, margins and
    highlights, and the getters answer from them in the formats the C# side parses. A page holds a
