@@ -2531,11 +2531,11 @@ namespace com.briveria.EpubDisplayPanel
 
             s = System.Text.Encoding.UTF8.GetString(info, 0, info.Length);
             string result = s.TrimEnd('\0');
-            string[] aa = result.Split(new char[] { '|' });
+            string[] indices = result.Split(new char[] { '|' });
 
-            int paraindex = int.Parse(aa[0]);
-            int ementindex = int.Parse(aa[1]);
-            int charindex = int.Parse(aa[2]);
+            int paraindex = int.Parse(indices[0]);
+            int ementindex = int.Parse(indices[1]);
+            int charindex = int.Parse(indices[2]);
             for (int i = 0; i < resultVertices.Count; i++)
             {
 

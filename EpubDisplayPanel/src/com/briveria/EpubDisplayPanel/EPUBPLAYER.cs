@@ -168,9 +168,9 @@ namespace com.briveria.EpubDisplayPanel
 
 
 
-            string cos = "";
-            cos = Encoding.UTF8.GetString(array, 0, array.Length);
-            string str = cos.TrimEnd(new Char[] { '\0' });
+            string decoded = "";
+            decoded = Encoding.UTF8.GetString(array, 0, array.Length);
+            string str = decoded.TrimEnd(new Char[] { '\0' });
 
             // Values come back as one '|' separated string, e.g. "255|255|255" gives three parts.
             string[] tmp = str.Split(new char[] { '|' });
@@ -198,9 +198,9 @@ namespace com.briveria.EpubDisplayPanel
 
 
 
-            string cos = "";
-            cos = Encoding.UTF8.GetString(array, 0, array.Length);
-            string str = cos.TrimEnd(new Char[] { '\0' });
+            string decoded = "";
+            decoded = Encoding.UTF8.GetString(array, 0, array.Length);
+            string str = decoded.TrimEnd(new Char[] { '\0' });
 
             string[] tmp = str.Split(new char[] { '|' });
 
@@ -227,9 +227,9 @@ namespace com.briveria.EpubDisplayPanel
 
 
 
-            string cos = "";
-            cos = Encoding.UTF8.GetString(array, 0, array.Length);
-            string str = cos.TrimEnd(new Char[] { '\0' });
+            string decoded = "";
+            decoded = Encoding.UTF8.GetString(array, 0, array.Length);
+            string str = decoded.TrimEnd(new Char[] { '\0' });
 
             string[] tmp = str.Split(new char[] { '|' });
 
@@ -256,9 +256,9 @@ namespace com.briveria.EpubDisplayPanel
 
 
 
-            string cos = "";
-            cos = Encoding.UTF8.GetString(array, 0, array.Length);
-            string str = cos.TrimEnd(new Char[] { '\0' });
+            string decoded = "";
+            decoded = Encoding.UTF8.GetString(array, 0, array.Length);
+            string str = decoded.TrimEnd(new Char[] { '\0' });
 
             string[] tmp = str.Split(new char[] { '|' });
 
@@ -284,13 +284,13 @@ namespace com.briveria.EpubDisplayPanel
 
 
 
-            String cos = "";
+            String decoded = "";
          
 
             // Unlike the other getters this one decodes UTF-16, so the native side must return
             // wide characters here; four zero bytes give two null characters for the trim.
-            cos = Encoding.Unicode.GetString(array, 0, array.Length);
-            String str = cos.TrimEnd(new Char[] { '\0' });
+            decoded = Encoding.Unicode.GetString(array, 0, array.Length);
+            String str = decoded.TrimEnd(new Char[] { '\0' });
 
             String[] tmp = str.Split(new char[] { '|' });
 

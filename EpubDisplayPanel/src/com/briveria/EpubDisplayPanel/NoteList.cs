@@ -47,17 +47,17 @@ namespace com.briveria.EpubDisplayPanel
         {
             object[] o;
            
-            foreach (object xx in NoteTable.Keys)
+            foreach (object key in NoteTable.Keys)
             {
                
                     // Keys and both range bounds are parsed as integers on every pass, so a
                     // non-numeric key or an id with fewer than two entries throws here. The range
                     // is inclusive at both ends, e.g. id {"3","7"} keeps keys 3 through 7.
-                    if (int.Parse(xx.ToString()) >= int.Parse(id[0]) && int.Parse(xx.ToString()) <= int.Parse(id[1]))
+                    if (int.Parse(key.ToString()) >= int.Parse(id[0]) && int.Parse(key.ToString()) <= int.Parse(id[1]))
                     {
                         // Row layout is checkbox, note text, key; the hidden third column carries
                         // the key so the caller can map a checked row back to its table entry.
-                        o = new object[] { false, NoteTable[xx].ToString(), xx.ToString() };
+                        o = new object[] { false, NoteTable[key].ToString(), key.ToString() };
                         Notedata.Rows.Add(o);
                     }
             }
