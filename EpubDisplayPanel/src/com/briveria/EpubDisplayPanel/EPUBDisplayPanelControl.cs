@@ -1795,11 +1795,11 @@ namespace com.briveria.EpubDisplayPanel
             }
             if (NoteObjectTable.ContainsKey(pararange[0]))
             {
-                NoteObjectTable[pararange[0]] = (notecontrol as NoteControl).Notetb.Text;
+                NoteObjectTable[pararange[0]] = nc.Notetb.Text;
             }
             else
             {
-                NoteObjectTable.Add(pararange[0], (notecontrol as NoteControl).Notetb.Text);
+                NoteObjectTable.Add(pararange[0], nc.Notetb.Text);
             }
             CheckNote();
             ResetAddnote();
@@ -2497,8 +2497,7 @@ namespace com.briveria.EpubDisplayPanel
         {
             if (resultVertices != null)
             {
-                EPUBPLAYER.RangeWithIndex[] myrange = resultVertices.ToArray();
-                EPUBPLAYER.InstallMyHighlights(myrange, resultVertices.Count);
+                EPUBPLAYER.InstallMyHighlights(resultVertices.ToArray(), resultVertices.Count);
             }
         }
 
@@ -2582,8 +2581,7 @@ namespace com.briveria.EpubDisplayPanel
                     }
                     if (popup == null)
                     {
-                        string CONTENT = getUIString("CONTENT");
-                        popup = new Deletepopup(highlightsstring, deletearray, CONTENT, _mainform.Icon);
+                        popup = new Deletepopup(highlightsstring, deletearray, getUIString("CONTENT"), _mainform.Icon);
                         popup.Text = getUIString("DELETE_HIGHLIGHT");
                         popup.label1.Text = getUIString("CHOOSE_HIGHLIGHT");
                     }
@@ -2619,7 +2617,7 @@ namespace com.briveria.EpubDisplayPanel
         {
             // The selection is carried to a short timer rather than acted on here, so the chooser
             // dialog can finish closing before the confirm dialog opens.
-            deleteidx = Convert.ToInt32(popup.Selectidx);
+            deleteidx = popup.Selectidx;
             popup.Close();
             if (deletepoptimer == null)
             {

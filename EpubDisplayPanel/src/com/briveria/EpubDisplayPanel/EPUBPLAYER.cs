@@ -173,9 +173,7 @@ namespace com.briveria.EpubDisplayPanel
             string str = decoded.TrimEnd(new Char[] { '\0' });
 
             // Values come back as one '|' separated string, e.g. "255|255|255" gives three parts.
-            string[] tmp = str.Split(new char[] { '|' });
-
-            return tmp;
+            return str.Split(new char[] { '|' });
 
             
         }
@@ -202,9 +200,7 @@ namespace com.briveria.EpubDisplayPanel
             decoded = Encoding.UTF8.GetString(array, 0, array.Length);
             string str = decoded.TrimEnd(new Char[] { '\0' });
 
-            string[] tmp = str.Split(new char[] { '|' });
-
-            return tmp;
+            return str.Split(new char[] { '|' });
 
 
         }
@@ -231,9 +227,7 @@ namespace com.briveria.EpubDisplayPanel
             decoded = Encoding.UTF8.GetString(array, 0, array.Length);
             string str = decoded.TrimEnd(new Char[] { '\0' });
 
-            string[] tmp = str.Split(new char[] { '|' });
-
-            return tmp;
+            return str.Split(new char[] { '|' });
 
 
         }
@@ -260,9 +254,7 @@ namespace com.briveria.EpubDisplayPanel
             decoded = Encoding.UTF8.GetString(array, 0, array.Length);
             string str = decoded.TrimEnd(new Char[] { '\0' });
 
-            string[] tmp = str.Split(new char[] { '|' });
-
-            return tmp;
+            return str.Split(new char[] { '|' });
 
 
         }
@@ -292,9 +284,7 @@ namespace com.briveria.EpubDisplayPanel
             decoded = Encoding.Unicode.GetString(array, 0, array.Length);
             String str = decoded.TrimEnd(new Char[] { '\0' });
 
-            String[] tmp = str.Split(new char[] { '|' });
-
-            return tmp;
+            return str.Split(new char[] { '|' });
 
 
 
