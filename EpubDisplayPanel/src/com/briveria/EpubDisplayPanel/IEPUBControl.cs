@@ -5,7 +5,8 @@ using System.Drawing;
 namespace com.briveria.EpubDisplayPanel
 {
     /// <summary>
-    /// Reader commands, presumably forwarded from the host's toolbar and keys to the reader panel.
+    /// Reader commands: the toolbar, the full-screen form and the page panel forward their clicks and
+    /// keys to the reader control through these.
     /// </summary>
     public interface IEPUBControl
     {
