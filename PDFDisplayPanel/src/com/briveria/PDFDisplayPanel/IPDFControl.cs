@@ -23,7 +23,7 @@ namespace com.briveria.PDFDisplayPanel
         void PageKeyDown(KeyEventArgs e);
         void Openthumb();
         void splitmove();
-        void BtnPageView_Click(Boolean OnepageView);
+        void BtnPageView_Click(Boolean TwopageView);
         void Highlight_Click();
         void Resize(int width, int height);
         void tabcontrol_SelectedChange();

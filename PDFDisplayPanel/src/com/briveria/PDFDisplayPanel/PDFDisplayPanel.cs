@@ -373,16 +373,16 @@ namespace com.briveria.PDFDisplayPanel
                     }
                 }
 
-                // Here "right" is true for a click in the parent's left fifth.
-                System.Boolean right = clickX <= parentWidth * 0.2;
-                Boolean twopage = false;
+                // isLeftzone is true for a click in the parent's left fifth.
+                System.Boolean isLeftzone = clickX <= parentWidth * 0.2;
+                Boolean isInHotzone = false;
 
                 if (istwopage)
-                    twopage = clickX <= parentWidth * 0.2;
+                    isInHotzone = clickX <= parentWidth * 0.2;
                 else
-                    twopage = (clickX <= parentWidth * 0.2 || clickX >= parentWidth * 0.80);
+                    isInHotzone = (clickX <= parentWidth * 0.2 || clickX >= parentWidth * 0.80);
 
-                control.Autozoom(e.Location, twopage, right);
+                control.Autozoom(e.Location, isInHotzone, isLeftzone);
             }
         }
 
@@ -419,11 +419,11 @@ namespace com.briveria.PDFDisplayPanel
                     }
                 }
 
-                System.Boolean right = clickX <= parentWidth * 0.2;
-                Boolean twopage = false;
+                System.Boolean isLeftzone = clickX <= parentWidth * 0.2;
+                Boolean isInHotzone = false;
 
                 if (istwopage)
-                    twopage = (clickX >= parentWidth * 0.80);
+                    isInHotzone = (clickX >= parentWidth * 0.80);
 
                 System.Drawing.Point pointPDFpanel;
 
@@ -432,7 +432,7 @@ namespace com.briveria.PDFDisplayPanel
                 pointPDFpanel = new Point(tempPoint.X + e.Location.X, e.Location.Y);
 
 
-                control.Autozoom(pointPDFpanel, twopage, right);
+                control.Autozoom(pointPDFpanel, isInHotzone, isLeftzone);
             }
         }
 
