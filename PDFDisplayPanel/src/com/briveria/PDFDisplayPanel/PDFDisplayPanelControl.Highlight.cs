@@ -51,7 +51,7 @@ namespace com.briveria.PDFDisplayPanel {
 		/// </summary>
 		private string ParseOutline(int pagenumber) {
 			int outlinessize = 5120;
-			string portableSoundData = "";
+			string outlineText = "";
 			IntPtr bufferP;
 			byte[] buffer;
 			try {
@@ -69,14 +69,14 @@ namespace com.briveria.PDFDisplayPanel {
 				buffer[buffer.Length - 2] = 0;
 				buffer[buffer.Length - 3] = 0;
 				buffer[buffer.Length - 4] = 0;
-				portableSoundData = Encoding.UTF8.GetString(buffer, 0, buffer.Length);
+				outlineText = Encoding.UTF8.GetString(buffer, 0, buffer.Length);
 			}
 			catch (Exception ex) {
 				if (log != null)
 					log(ex);
 			}
 			char[] charsToTrim = { '\0' };
-			return portableSoundData.TrimEnd(charsToTrim);
+			return outlineText.TrimEnd(charsToTrim);
 		}
 		private void ProcessOutlines() {
 			string[] treestrings;
@@ -401,14 +401,14 @@ namespace com.briveria.PDFDisplayPanel {
 		/// </summary>
 		private void ReleaseAllNotes() {
 			PictureBox curpicturebox = null;
-			List<string> currentcontainnn = new List<string>();
+			List<string> currentpagenumber = new List<string>();
 			if (page1 > 0) {
-				currentcontainnn.Add(page1.ToString());
+				currentpagenumber.Add(page1.ToString());
 			}
 			if (page2 > 0) {
-				currentcontainnn.Add(page2.ToString());
+				currentpagenumber.Add(page2.ToString());
 			}
-			for (int index = 0; index < currentcontainnn.Count; index++) {
+			for (int index = 0; index < currentpagenumber.Count; index++) {
 				if (index == 0) {
 					curpicturebox = this.displayPanel.Displaypage1;
 				}
@@ -769,10 +769,10 @@ namespace com.briveria.PDFDisplayPanel {
 						buffer[buffer.Length - 2] = 0;
 						buffer[buffer.Length - 3] = 0;
 						buffer[buffer.Length - 4] = 0;
-						string portableSoundData = "";
-						portableSoundData = Encoding.UTF8.GetString(buffer, 0, buffer.Length);
+						string linesText = "";
+						linesText = Encoding.UTF8.GetString(buffer, 0, buffer.Length);
 						char[] charsToTrim = { '\0' };
-						string tempstring = portableSoundData.TrimEnd(charsToTrim);
+						string tempstring = linesText.TrimEnd(charsToTrim);
 						string[] strsplit = tempstring.Split(";".ToCharArray());
 						if (index == 0) {
 							curbookmark = Bookmark1;
@@ -890,20 +890,20 @@ namespace com.briveria.PDFDisplayPanel {
 			foreach (string p in PagenumberList) {
 				if (HighlightObjectTable.ContainsKey(p)) {
 					List<UserRectangle> pageHighlights = HighlightObjectTable[p] as List<UserRectangle>;
-					bool isStitch = false;
+					bool isShown = false;
 					PictureBox target = null;
 					Hashtable targetBookmark = null;
 					if ((page2 > 0) && (page2.ToString().Equals(p))) {
-						isStitch = true;
+						isShown = true;
 						target = this.displayPanel.Displaypage2;
 						targetBookmark = Bookmark2;
 					}
-					if (!isStitch && page1.ToString().Equals(p)) {
-						isStitch = true;
+					if (!isShown && page1.ToString().Equals(p)) {
+						isShown = true;
 						target = this.displayPanel.Displaypage1;
 						targetBookmark = Bookmark1;
 					}
-					if (isStitch) {
+					if (isShown) {
 						foreach (UserRectangle r in pageHighlights) {
 							PictureBox notTarget = target.Equals(this.displayPanel.Displaypage1) ? this.displayPanel.Displaypage2 : this.displayPanel.Displaypage1;
 							notTarget.Controls.Remove(r);

@@ -262,15 +262,15 @@ namespace com.briveria.PDFDisplayPanel
                     double x = DisplayPic.Width * Double.Parse(tokens[2]);
                     double y = DisplayPic.Height * Double.Parse(tokens[3]);
 
-                    int nop = 0;
+                    int iX = 0;
                     int iY = 0;
                     if (x + tempnotes[i].NoteIcon.Width > DisplayPic.Width)
                     {
-                        nop = DisplayPic.Width - tempnotes[i].NoteIcon.Width - 10;
+                        iX = DisplayPic.Width - tempnotes[i].NoteIcon.Width - 10;
                     }
                     else
                     {
-                        nop = (int)x;
+                        iX = (int)x;
                     }
                     if (y + tempnotes[i].NoteIcon.Height > DisplayPic.Height)
                     {
@@ -280,8 +280,8 @@ namespace com.briveria.PDFDisplayPanel
                     {
                         iY = (int)y;
                     }
-                    tempnotes[i].NoteIcon.Location = new Point(nop, iY);
-                    tempnotes[i].Location = new Point(nop + tempnotes[i].NoteIcon.Width, iY + tempnotes[i].NoteIcon.Height);
+                    tempnotes[i].NoteIcon.Location = new Point(iX, iY);
+                    tempnotes[i].Location = new Point(iX + tempnotes[i].NoteIcon.Width, iY + tempnotes[i].NoteIcon.Height);
                     DisplayPic.Controls.Add(tempnotes[i].Notebmp);
                     i++;
 
@@ -358,7 +358,7 @@ namespace com.briveria.PDFDisplayPanel
         SoundBookTag.Visible = false;
         hasmedia = false;
         // Hiding the tag also clears the pending media selection.
-        Msdietype = "";
+        Mediatype = "";
       }
     }
 
@@ -401,7 +401,7 @@ namespace com.briveria.PDFDisplayPanel
     private void MoreBt_MouseUp(object sender, MouseEventArgs e)
     {
       hasmedia = true;
-      Msdietype = (sender as Control).Tag.ToString();
+      Mediatype = (sender as Control).Tag.ToString();
       SoundBookTag.MoreBt.Image = Properties.Resources.gsi_button_more_movie;
       if (Isfullscreen)
       {

@@ -1216,7 +1216,7 @@ namespace com.briveria.PDFDisplayPanel
                     {
                         Interval = 1000,
                     };
-                    focusthumbtimer.Tick += tt_Tick;
+                    focusthumbtimer.Tick += focusthumbtimer_Tick;
                 }
                 focusthumbtimer.Enabled = true;
                 FrontDone = true;
@@ -1239,7 +1239,7 @@ namespace com.briveria.PDFDisplayPanel
             }
             BBW.RunWorkerAsync(range);
         }
-        private void tt_Tick(object sender, EventArgs e)
+        private void focusthumbtimer_Tick(object sender, EventArgs e)
         {
             focusthumbtimer.Enabled = false;
             ThumbDone();

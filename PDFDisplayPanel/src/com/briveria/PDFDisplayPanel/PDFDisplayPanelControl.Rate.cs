@@ -13,7 +13,7 @@ namespace com.briveria.PDFDisplayPanel
         #region private function
         private void CheckRate()
         {
-            string ite = " ";
+            string rateText = " ";
             if (objContextMenu != null)
             {
 
@@ -33,7 +33,7 @@ namespace com.briveria.PDFDisplayPanel
                     // "N2" gives two decimals, and cutting the last character leaves one, so
                     // 130.67 becomes "130.6%". The format follows the current culture, so group
                     // separators may appear for rates of 1000 or more.
-                    ite = fitpagerate.Substring(0, fitpagerate.Length - 1) + "%";
+                    rateText = fitpagerate.Substring(0, fitpagerate.Length - 1) + "%";
                 }
                 else if (objContextMenu.MenuItems[8].Checked)
                 {
@@ -44,14 +44,14 @@ namespace com.briveria.PDFDisplayPanel
                         twopageRRate = string.Format("{0:N2}", _FitOnePageWidthRate2);
                     }
                     string fitpagewidthrate = string.Format("{0:N2}",_FitOnePageWidthRate);
-                    ite = fitpagewidthrate.Substring(0, fitpagewidthrate.Length - 1) + "%";
+                    rateText = fitpagewidthrate.Substring(0, fitpagewidthrate.Length - 1) + "%";
                 }
                 else
                 {
                     NeedfitPageWidth = false;
                     NeedfitPage = false;
                     string a = DefaultRate;
-                    ite = a + "%";
+                    rateText = a + "%";
 
                 }
             }
@@ -64,12 +64,12 @@ namespace com.briveria.PDFDisplayPanel
                     twopageRRate = string.Format("{0:N2}", _FitOnePageWidthRate2);
                 }
                 string fitpagewidthrate = string.Format("{0:N2}", _FitOnePageWidthRate);
-                ite = fitpagewidthrate.Substring(0, fitpagewidthrate.Length - 1) + "%";
+                rateText = fitpagewidthrate.Substring(0, fitpagewidthrate.Length - 1) + "%";
             }
             else
             {
                 string a = DefaultRate;
-                ite = a + "%";
+                rateText = a + "%";
 
             }
             Size p2 = new Size(0,0);
@@ -94,7 +94,7 @@ namespace com.briveria.PDFDisplayPanel
                     p2 = getPreviewSize(page2, float.Parse(twopageLRate));
                 }
             }
-            Size p1 = getPreviewSize(CurrentPage, float.Parse(ite.Substring(0, ite.Length - 1)));
+            Size p1 = getPreviewSize(CurrentPage, float.Parse(rateText.Substring(0, rateText.Length - 1)));
             bool havescrollbar = false;
             if (p2.Height > displayPanel.PDFpanel.Height || p1.Height > displayPanel.PDFpanel.Height)
             {
@@ -112,27 +112,27 @@ namespace com.briveria.PDFDisplayPanel
                     twopageRRate = string.Format("{0:N2}", _FitOnePageWidthRate2);
                 }
                 string fitpagewidthrate = string.Format("{0:N2}", _FitOnePageWidthRate);
-                ite = fitpagewidthrate.Substring(0, fitpagewidthrate.Length - 1) + "%";
+                rateText = fitpagewidthrate.Substring(0, fitpagewidthrate.Length - 1) + "%";
             }
-            string AA = null;
+            string newRate = null;
             // DefaultRate always ends up with a decimal part ("100" becomes "100.0"); GetRateMenu
             // relies on the ".0" ending to tick a preset item.
-            if (ite.Contains("."))
+            if (rateText.Contains("."))
             {
-                AA=ite.TrimEnd('%');
+                newRate=rateText.TrimEnd('%');
             }
             else
             {
-                AA = ite.TrimEnd('%') + ".0";
+                newRate = rateText.TrimEnd('%') + ".0";
             }
-            DefaultRate = AA;
+            DefaultRate = newRate;
             if ((IsTwoPage) && (NeedfitPageWidth||NeedfitPage))
             {
                 TwopageRateDisplay(CurrentPage);
             }
             else
             {
-            pdftoolbar.tbRate.Text = AA + "%";
+            pdftoolbar.tbRate.Text = newRate + "%";
             }
             // DefaultRate is parsed back into a float here, so it must stay a plain number string
             // with no "%".
@@ -1003,26 +1003,26 @@ namespace com.briveria.PDFDisplayPanel
             {
                 objContextMenu = new ContextMenu();
 
-                MenuItem m4 = new MenuItem();
-                m4.Text = "25%";
-                objContextMenu.MenuItems.Add(m4);
-                m4.Click += new EventHandler(SelectMenuItem_Click);
-                MenuItem m0 = new MenuItem();
-                m0.Text = "50%";
-                objContextMenu.MenuItems.Add(m0);
-                m0.Click += new EventHandler(SelectMenuItem_Click);
-                MenuItem m1 = new MenuItem();
-                m1.Text = "100%";
-                objContextMenu.MenuItems.Add(m1);
-                m1.Click += new EventHandler(SelectMenuItem_Click);
-                MenuItem m2 = new MenuItem();
-                m2.Text = "150%";
-                objContextMenu.MenuItems.Add(m2);
-                m2.Click += new EventHandler(SelectMenuItem_Click);
-                MenuItem m3 = new MenuItem();
-                m3.Text = "200%";
-                objContextMenu.MenuItems.Add(m3);
-                m3.Click += new EventHandler(SelectMenuItem_Click);
+                MenuItem m25 = new MenuItem();
+                m25.Text = "25%";
+                objContextMenu.MenuItems.Add(m25);
+                m25.Click += new EventHandler(SelectMenuItem_Click);
+                MenuItem m50 = new MenuItem();
+                m50.Text = "50%";
+                objContextMenu.MenuItems.Add(m50);
+                m50.Click += new EventHandler(SelectMenuItem_Click);
+                MenuItem m100 = new MenuItem();
+                m100.Text = "100%";
+                objContextMenu.MenuItems.Add(m100);
+                m100.Click += new EventHandler(SelectMenuItem_Click);
+                MenuItem m150 = new MenuItem();
+                m150.Text = "150%";
+                objContextMenu.MenuItems.Add(m150);
+                m150.Click += new EventHandler(SelectMenuItem_Click);
+                MenuItem m200 = new MenuItem();
+                m200.Text = "200%";
+                objContextMenu.MenuItems.Add(m200);
+                m200.Click += new EventHandler(SelectMenuItem_Click);
                 // The separator sits at index 5, so the five presets are items 0–4, original size
                 // is 6, fit page is 7 and fit width is 8.
                 objContextMenu.MenuItems.Add("-");

@@ -115,7 +115,7 @@ namespace com.briveria.PDFDisplayPanel
         private Point changeViewPoint;
         private System.Windows.Forms.Timer toolbarUItimer;
         private System.Windows.Forms.Timer SplitResizeTimer;
-        private string Msdietype = "";
+        private string Mediatype = "";
         private int StartPage = 1;
         private string DefaultRate = "100.0";
         private string autozoomfullscreenRate;
@@ -599,9 +599,9 @@ namespace com.briveria.PDFDisplayPanel
             {
                 if (switchToMain != null)
                 {
-                    switchToMain(this.hasmedia, Msdietype, DefaultRate, temp, Soundbookbgplaying);
+                    switchToMain(this.hasmedia, Mediatype, DefaultRate, temp, Soundbookbgplaying);
                     this.hasmedia = false;
-                    Msdietype = "";
+                    Mediatype = "";
                     // The rate is reset to "0" only after switchToMain has received the current
                     // values.
                     DefaultRate = "0";
