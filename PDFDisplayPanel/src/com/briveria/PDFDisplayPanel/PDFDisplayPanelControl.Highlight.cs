@@ -837,7 +837,7 @@ namespace com.briveria.PDFDisplayPanel {
 				else {
 					curpicturebox = this.displayPanel.Displaypage2;
 				}
-				pagenumber = currentpagenumber[index] as string;
+				pagenumber = currentpagenumber[index];
 				if (HighlightObjectTable.ContainsKey(pagenumber)) {
 					List<string> temppagenumber = new List<string>();
 					temppagenumber.Add(pagenumber);

@@ -1067,7 +1067,7 @@ namespace com.briveria.PDFDisplayPanel
             // from being ticked.
             for (int i = 0; i < 5; i++)
             {
-                MenuItem menuItem = objContextMenu.MenuItems[i] as MenuItem;
+                MenuItem menuItem = objContextMenu.MenuItems[i];
                 
                     if (Rate.ToString().Equals(menuItem.Text.ToString().TrimEnd('%')) && !notselectpercent)
                     {

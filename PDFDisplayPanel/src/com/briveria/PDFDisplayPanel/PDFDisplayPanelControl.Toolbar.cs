@@ -21,14 +21,14 @@ namespace com.briveria.PDFDisplayPanel
 			        // The picker is built fresh each time and disposed after ShowDialog returns,
 			        // so colorpicker is only non-null while the dialog is up.
 			        colorpicker = new ColorPickerControl(_mainform.Icon);
-					((Control)colorpicker).Text = getUIString("COLORPICKER_TITLE");
+					colorpicker.Text = getUIString("COLORPICKER_TITLE");
 			        colorpicker.Owner = _mainform;
 			        colorpicker.FormClosing += new FormClosingEventHandler(colorpicker_FormClosing);
 			        // Centres the picker over the display panel in screen coordinates. For
 			        // example, a 400x300 panel at screen (100,50) with a 200x100 picker puts it at
 			        // (200,150).
 			        Point pt = displayPanel.PointToScreen(displayPanel.Location);
-			        colorpicker.Location = new Point(pt.X + (displayPanel.Width - ((Form)colorpicker).Width) / 2, pt.Y + (displayPanel.Height - ((Form)colorpicker).Height) / 2);
+			        colorpicker.Location = new Point(pt.X + (displayPanel.Width - colorpicker.Width) / 2, pt.Y + (displayPanel.Height - colorpicker.Height) / 2);
 			        _mainform.Focus();
 			        colorpicker.ShowDialog();
 			        colorpicker.Dispose();
