@@ -612,10 +612,9 @@ namespace com.briveria.PDFDisplayPanel {
 				// as the slot in the saved string list.
 				newp.Tag = nowNumber++;
 				newp.BackColor = Color.FromArgb(100, SelectColor);
-				Point now_loc = newp.Location;
 				// Stores position and size as fractions of the page box so they can be scaled to
 				// another box size. For example, X = 150 on a 600 wide box gives 0.25.
-				x = now_loc.X * 100000 / curpicturebox.Width * 0.00001;
+				x = newp.Location.X * 100000 / curpicturebox.Width * 0.00001;
 				y = newp.Location.Y * 100000 / curpicturebox.Height * 0.00001;
 				dx = newp.Width * 100000 / curpicturebox.Width * 0.00001;
 				dy = newp.Height * 100000 / curpicturebox.Height * 0.00001;

@@ -646,8 +646,7 @@ namespace com.briveria.PDFDisplayPanel
                 for (int j = 0; j < TempPic.Height; j++)
                 {
                     Color TempColor = TempPic.GetPixel(i, j);
-                    Color TempColor2 = Color.FromArgb(opt, TempColor);
-                    TempPic.SetPixel(i, j, TempColor2);
+                    TempPic.SetPixel(i, j, Color.FromArgb(opt, TempColor));
                 }
             }
 

@@ -367,10 +367,8 @@ namespace com.briveria.PDFDisplayPanel
       if (isfullScreen)
       {
         Screen screen = Screen.FromControl(_mainform);
-        Rectangle r = screen.Bounds;
-        int left = r.X;
         // The tag is pinned to the top-right of the screen, leaving room for the scroll bar.
-        SoundBookTag.Location = new Point(left + screen.Bounds.Width - SoundBookTag.Width - ScrollBar_width, 0);
+        SoundBookTag.Location = new Point(screen.Bounds.X + screen.Bounds.Width - SoundBookTag.Width - ScrollBar_width, 0);
       }
       else
       {

@@ -1048,7 +1048,6 @@ namespace com.briveria.PDFDisplayPanel
         {
             var _range = range;
             var _top = _range[0];
-            int last = _range[1];
             // For example, with start 1, loadrange 20 and _top 50, the limit is 21 and pages 1 to
             // 20 are built in this batch.
             limit = (start + loadrange > _top) ?
@@ -1089,7 +1088,6 @@ namespace com.briveria.PDFDisplayPanel
         private void BBW_DoWork(object sender, DoWorkEventArgs e)
         {
             var _range = range;
-            var _top = _range[0];
             int top = _range[1];
             limit = (top + loadrange > totalPage + 1) ?
                 totalPage + 1 : top + loadrange;

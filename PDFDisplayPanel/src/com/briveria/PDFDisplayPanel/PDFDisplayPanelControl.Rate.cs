@@ -50,8 +50,7 @@ namespace com.briveria.PDFDisplayPanel
                 {
                     NeedfitPageWidth = false;
                     NeedfitPage = false;
-                    string a = DefaultRate;
-                    rateText = a + "%";
+                    rateText = DefaultRate + "%";
 
                 }
             }
@@ -68,8 +67,7 @@ namespace com.briveria.PDFDisplayPanel
             }
             else
             {
-                string a = DefaultRate;
-                rateText = a + "%";
+                rateText = DefaultRate + "%";
 
             }
             Size p2 = new Size(0,0);
@@ -143,7 +141,6 @@ namespace com.briveria.PDFDisplayPanel
 
         private void pictureBox1_MouseClick(object sender, MouseEventArgs e)
         {
-            MouseButtons mb = e.Button;
         }
 
         void checkfullrate()

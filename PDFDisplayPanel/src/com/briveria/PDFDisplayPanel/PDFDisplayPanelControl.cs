@@ -1081,9 +1081,7 @@ namespace com.briveria.PDFDisplayPanel
                     // The full-screen form opens at the left edge of the screen the main form is
                     // on, so on a multi-monitor setup it stays on that screen.
                     Screen screen = Screen.FromControl(_mainform);
-                    int s;
-                    s = screen.Bounds.X;
-                    pdfform.Location = new System.Drawing.Point(s, 0);
+                    pdfform.Location = new System.Drawing.Point(screen.Bounds.X, 0);
                     if (IsSoundBook && SoundBookTag != null)
                     {
                         this.SetSoundtagPosition(Isfullscreen);
