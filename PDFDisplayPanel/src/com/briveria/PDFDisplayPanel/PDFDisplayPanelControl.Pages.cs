@@ -878,8 +878,8 @@ namespace com.briveria.PDFDisplayPanel
                 iv.GotFocus += thumbiv_GotFocus;
                 iv.LoadImage(i, 256, 256);
 
-                iv.Width = 98;
-                iv.Height = 98;
+                iv.Width = THUMB_WIDTH;
+                iv.Height = THUMB_HEIGHT;
                 iv.Tag = i;
                 iv.IsThumbnail = true;
                 iv.Click += thumbpanel_Click;
@@ -1066,8 +1066,8 @@ namespace com.briveria.PDFDisplayPanel
                 iv.GotFocus += thumbiv_GotFocus;
                 iv.LoadImage(i, 256, 256);
 
-                iv.Width = 98;
-                iv.Height = 98;
+                iv.Width = THUMB_WIDTH;
+                iv.Height = THUMB_HEIGHT;
                 iv.Tag = i;
                 iv.IsThumbnail = true;
                 iv.Click += thumbpanel_Click;
@@ -1105,8 +1105,8 @@ namespace com.briveria.PDFDisplayPanel
                 iv.GotFocus += thumbiv_GotFocus;
                 iv.LoadImage(i, 256, 256);
 
-                iv.Width = 98;
-                iv.Height = 98;
+                iv.Width = THUMB_WIDTH;
+                iv.Height = THUMB_HEIGHT;
                 iv.Tag = i;
                 iv.IsThumbnail = true;
                 iv.Click += thumbpanel_Click;
@@ -1132,8 +1132,8 @@ namespace com.briveria.PDFDisplayPanel
                 iv.GotFocus += thumbiv_GotFocus;
                 iv.LoadImage(i, 256, 256);
 
-                iv.Width = 98;
-                iv.Height = 98;
+                iv.Width = THUMB_WIDTH;
+                iv.Height = THUMB_HEIGHT;
                 iv.Tag = i;
                 iv.IsThumbnail = true;
                 iv.Click += thumbpanel_Click;

@@ -17,9 +17,9 @@ namespace com.briveria.PDFDisplayPanel
             if (objContextMenu != null)
             {
 
-                // Item 7 is "fit single page" and item 8 is "fit width", by the order items are
+                // FSPG (item 7) is "fit single page" and FWPG (item 8) is "fit width", by the order items are
                 // added in GetRateMenu; changing that order breaks these indexes.
-                if (objContextMenu.MenuItems[7].Checked)
+                if (objContextMenu.MenuItems[(int)percentage.FSPG].Checked)
                 {
                     GetFitPageRate(IsTwoPage);
                     // The fit rates are recomputed on every call because the panel size or current
@@ -35,7 +35,7 @@ namespace com.briveria.PDFDisplayPanel
                     // separators may appear for rates of 1000 or more.
                     rateText = fitpagerate.Substring(0, fitpagerate.Length - 1) + "%";
                 }
-                else if (objContextMenu.MenuItems[8].Checked)
+                else if (objContextMenu.MenuItems[(int)percentage.FWPG].Checked)
                 {
                     GetFitWidthRate(IsTwoPage);
                     if (IsTwoPage)
@@ -1058,7 +1058,7 @@ namespace com.briveria.PDFDisplayPanel
         {
             if (isSetmenuIten)
             {
-                objContextMenu.MenuItems[8].Checked = false;
+                objContextMenu.MenuItems[(int)percentage.FWPG].Checked = false;
             }
             // Only the five percentage presets are compared; notselectpercent stops any of them
             // from being ticked.

@@ -543,19 +543,19 @@ namespace com.briveria.PDFDisplayPanel
         }
         
         /// <summary>
-        /// Bar 0 is the horizontal scroll bar and bar 1 the vertical one, as in the Win32
+        /// SB_HORZ (0) is the horizontal scroll bar and SB_VERT (1) the vertical one, as in the Win32
         /// scroll-bar API.
         /// </summary>
         private Point GetTreeViewScrollPos(TreeView treeView)
         {
             return new Point(
-                GetScrollPos((int)treeView.Handle, 0),
-                GetScrollPos((int)treeView.Handle, 1));
+                GetScrollPos((int)treeView.Handle, SB_HORZ),
+                GetScrollPos((int)treeView.Handle, SB_VERT));
         }
 
         private void SetTreeViewScrollPos(TreeView treeView, Point scrollPosition)
         {
-            SetScrollPos(treeView.Handle, 1, scrollPosition.Y, true);
+            SetScrollPos(treeView.Handle, SB_VERT, scrollPosition.Y, true);
         }
 
 

@@ -62,7 +62,7 @@ namespace com.briveria.PDFDisplayPanel
         private System.Windows.Forms.Timer SoundBookTagvisableTimer;
         private Hashtable Bookmark1 = new Hashtable();
         private Hashtable Bookmark2 = new Hashtable();
-        private int thumboffset = 170;
+        private int thumboffset = THUMB_OFFSET;
         private const int THUMB_OFFSET = 170;
         private const int SB_HORZ = 0;
         private const int SB_VERT = 1;
