@@ -1,4 +1,4 @@
-/* Stand-in for Launcher.dll, the native PDF engine that 003 EBookPlayer.cs imports. It hands on to PDFium
+/* Stand-in for Launcher.dll, the native PDF engine that the PDF panel's EBookPlayer.cs imports. It hands on to PDFium
    (libpdfium.so from the NuGet package bblanchon.PDFium.Linux), loaded at run time from the folder of this
    library: open, page count and sizes, render at the set DPI into a complete BMP image, outline strings and
    text-line rectangles. One document and one current page at a time; every call is serialised, since the

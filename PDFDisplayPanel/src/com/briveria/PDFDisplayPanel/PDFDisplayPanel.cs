@@ -436,7 +436,7 @@ namespace com.briveria.PDFDisplayPanel
             }
         }
 
-        // Step 1 of bypassing the auto scroll down functionality of the default FlowLayoutPanel
+        // A FlowLayoutPanel without the default scrolling to the control that gets the focus
         private class MyPanel : System.Windows.Forms.FlowLayoutPanel
         {
             public MyPanel()
@@ -445,7 +445,7 @@ namespace com.briveria.PDFDisplayPanel
                 this.DoubleBuffered = true;
             }
 
-            // Step 2 of bypassing the auto scroll down functionality of the default FlowLayoutPanel
+            // Keeps the scroll position as it is instead of scrolling the control into view
             protected override Point ScrollToControl(Control activeControl)
             {
                 // 傳回捲軸左上角座標
