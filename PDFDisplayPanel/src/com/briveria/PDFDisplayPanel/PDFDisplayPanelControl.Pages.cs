@@ -151,9 +151,8 @@ namespace com.briveria.PDFDisplayPanel
                 {
                     if (pagenumber % 2 > 0)
                     {
-                        // Both branches of the conditional give pagenumber, so page1 is always
-                        // pagenumber here. Only page2 depends on whether a next page exists.
-                        this.page1 = pagenumber + 1 > totalPage ? pagenumber : pagenumber;
+                        // An odd page is the left page; page2 is the next page, or 0 past the last page.
+                        this.page1 = pagenumber;
                         this.page2 = pagenumber + 1 > totalPage ? 0 : pagenumber + 1;
                     }
                     else

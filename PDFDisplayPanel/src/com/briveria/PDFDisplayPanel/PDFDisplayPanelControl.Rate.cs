@@ -236,10 +236,10 @@ namespace com.briveria.PDFDisplayPanel
                     if (CurrentPage + 1 == totalPage)
                     {
                         {
-                            CurrentPage = CurrentPage = CurrentPage + 1;
+                            CurrentPage = CurrentPage + 1;
                             checkfullrate();
                             DisplayPage(CurrentPage, persentage);
-                            CurrentPage = CurrentPage = CurrentPage - 1;
+                            CurrentPage = CurrentPage - 1;
                         }
                     }
                     else

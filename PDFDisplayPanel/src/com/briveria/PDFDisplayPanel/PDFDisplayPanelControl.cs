@@ -661,8 +661,7 @@ namespace com.briveria.PDFDisplayPanel
             }
             else
             {
-                // The repeated assignment has no extra effect; it simply decrements by one.
-                CurrentPage = CurrentPage = CurrentPage - 1;
+                CurrentPage = CurrentPage - 1;
                 CheckRate();
 
                 // DefaultRate must stay parseable as a float at this point; ZoomIn and ZoomOut
@@ -712,9 +711,9 @@ namespace com.briveria.PDFDisplayPanel
                 // for GetNextDisplayPageNumber.
                 if (CurrentPage + 1 == totalPage)
                 {
-                    CurrentPage = CurrentPage = CurrentPage + 1;
+                    CurrentPage = CurrentPage + 1;
                     this.CheckRate();
-                    CurrentPage = CurrentPage = CurrentPage - 1;
+                    CurrentPage = CurrentPage - 1;
                 }
                 else
                 {
@@ -732,7 +731,7 @@ namespace com.briveria.PDFDisplayPanel
             }
             else
             {
-                CurrentPage = CurrentPage = CurrentPage + 1;
+                CurrentPage = CurrentPage + 1;
                 CheckRate();
 
                 DisplayPage(CurrentPage, float.Parse(DefaultRate));
