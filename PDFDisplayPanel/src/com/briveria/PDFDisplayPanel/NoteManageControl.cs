@@ -40,11 +40,11 @@ namespace com.briveria.PDFDisplayPanel
                 {
                     foreach (string str in nid)
                     {
-                        string[] tokens = str.ToString().Split(",".ToCharArray(), 8);
+                        string[] tokens = str.Split(",".ToCharArray(), 8);
                         // The time and page are split at the last dot in field 6. Field 7 holds
                         // the whole note text, commas and all.
-                        int index = tokens[6].ToString().LastIndexOf(".");
-                        NoteManager nm = new NoteManager(tokens[1], tokens[6].ToString().Substring(0, index), tokens[6].ToString().Substring(index + 1), tokens[7].ToString(), false);
+                        int index = tokens[6].LastIndexOf(".");
+                        NoteManager nm = new NoteManager(tokens[1], tokens[6].Substring(0, index), tokens[6].Substring(index + 1), tokens[7], false);
                          Notes.Add(nm);
                     }
                 }

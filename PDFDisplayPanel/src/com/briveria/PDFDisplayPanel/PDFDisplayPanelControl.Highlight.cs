@@ -668,7 +668,7 @@ namespace com.briveria.PDFDisplayPanel {
 							templist.RemoveAt(index - 1);
 						}
 					}
-					SaveHighlightToNoteTable(pagenumber.ToString());
+					SaveHighlightToNoteTable(pagenumber);
 				}
 			}
 		}
@@ -847,7 +847,7 @@ namespace com.briveria.PDFDisplayPanel {
 					if (noteString != null) {
 						List<UserRectangle> pageHighlights = new List<UserRectangle>();
 						foreach (string s in noteString) {
-							string[] noteParams = s.ToString().Split(",".ToCharArray());
+							string[] noteParams = s.Split(",".ToCharArray());
 							double newWp = double.Parse(noteParams[(int)HighlightColumn.width]);
 							double newHp = double.Parse(noteParams[(int)HighlightColumn.height]);
 							double newX = curpicturebox.Width * double.Parse(noteParams[(int)HighlightColumn.left]);

@@ -117,7 +117,7 @@ namespace com.briveria.PDFDisplayPanel
                         foreach (string tokenstr in nid)
                         {
                             temptext = string.Empty;
-                            string[] tokens = tokenstr.ToString().Split(",".ToCharArray());
+                            string[] tokens = tokenstr.Split(",".ToCharArray());
                             // Commas inside the text split it into extra tokens. They are joined
                             // back with their commas, so "a,b" comes back as "a,b".
                             if (tokens.Length > 7)
@@ -250,7 +250,7 @@ namespace com.briveria.PDFDisplayPanel
                 foreach (string tokenstr in nid)
                 {
                     temptext = string.Empty;
-                    string[] tokens = tokenstr.ToString().Split(",".ToCharArray());
+                    string[] tokens = tokenstr.Split(",".ToCharArray());
                     if (tokens.Length > 7)
                     {
                         for (int j = 7; j < tokens.Length; j++)

@@ -298,7 +298,7 @@ namespace com.briveria.PDFDisplayPanel
                 foreach (string content in removenote)
                 {
                     text = string.Empty;
-                    string[] textlist = content.ToString().Split(",".ToCharArray());
+                    string[] textlist = content.Split(",".ToCharArray());
                     if (textlist.Length > 7)
                     {
                         for (int i = 7; i < textlist.Length; i++)
@@ -1066,7 +1066,7 @@ namespace com.briveria.PDFDisplayPanel
             {
                 MenuItem menuItem = objContextMenu.MenuItems[i];
                 
-                    if (Rate.ToString().Equals(menuItem.Text.ToString().TrimEnd('%')) && !notselectpercent)
+                    if (Rate.Equals(menuItem.Text.TrimEnd('%')) && !notselectpercent)
                     {
                         menuItem.Checked = true;
                         RateSelected = menuItem;
