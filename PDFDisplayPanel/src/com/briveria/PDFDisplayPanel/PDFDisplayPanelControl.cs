@@ -62,7 +62,7 @@ namespace com.briveria.PDFDisplayPanel
         private System.Windows.Forms.Timer SoundBookTagvisableTimer;
         private Hashtable Bookmark1 = new Hashtable();
         private Hashtable Bookmark2 = new Hashtable();
-        private int thumboffset = 170;
+        private int thumboffset = THUMB_OFFSET;
         private const int THUMB_OFFSET = 170;
         private const int SB_HORZ = 0;
         private const int SB_VERT = 1;
@@ -115,7 +115,7 @@ namespace com.briveria.PDFDisplayPanel
         private Point changeViewPoint;
         private System.Windows.Forms.Timer toolbarUItimer;
         private System.Windows.Forms.Timer SplitResizeTimer;
-        private string Msdietype = "";
+        private string Mediatype = "";
         private int StartPage = 1;
         private string DefaultRate = "100.0";
         private string autozoomfullscreenRate;
@@ -599,9 +599,9 @@ namespace com.briveria.PDFDisplayPanel
             {
                 if (switchToMain != null)
                 {
-                    switchToMain(this.hasmedia, Msdietype, DefaultRate, temp, Soundbookbgplaying);
+                    switchToMain(this.hasmedia, Mediatype, DefaultRate, temp, Soundbookbgplaying);
                     this.hasmedia = false;
-                    Msdietype = "";
+                    Mediatype = "";
                     // The rate is reset to "0" only after switchToMain has received the current
                     // values.
                     DefaultRate = "0";
@@ -661,8 +661,7 @@ namespace com.briveria.PDFDisplayPanel
             }
             else
             {
-                // The repeated assignment has no extra effect; it simply decrements by one.
-                CurrentPage = CurrentPage = CurrentPage - 1;
+                CurrentPage = CurrentPage - 1;
                 CheckRate();
 
                 // DefaultRate must stay parseable as a float at this point; ZoomIn and ZoomOut
@@ -712,9 +711,9 @@ namespace com.briveria.PDFDisplayPanel
                 // for GetNextDisplayPageNumber.
                 if (CurrentPage + 1 == totalPage)
                 {
-                    CurrentPage = CurrentPage = CurrentPage + 1;
+                    CurrentPage = CurrentPage + 1;
                     this.CheckRate();
-                    CurrentPage = CurrentPage = CurrentPage - 1;
+                    CurrentPage = CurrentPage - 1;
                 }
                 else
                 {
@@ -732,7 +731,7 @@ namespace com.briveria.PDFDisplayPanel
             }
             else
             {
-                CurrentPage = CurrentPage = CurrentPage + 1;
+                CurrentPage = CurrentPage + 1;
                 CheckRate();
 
                 DisplayPage(CurrentPage, float.Parse(DefaultRate));
@@ -1081,9 +1080,7 @@ namespace com.briveria.PDFDisplayPanel
                     // The full-screen form opens at the left edge of the screen the main form is
                     // on, so on a multi-monitor setup it stays on that screen.
                     Screen screen = Screen.FromControl(_mainform);
-                    int s;
-                    s = screen.Bounds.X;
-                    pdfform.Location = new System.Drawing.Point(s, 0);
+                    pdfform.Location = new System.Drawing.Point(screen.Bounds.X, 0);
                     if (IsSoundBook && SoundBookTag != null)
                     {
                         this.SetSoundtagPosition(Isfullscreen);

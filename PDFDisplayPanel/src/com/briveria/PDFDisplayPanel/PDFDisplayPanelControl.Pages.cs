@@ -151,9 +151,8 @@ namespace com.briveria.PDFDisplayPanel
                 {
                     if (pagenumber % 2 > 0)
                     {
-                        // Both branches of the conditional give pagenumber, so page1 is always
-                        // pagenumber here. Only page2 depends on whether a next page exists.
-                        this.page1 = pagenumber + 1 > totalPage ? pagenumber : pagenumber;
+                        // An odd page is the left page; page2 is the next page, or 0 past the last page.
+                        this.page1 = pagenumber;
                         this.page2 = pagenumber + 1 > totalPage ? 0 : pagenumber + 1;
                     }
                     else
@@ -878,8 +877,8 @@ namespace com.briveria.PDFDisplayPanel
                 iv.GotFocus += thumbiv_GotFocus;
                 iv.LoadImage(i, 256, 256);
 
-                iv.Width = 98;
-                iv.Height = 98;
+                iv.Width = THUMB_WIDTH;
+                iv.Height = THUMB_HEIGHT;
                 iv.Tag = i;
                 iv.IsThumbnail = true;
                 iv.Click += thumbpanel_Click;
@@ -1048,7 +1047,6 @@ namespace com.briveria.PDFDisplayPanel
         {
             var _range = range;
             var _top = _range[0];
-            int last = _range[1];
             // For example, with start 1, loadrange 20 and _top 50, the limit is 21 and pages 1 to
             // 20 are built in this batch.
             limit = (start + loadrange > _top) ?
@@ -1067,8 +1065,8 @@ namespace com.briveria.PDFDisplayPanel
                 iv.GotFocus += thumbiv_GotFocus;
                 iv.LoadImage(i, 256, 256);
 
-                iv.Width = 98;
-                iv.Height = 98;
+                iv.Width = THUMB_WIDTH;
+                iv.Height = THUMB_HEIGHT;
                 iv.Tag = i;
                 iv.IsThumbnail = true;
                 iv.Click += thumbpanel_Click;
@@ -1089,7 +1087,6 @@ namespace com.briveria.PDFDisplayPanel
         private void BBW_DoWork(object sender, DoWorkEventArgs e)
         {
             var _range = range;
-            var _top = _range[0];
             int top = _range[1];
             limit = (top + loadrange > totalPage + 1) ?
                 totalPage + 1 : top + loadrange;
@@ -1107,8 +1104,8 @@ namespace com.briveria.PDFDisplayPanel
                 iv.GotFocus += thumbiv_GotFocus;
                 iv.LoadImage(i, 256, 256);
 
-                iv.Width = 98;
-                iv.Height = 98;
+                iv.Width = THUMB_WIDTH;
+                iv.Height = THUMB_HEIGHT;
                 iv.Tag = i;
                 iv.IsThumbnail = true;
                 iv.Click += thumbpanel_Click;
@@ -1134,8 +1131,8 @@ namespace com.briveria.PDFDisplayPanel
                 iv.GotFocus += thumbiv_GotFocus;
                 iv.LoadImage(i, 256, 256);
 
-                iv.Width = 98;
-                iv.Height = 98;
+                iv.Width = THUMB_WIDTH;
+                iv.Height = THUMB_HEIGHT;
                 iv.Tag = i;
                 iv.IsThumbnail = true;
                 iv.Click += thumbpanel_Click;
@@ -1216,7 +1213,7 @@ namespace com.briveria.PDFDisplayPanel
                     {
                         Interval = 1000,
                     };
-                    focusthumbtimer.Tick += tt_Tick;
+                    focusthumbtimer.Tick += focusthumbtimer_Tick;
                 }
                 focusthumbtimer.Enabled = true;
                 FrontDone = true;
@@ -1239,7 +1236,7 @@ namespace com.briveria.PDFDisplayPanel
             }
             BBW.RunWorkerAsync(range);
         }
-        private void tt_Tick(object sender, EventArgs e)
+        private void focusthumbtimer_Tick(object sender, EventArgs e)
         {
             focusthumbtimer.Enabled = false;
             ThumbDone();

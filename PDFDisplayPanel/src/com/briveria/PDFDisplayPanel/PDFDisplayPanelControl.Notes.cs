@@ -117,7 +117,7 @@ namespace com.briveria.PDFDisplayPanel
                         foreach (string tokenstr in nid)
                         {
                             temptext = string.Empty;
-                            string[] tokens = tokenstr.ToString().Split(",".ToCharArray());
+                            string[] tokens = tokenstr.Split(",".ToCharArray());
                             // Commas inside the text split it into extra tokens. They are joined
                             // back with their commas, so "a,b" comes back as "a,b".
                             if (tokens.Length > 7)
@@ -250,7 +250,7 @@ namespace com.briveria.PDFDisplayPanel
                 foreach (string tokenstr in nid)
                 {
                     temptext = string.Empty;
-                    string[] tokens = tokenstr.ToString().Split(",".ToCharArray());
+                    string[] tokens = tokenstr.Split(",".ToCharArray());
                     if (tokens.Length > 7)
                     {
                         for (int j = 7; j < tokens.Length; j++)
@@ -262,15 +262,15 @@ namespace com.briveria.PDFDisplayPanel
                     double x = DisplayPic.Width * Double.Parse(tokens[2]);
                     double y = DisplayPic.Height * Double.Parse(tokens[3]);
 
-                    int nop = 0;
+                    int iX = 0;
                     int iY = 0;
                     if (x + tempnotes[i].NoteIcon.Width > DisplayPic.Width)
                     {
-                        nop = DisplayPic.Width - tempnotes[i].NoteIcon.Width - 10;
+                        iX = DisplayPic.Width - tempnotes[i].NoteIcon.Width - 10;
                     }
                     else
                     {
-                        nop = (int)x;
+                        iX = (int)x;
                     }
                     if (y + tempnotes[i].NoteIcon.Height > DisplayPic.Height)
                     {
@@ -280,8 +280,8 @@ namespace com.briveria.PDFDisplayPanel
                     {
                         iY = (int)y;
                     }
-                    tempnotes[i].NoteIcon.Location = new Point(nop, iY);
-                    tempnotes[i].Location = new Point(nop + tempnotes[i].NoteIcon.Width, iY + tempnotes[i].NoteIcon.Height);
+                    tempnotes[i].NoteIcon.Location = new Point(iX, iY);
+                    tempnotes[i].Location = new Point(iX + tempnotes[i].NoteIcon.Width, iY + tempnotes[i].NoteIcon.Height);
                     DisplayPic.Controls.Add(tempnotes[i].Notebmp);
                     i++;
 
@@ -358,7 +358,7 @@ namespace com.briveria.PDFDisplayPanel
         SoundBookTag.Visible = false;
         hasmedia = false;
         // Hiding the tag also clears the pending media selection.
-        Msdietype = "";
+        Mediatype = "";
       }
     }
 
@@ -367,10 +367,8 @@ namespace com.briveria.PDFDisplayPanel
       if (isfullScreen)
       {
         Screen screen = Screen.FromControl(_mainform);
-        Rectangle r = screen.Bounds;
-        int left = r.X;
         // The tag is pinned to the top-right of the screen, leaving room for the scroll bar.
-        SoundBookTag.Location = new Point(left + screen.Bounds.Width - SoundBookTag.Width - ScrollBar_width, 0);
+        SoundBookTag.Location = new Point(screen.Bounds.X + screen.Bounds.Width - SoundBookTag.Width - ScrollBar_width, 0);
       }
       else
       {
@@ -401,7 +399,7 @@ namespace com.briveria.PDFDisplayPanel
     private void MoreBt_MouseUp(object sender, MouseEventArgs e)
     {
       hasmedia = true;
-      Msdietype = (sender as Control).Tag.ToString();
+      Mediatype = (sender as Control).Tag.ToString();
       SoundBookTag.MoreBt.Image = Properties.Resources.gsi_button_more_movie;
       if (Isfullscreen)
       {

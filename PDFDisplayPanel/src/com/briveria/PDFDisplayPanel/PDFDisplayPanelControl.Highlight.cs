@@ -51,7 +51,7 @@ namespace com.briveria.PDFDisplayPanel {
 		/// </summary>
 		private string ParseOutline(int pagenumber) {
 			int outlinessize = 5120;
-			string portableSoundData = "";
+			string outlineText = "";
 			IntPtr bufferP;
 			byte[] buffer;
 			try {
@@ -69,14 +69,14 @@ namespace com.briveria.PDFDisplayPanel {
 				buffer[buffer.Length - 2] = 0;
 				buffer[buffer.Length - 3] = 0;
 				buffer[buffer.Length - 4] = 0;
-				portableSoundData = Encoding.UTF8.GetString(buffer, 0, buffer.Length);
+				outlineText = Encoding.UTF8.GetString(buffer, 0, buffer.Length);
 			}
 			catch (Exception ex) {
 				if (log != null)
 					log(ex);
 			}
 			char[] charsToTrim = { '\0' };
-			return portableSoundData.TrimEnd(charsToTrim);
+			return outlineText.TrimEnd(charsToTrim);
 		}
 		private void ProcessOutlines() {
 			string[] treestrings;
@@ -401,14 +401,14 @@ namespace com.briveria.PDFDisplayPanel {
 		/// </summary>
 		private void ReleaseAllNotes() {
 			PictureBox curpicturebox = null;
-			List<string> currentcontainnn = new List<string>();
+			List<string> currentpagenumber = new List<string>();
 			if (page1 > 0) {
-				currentcontainnn.Add(page1.ToString());
+				currentpagenumber.Add(page1.ToString());
 			}
 			if (page2 > 0) {
-				currentcontainnn.Add(page2.ToString());
+				currentpagenumber.Add(page2.ToString());
 			}
-			for (int index = 0; index < currentcontainnn.Count; index++) {
+			for (int index = 0; index < currentpagenumber.Count; index++) {
 				if (index == 0) {
 					curpicturebox = this.displayPanel.Displaypage1;
 				}
@@ -612,10 +612,9 @@ namespace com.briveria.PDFDisplayPanel {
 				// as the slot in the saved string list.
 				newp.Tag = nowNumber++;
 				newp.BackColor = Color.FromArgb(100, SelectColor);
-				Point now_loc = newp.Location;
 				// Stores position and size as fractions of the page box so they can be scaled to
 				// another box size. For example, X = 150 on a 600 wide box gives 0.25.
-				x = now_loc.X * 100000 / curpicturebox.Width * 0.00001;
+				x = newp.Location.X * 100000 / curpicturebox.Width * 0.00001;
 				y = newp.Location.Y * 100000 / curpicturebox.Height * 0.00001;
 				dx = newp.Width * 100000 / curpicturebox.Width * 0.00001;
 				dy = newp.Height * 100000 / curpicturebox.Height * 0.00001;
@@ -669,7 +668,7 @@ namespace com.briveria.PDFDisplayPanel {
 							templist.RemoveAt(index - 1);
 						}
 					}
-					SaveHighlightToNoteTable(pagenumber.ToString());
+					SaveHighlightToNoteTable(pagenumber);
 				}
 			}
 		}
@@ -769,10 +768,10 @@ namespace com.briveria.PDFDisplayPanel {
 						buffer[buffer.Length - 2] = 0;
 						buffer[buffer.Length - 3] = 0;
 						buffer[buffer.Length - 4] = 0;
-						string portableSoundData = "";
-						portableSoundData = Encoding.UTF8.GetString(buffer, 0, buffer.Length);
+						string linesText = "";
+						linesText = Encoding.UTF8.GetString(buffer, 0, buffer.Length);
 						char[] charsToTrim = { '\0' };
-						string tempstring = portableSoundData.TrimEnd(charsToTrim);
+						string tempstring = linesText.TrimEnd(charsToTrim);
 						string[] strsplit = tempstring.Split(";".ToCharArray());
 						if (index == 0) {
 							curbookmark = Bookmark1;
@@ -837,7 +836,7 @@ namespace com.briveria.PDFDisplayPanel {
 				else {
 					curpicturebox = this.displayPanel.Displaypage2;
 				}
-				pagenumber = currentpagenumber[index] as string;
+				pagenumber = currentpagenumber[index];
 				if (HighlightObjectTable.ContainsKey(pagenumber)) {
 					List<string> temppagenumber = new List<string>();
 					temppagenumber.Add(pagenumber);
@@ -848,7 +847,7 @@ namespace com.briveria.PDFDisplayPanel {
 					if (noteString != null) {
 						List<UserRectangle> pageHighlights = new List<UserRectangle>();
 						foreach (string s in noteString) {
-							string[] noteParams = s.ToString().Split(",".ToCharArray());
+							string[] noteParams = s.Split(",".ToCharArray());
 							double newWp = double.Parse(noteParams[(int)HighlightColumn.width]);
 							double newHp = double.Parse(noteParams[(int)HighlightColumn.height]);
 							double newX = curpicturebox.Width * double.Parse(noteParams[(int)HighlightColumn.left]);
@@ -890,20 +889,20 @@ namespace com.briveria.PDFDisplayPanel {
 			foreach (string p in PagenumberList) {
 				if (HighlightObjectTable.ContainsKey(p)) {
 					List<UserRectangle> pageHighlights = HighlightObjectTable[p] as List<UserRectangle>;
-					bool isStitch = false;
+					bool isShown = false;
 					PictureBox target = null;
 					Hashtable targetBookmark = null;
 					if ((page2 > 0) && (page2.ToString().Equals(p))) {
-						isStitch = true;
+						isShown = true;
 						target = this.displayPanel.Displaypage2;
 						targetBookmark = Bookmark2;
 					}
-					if (!isStitch && page1.ToString().Equals(p)) {
-						isStitch = true;
+					if (!isShown && page1.ToString().Equals(p)) {
+						isShown = true;
 						target = this.displayPanel.Displaypage1;
 						targetBookmark = Bookmark1;
 					}
-					if (isStitch) {
+					if (isShown) {
 						foreach (UserRectangle r in pageHighlights) {
 							PictureBox notTarget = target.Equals(this.displayPanel.Displaypage1) ? this.displayPanel.Displaypage2 : this.displayPanel.Displaypage1;
 							notTarget.Controls.Remove(r);

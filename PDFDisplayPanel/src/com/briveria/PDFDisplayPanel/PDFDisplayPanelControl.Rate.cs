@@ -13,13 +13,13 @@ namespace com.briveria.PDFDisplayPanel
         #region private function
         private void CheckRate()
         {
-            string ite = " ";
+            string rateText = " ";
             if (objContextMenu != null)
             {
 
-                // Item 7 is "fit single page" and item 8 is "fit width", by the order items are
+                // FSPG (item 7) is "fit single page" and FWPG (item 8) is "fit width", by the order items are
                 // added in GetRateMenu; changing that order breaks these indexes.
-                if (objContextMenu.MenuItems[7].Checked)
+                if (objContextMenu.MenuItems[(int)percentage.FSPG].Checked)
                 {
                     GetFitPageRate(IsTwoPage);
                     // The fit rates are recomputed on every call because the panel size or current
@@ -33,9 +33,9 @@ namespace com.briveria.PDFDisplayPanel
                     // "N2" gives two decimals, and cutting the last character leaves one, so
                     // 130.67 becomes "130.6%". The format follows the current culture, so group
                     // separators may appear for rates of 1000 or more.
-                    ite = fitpagerate.Substring(0, fitpagerate.Length - 1) + "%";
+                    rateText = fitpagerate.Substring(0, fitpagerate.Length - 1) + "%";
                 }
-                else if (objContextMenu.MenuItems[8].Checked)
+                else if (objContextMenu.MenuItems[(int)percentage.FWPG].Checked)
                 {
                     GetFitWidthRate(IsTwoPage);
                     if (IsTwoPage)
@@ -44,14 +44,13 @@ namespace com.briveria.PDFDisplayPanel
                         twopageRRate = string.Format("{0:N2}", _FitOnePageWidthRate2);
                     }
                     string fitpagewidthrate = string.Format("{0:N2}",_FitOnePageWidthRate);
-                    ite = fitpagewidthrate.Substring(0, fitpagewidthrate.Length - 1) + "%";
+                    rateText = fitpagewidthrate.Substring(0, fitpagewidthrate.Length - 1) + "%";
                 }
                 else
                 {
                     NeedfitPageWidth = false;
                     NeedfitPage = false;
-                    string a = DefaultRate;
-                    ite = a + "%";
+                    rateText = DefaultRate + "%";
 
                 }
             }
@@ -64,12 +63,11 @@ namespace com.briveria.PDFDisplayPanel
                     twopageRRate = string.Format("{0:N2}", _FitOnePageWidthRate2);
                 }
                 string fitpagewidthrate = string.Format("{0:N2}", _FitOnePageWidthRate);
-                ite = fitpagewidthrate.Substring(0, fitpagewidthrate.Length - 1) + "%";
+                rateText = fitpagewidthrate.Substring(0, fitpagewidthrate.Length - 1) + "%";
             }
             else
             {
-                string a = DefaultRate;
-                ite = a + "%";
+                rateText = DefaultRate + "%";
 
             }
             Size p2 = new Size(0,0);
@@ -94,7 +92,7 @@ namespace com.briveria.PDFDisplayPanel
                     p2 = getPreviewSize(page2, float.Parse(twopageLRate));
                 }
             }
-            Size p1 = getPreviewSize(CurrentPage, float.Parse(ite.Substring(0, ite.Length - 1)));
+            Size p1 = getPreviewSize(CurrentPage, float.Parse(rateText.Substring(0, rateText.Length - 1)));
             bool havescrollbar = false;
             if (p2.Height > displayPanel.PDFpanel.Height || p1.Height > displayPanel.PDFpanel.Height)
             {
@@ -112,27 +110,27 @@ namespace com.briveria.PDFDisplayPanel
                     twopageRRate = string.Format("{0:N2}", _FitOnePageWidthRate2);
                 }
                 string fitpagewidthrate = string.Format("{0:N2}", _FitOnePageWidthRate);
-                ite = fitpagewidthrate.Substring(0, fitpagewidthrate.Length - 1) + "%";
+                rateText = fitpagewidthrate.Substring(0, fitpagewidthrate.Length - 1) + "%";
             }
-            string AA = null;
+            string newRate = null;
             // DefaultRate always ends up with a decimal part ("100" becomes "100.0"); GetRateMenu
             // relies on the ".0" ending to tick a preset item.
-            if (ite.Contains("."))
+            if (rateText.Contains("."))
             {
-                AA=ite.TrimEnd('%');
+                newRate=rateText.TrimEnd('%');
             }
             else
             {
-                AA = ite.TrimEnd('%') + ".0";
+                newRate = rateText.TrimEnd('%') + ".0";
             }
-            DefaultRate = AA;
+            DefaultRate = newRate;
             if ((IsTwoPage) && (NeedfitPageWidth||NeedfitPage))
             {
                 TwopageRateDisplay(CurrentPage);
             }
             else
             {
-            pdftoolbar.tbRate.Text = AA + "%";
+            pdftoolbar.tbRate.Text = newRate + "%";
             }
             // DefaultRate is parsed back into a float here, so it must stay a plain number string
             // with no "%".
@@ -143,7 +141,6 @@ namespace com.briveria.PDFDisplayPanel
 
         private void pictureBox1_MouseClick(object sender, MouseEventArgs e)
         {
-            MouseButtons mb = e.Button;
         }
 
         void checkfullrate()
@@ -239,10 +236,10 @@ namespace com.briveria.PDFDisplayPanel
                     if (CurrentPage + 1 == totalPage)
                     {
                         {
-                            CurrentPage = CurrentPage = CurrentPage + 1;
+                            CurrentPage = CurrentPage + 1;
                             checkfullrate();
                             DisplayPage(CurrentPage, persentage);
-                            CurrentPage = CurrentPage = CurrentPage - 1;
+                            CurrentPage = CurrentPage - 1;
                         }
                     }
                     else
@@ -301,7 +298,7 @@ namespace com.briveria.PDFDisplayPanel
                 foreach (string content in removenote)
                 {
                     text = string.Empty;
-                    string[] textlist = content.ToString().Split(",".ToCharArray());
+                    string[] textlist = content.Split(",".ToCharArray());
                     if (textlist.Length > 7)
                     {
                         for (int i = 7; i < textlist.Length; i++)
@@ -1003,26 +1000,26 @@ namespace com.briveria.PDFDisplayPanel
             {
                 objContextMenu = new ContextMenu();
 
-                MenuItem m4 = new MenuItem();
-                m4.Text = "25%";
-                objContextMenu.MenuItems.Add(m4);
-                m4.Click += new EventHandler(SelectMenuItem_Click);
-                MenuItem m0 = new MenuItem();
-                m0.Text = "50%";
-                objContextMenu.MenuItems.Add(m0);
-                m0.Click += new EventHandler(SelectMenuItem_Click);
-                MenuItem m1 = new MenuItem();
-                m1.Text = "100%";
-                objContextMenu.MenuItems.Add(m1);
-                m1.Click += new EventHandler(SelectMenuItem_Click);
-                MenuItem m2 = new MenuItem();
-                m2.Text = "150%";
-                objContextMenu.MenuItems.Add(m2);
-                m2.Click += new EventHandler(SelectMenuItem_Click);
-                MenuItem m3 = new MenuItem();
-                m3.Text = "200%";
-                objContextMenu.MenuItems.Add(m3);
-                m3.Click += new EventHandler(SelectMenuItem_Click);
+                MenuItem m25 = new MenuItem();
+                m25.Text = "25%";
+                objContextMenu.MenuItems.Add(m25);
+                m25.Click += new EventHandler(SelectMenuItem_Click);
+                MenuItem m50 = new MenuItem();
+                m50.Text = "50%";
+                objContextMenu.MenuItems.Add(m50);
+                m50.Click += new EventHandler(SelectMenuItem_Click);
+                MenuItem m100 = new MenuItem();
+                m100.Text = "100%";
+                objContextMenu.MenuItems.Add(m100);
+                m100.Click += new EventHandler(SelectMenuItem_Click);
+                MenuItem m150 = new MenuItem();
+                m150.Text = "150%";
+                objContextMenu.MenuItems.Add(m150);
+                m150.Click += new EventHandler(SelectMenuItem_Click);
+                MenuItem m200 = new MenuItem();
+                m200.Text = "200%";
+                objContextMenu.MenuItems.Add(m200);
+                m200.Click += new EventHandler(SelectMenuItem_Click);
                 // The separator sits at index 5, so the five presets are items 0–4, original size
                 // is 6, fit page is 7 and fit width is 8.
                 objContextMenu.MenuItems.Add("-");
@@ -1061,15 +1058,15 @@ namespace com.briveria.PDFDisplayPanel
         {
             if (isSetmenuIten)
             {
-                objContextMenu.MenuItems[8].Checked = false;
+                objContextMenu.MenuItems[(int)percentage.FWPG].Checked = false;
             }
             // Only the five percentage presets are compared; notselectpercent stops any of them
             // from being ticked.
             for (int i = 0; i < 5; i++)
             {
-                MenuItem menuItem = objContextMenu.MenuItems[i] as MenuItem;
+                MenuItem menuItem = objContextMenu.MenuItems[i];
                 
-                    if (Rate.ToString().Equals(menuItem.Text.ToString().TrimEnd('%')) && !notselectpercent)
+                    if (Rate.Equals(menuItem.Text.TrimEnd('%')) && !notselectpercent)
                     {
                         menuItem.Checked = true;
                         RateSelected = menuItem;

@@ -373,16 +373,16 @@ namespace com.briveria.PDFDisplayPanel
                     }
                 }
 
-                // Here "right" is true for a click in the parent's left fifth.
-                System.Boolean right = clickX <= parentWidth * 0.2;
-                Boolean twopage = false;
+                // isLeftzone is true for a click in the parent's left fifth.
+                System.Boolean isLeftzone = clickX <= parentWidth * 0.2;
+                Boolean isInHotzone = false;
 
                 if (istwopage)
-                    twopage = clickX <= parentWidth * 0.2;
+                    isInHotzone = clickX <= parentWidth * 0.2;
                 else
-                    twopage = (clickX <= parentWidth * 0.2 || clickX >= parentWidth * 0.80);
+                    isInHotzone = (clickX <= parentWidth * 0.2 || clickX >= parentWidth * 0.80);
 
-                control.Autozoom(e.Location, twopage, right);
+                control.Autozoom(e.Location, isInHotzone, isLeftzone);
             }
         }
 
@@ -419,11 +419,11 @@ namespace com.briveria.PDFDisplayPanel
                     }
                 }
 
-                System.Boolean right = clickX <= parentWidth * 0.2;
-                Boolean twopage = false;
+                System.Boolean isLeftzone = clickX <= parentWidth * 0.2;
+                Boolean isInHotzone = false;
 
                 if (istwopage)
-                    twopage = (clickX >= parentWidth * 0.80);
+                    isInHotzone = (clickX >= parentWidth * 0.80);
 
                 System.Drawing.Point pointPDFpanel;
 
@@ -432,11 +432,11 @@ namespace com.briveria.PDFDisplayPanel
                 pointPDFpanel = new Point(tempPoint.X + e.Location.X, e.Location.Y);
 
 
-                control.Autozoom(pointPDFpanel, twopage, right);
+                control.Autozoom(pointPDFpanel, isInHotzone, isLeftzone);
             }
         }
 
-        // Step 1 of bypassing the auto scroll down functionality of the default FlowLayoutPanel
+        // A FlowLayoutPanel without the default scrolling to the control that gets the focus
         private class MyPanel : System.Windows.Forms.FlowLayoutPanel
         {
             public MyPanel()
@@ -445,7 +445,7 @@ namespace com.briveria.PDFDisplayPanel
                 this.DoubleBuffered = true;
             }
 
-            // Step 2 of bypassing the auto scroll down functionality of the default FlowLayoutPanel
+            // Keeps the scroll position as it is instead of scrolling the control into view
             protected override Point ScrollToControl(Control activeControl)
             {
                 // 傳回捲軸左上角座標
