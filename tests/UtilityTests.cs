@@ -122,9 +122,9 @@ namespace Tests
         {
             Form main = Track(Mainform());
             NoteHost pdf = new NoteHost();
-            NoteControl pdfnote = new NoteControl(pdf, NoteControl.PlayerType.PlayerType_Democratization);
+            NoteControl pdfnote = new NoteControl(pdf, NoteControl.PlayerType.PDF);
             NoteHost epub = new NoteHost();
-            NoteControl epubnote = new NoteControl(epub, "my note", NoteControl.PlayerType.CLIENT);
+            NoteControl epubnote = new NoteControl(epub, "my note", NoteControl.PlayerType.EPUB);
             main.Controls.Add(pdfnote);
             main.Controls.Add(epubnote);
             main.Show();

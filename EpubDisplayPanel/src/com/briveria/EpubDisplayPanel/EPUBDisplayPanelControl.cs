@@ -2141,11 +2141,11 @@ namespace com.briveria.EpubDisplayPanel
             NoteControl nc;
             if (NoteObjectTable.ContainsKey(index))
             {
-                nc = new NoteControl(this, NoteObjectTable[index].ToString(), NoteControl.PlayerType.CLIENT);
+                nc = new NoteControl(this, NoteObjectTable[index].ToString(), NoteControl.PlayerType.EPUB);
             }
             else
             {
-                nc = new NoteControl(this, NoteControl.PlayerType.CLIENT);
+                nc = new NoteControl(this, NoteControl.PlayerType.EPUB);
             }
             nc.Tag = index;
             // The note editor opens to the left of the cursor when it would pass the panel's right

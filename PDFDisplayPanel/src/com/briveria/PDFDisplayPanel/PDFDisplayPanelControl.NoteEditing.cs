@@ -659,7 +659,7 @@ namespace com.briveria.PDFDisplayPanel
         private void AddNoteDisplayControl(Note note)
         {
 
-            NEC = new NoteControl(this,NoteControl.PlayerType.PlayerType_Democratization);
+            NEC = new NoteControl(this,NoteControl.PlayerType.PDF);
 
             NEC.Tag = note.Tag;
             NEC.BtGroup.Tag = note;//傳遞當下的實體

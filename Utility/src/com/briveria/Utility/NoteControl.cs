@@ -11,9 +11,7 @@ namespace com.briveria.Utility
         public enum PlayerType
         {
             PDF,
-            EPUB,
-            PlayerType_Democratization = PDF,
-            CLIENT = EPUB
+            EPUB
         };
 
         INoteControl control;
