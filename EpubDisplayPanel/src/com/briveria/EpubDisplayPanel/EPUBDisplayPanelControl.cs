@@ -1164,7 +1164,7 @@ namespace com.briveria.EpubDisplayPanel
             }
         }
 
-        EPUBDisplayControlLauncher.FullScreen_MouseClick IEPUBDisplayControl.PDFDisplayMouseClickCallback
+        EPUBDisplayControlLauncher.FullScreen_MouseClick IEPUBDisplayControl.EPUBDisplayMouseClickCallback
         {
             get
             {

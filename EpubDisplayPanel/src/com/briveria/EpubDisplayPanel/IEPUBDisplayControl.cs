@@ -15,7 +15,7 @@ namespace com.briveria.EpubDisplayPanel
         EPUBDisplayControlLauncher.BackToMain SwitchToMain { get; set; }
         EPUBDisplayControlLauncher.SimpleDelegate Log { get; set; }
         EPUBDisplayControlLauncher.GetUIdstring GetUIstring { get; set; }
-        EPUBDisplayControlLauncher.FullScreen_MouseClick PDFDisplayMouseClickCallback { get; set; }
+        EPUBDisplayControlLauncher.FullScreen_MouseClick EPUBDisplayMouseClickCallback { get; set; }
         int EpubFontSize { get; set; }
         String EpubFontStyle { get; set; }  
         Color EpubFontColor { get; set; } 
