@@ -117,7 +117,7 @@ namespace Tests
         }
 
         static Form Bar(IDisplayControl c) { return (Form)Field(c, "flashtoolbar"); }
-        static Form FullForm(IDisplayControl c) { return (Form)Field(c, "videoFrom"); }
+        static Form FullForm(IDisplayControl c) { return (Form)Field(c, "flashForm"); }
         static Control Player(IDisplayControl c) { return (Control)Field(c, "player"); }
 
         static void ClickStop(IDisplayControl c)
@@ -430,7 +430,7 @@ namespace Tests
                 finally
                 {
                     host.MediaDisplayPanel.Controls.Clear();
-                    foreach (string f in new[] { "volform", "controlform", "flashtoolbar", "videoFrom", "flashDisplayPanel", "player" })
+                    foreach (string f in new[] { "volform", "controlform", "flashtoolbar", "flashForm", "flashDisplayPanel", "player" })
                         ((IDisposable)Field(c, f)).Dispose();
                 }
             });

@@ -73,8 +73,8 @@ namespace com.briveria.FlashDisplayPanel
             if (this.flashtoolbar == null)
                 this.flashtoolbar = new Flashbar(this);
 
-            if (this.videoFrom == null)
-                this.videoFrom = new FlashForm(this);
+            if (this.flashForm == null)
+                this.flashForm = new FlashForm(this);
 
             if (this.flashDisplayPanel == null)
                 this.flashDisplayPanel = new displayPanel(this);
@@ -94,7 +94,7 @@ namespace com.briveria.FlashDisplayPanel
 
         private ControlForm controlform;
         private Flashbar flashtoolbar;
-        private FlashForm videoFrom;
+        private FlashForm flashForm;
         private volumeForm volform;
         internal volumeForm VolumeForm
         {
@@ -102,7 +102,7 @@ namespace com.briveria.FlashDisplayPanel
         }
 
         internal FlashForm FlashForm
-        { get { return videoFrom; } }
+        { get { return flashForm; } }
 
         /// <summary>
         /// 進行撥放動作
@@ -274,8 +274,8 @@ namespace com.briveria.FlashDisplayPanel
 
                 // The owner is the full-screen form while it shows, so the control form stays
                 // above the window that holds the player.
-                if (videoFrom.Visible)
-                    this.controlform.Owner = videoFrom;
+                if (flashForm.Visible)
+                    this.controlform.Owner = flashForm;
                 else
                     this.controlform.Owner = this.mainform;
 
@@ -379,11 +379,11 @@ namespace com.briveria.FlashDisplayPanel
         /// </summary>
         public void setFullScreen()
         {
-            // A visible videoFrom means full screen is on. This branch returns to the panel.
-            if (videoFrom.Visible)
+            // A visible flashForm means full screen is on. This branch returns to the panel.
+            if (flashForm.Visible)
             {
                 Setbar();
-                videoFrom.Visible = false;
+                flashForm.Visible = false;
                 FlashDisplayPanel.Visible = true;
                 if (!isCursorShow)
                 {
@@ -409,17 +409,17 @@ namespace com.briveria.FlashDisplayPanel
                 screenX = myScreen.Bounds.X;
                 // A new full-screen form is built on every entry, and the old one is disposed
                 // first.
-                videoFrom.Dispose();
-                videoFrom = new FlashForm(this);
+                flashForm.Dispose();
+                flashForm = new FlashForm(this);
                 // X comes from the screen that holds the main form, so full screen opens on that
                 // monitor.
-                videoFrom.Location = new Point(screenX, 0);
-                videoFrom.Visible = true;
-                videoFrom.Update();
-                videoFrom.FormBorderStyle = FormBorderStyle.None;
-                videoFrom.WindowState = FormWindowState.Maximized;
+                flashForm.Location = new Point(screenX, 0);
+                flashForm.Visible = true;
+                flashForm.Update();
+                flashForm.FormBorderStyle = FormBorderStyle.None;
+                flashForm.WindowState = FormWindowState.Maximized;
                 isFullScreen = true;
-                videoFrom.Controls.Add(this.player);
+                flashForm.Controls.Add(this.player);
                 flashDisplayPanel.Visible = false;
                 player.Dock = DockStyle.Fill;
                 int width, height;
@@ -553,7 +553,7 @@ namespace com.briveria.FlashDisplayPanel
             // One-shot: each tick stops the timer.
             this.delayTimer.Enabled = false;
 
-            if (this.videoFrom.Visible)
+            if (this.flashForm.Visible)
             {
                 // The toolbar is hidden while it moves. It is then shown at 0.01 opacity along the
                 // full-screen form's bottom edge, as wide as that form.
@@ -561,8 +561,8 @@ namespace com.briveria.FlashDisplayPanel
                 this.flashtoolbar.controlpanel1.Visible = false;
                 this.flashtoolbar.Opacity = 0.01;
 
-                this.flashtoolbar.Location = new Point(this.videoFrom.Location.X, videoFrom.Height - this.flashtoolbar.Height);
-                this.flashtoolbar.Size = new Size(this.videoFrom.Width, this.flashtoolbar.Height);
+                this.flashtoolbar.Location = new Point(this.flashForm.Location.X, flashForm.Height - this.flashtoolbar.Height);
+                this.flashtoolbar.Size = new Size(this.flashForm.Width, this.flashtoolbar.Height);
                 // The bar keeps one owner, the main form (under Mono a bar whose owner changes
                 // never shows again), and stays above the full-screen form as a topmost window.
                 this.flashtoolbar.TopMost = true;
@@ -644,7 +644,7 @@ namespace com.briveria.FlashDisplayPanel
 
                 // Leaving full screen first puts the player back in the panel, so the removal
                 // below detaches it wherever it was.
-                if (this.videoFrom.Visible)
+                if (this.flashForm.Visible)
                     this.setFullScreen();
                 if (flashDisplayPanel.Controls.Contains(player))
                     flashDisplayPanel.Controls.Remove(player);
@@ -794,7 +794,7 @@ namespace com.briveria.FlashDisplayPanel
             this.flashtoolbar.Visible = false;
             this.volform.Visible = false;
             needcheckvol = true;
-            this.videoFrom.Visible = false;
+            this.flashForm.Visible = false;
             this.clipDuration = 0;
 
             if (UserPress == false)
